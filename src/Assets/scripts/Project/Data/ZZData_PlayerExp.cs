@@ -1,0 +1,6 @@
+[System.Serializable]
+public class ZZData_PlayerExp {
+
+	public int level;
+	public int nextExp;
+}

@@ -1,0 +1,7 @@
+[System.Serializable]
+public class ZZData_Theme {
+
+	public string name;
+
+	public string stages;
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class ZZData_Themes {
+
+	public string themes;
+	public int unlockCount;
+}
