@@ -1,0 +1,65 @@
+// The player: starts the game at Logo (or the scene named), runs frames in real time and, between them,
+// the typed lines: "<Handler> [int|text]", "wait SECONDS", "quit".
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Threading;
+using UnityEngine;
+
+public static class Program
+{
+	const float FrameTime = 1f / 30f;
+
+	public static int Main(string[] _args)
+	{
+		PlayerLoop.SceneBuilder = SceneTable.Build;
+		PlayerLoop.LoadLevel(_args.Length > 0 ? _args[0] : "Logo");
+
+		BlockingCollection<string> lines = new BlockingCollection<string>();
+		Thread reader = new Thread(() =>
+		{
+			string line;
+			while ((line = Console.ReadLine()) != null) lines.Add(line);
+			lines.CompleteAdding();
+		});
+		reader.IsBackground = true;
+		reader.Start();
+
+		Stopwatch clock = Stopwatch.StartNew();
+		float waitUntil = 0f;
+		for (int frame = 1; !PlayerLoop.QuitRequested; frame++)
+		{
+			while (Time.realtimeSinceStartup >= waitUntil && lines.TryTake(out string line))
+				waitUntil = Run(line.Trim(), waitUntil);
+			if (lines.IsCompleted && Time.realtimeSinceStartup >= waitUntil && !PlayerLoop.QuitRequested) Application.Quit();
+			PlayerLoop.Step(FrameTime);
+			int sleep = (int)(frame * FrameTime * 1000f - clock.ElapsedMilliseconds);
+			if (sleep > 0) Thread.Sleep(sleep);
+		}
+		return 0;
+	}
+
+	static float Run(string _line, float _waitUntil)
+	{
+		string[] words = _line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return _waitUntil;
+		switch (words[0])
+		{
+		case "quit":
+			Application.Quit();
+			return _waitUntil;
+		case "wait":
+			return Time.realtimeSinceStartup + float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture);
+		}
+		GameObject sceneObject = GameObject.Find("Scene_" + Application.loadedLevelName);
+		if (sceneObject == null)
+		{
+			Console.WriteLine("Player: no scene object to send " + words[0] + " to");
+			return _waitUntil;
+		}
+		object argument = null;
+		if (words.Length > 1) argument = int.TryParse(words[1], out int number) ? number : (object)words[1];
+		sceneObject.SendMessage(words[0], argument);
+		return _waitUntil;
+	}
+}
