@@ -22,6 +22,20 @@ namespace UnityEngine
 			}
 		}
 
+		public Vector3 localPosition;
+		public Vector3 localScale = Vector3.one;
+		public Quaternion localRotation = Quaternion.identity;
+
+		// Positions add up along the parents; rotation and scale of the parents are not applied (nothing is drawn).
+		public Vector3 position
+		{
+			get { return parentTransform == null ? localPosition : parentTransform.position + localPosition; }
+			set { localPosition = parentTransform == null ? value : value - parentTransform.position; }
+		}
+
+		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
+		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int _index) { return children[_index]; }
@@ -41,6 +55,11 @@ namespace UnityEngine
 
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
-		internal void CopyPlacement(Transform _other) {}
+		internal void CopyPlacement(Transform _other)
+		{
+			localPosition = _other.localPosition;
+			localScale = _other.localScale;
+			localRotation = _other.localRotation;
+		}
 	}
 }
