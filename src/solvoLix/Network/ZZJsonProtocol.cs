@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace solvoLix.Network
+{
+	// 패킷과 JSON 문자열 사이의 변환 (Newtonsoft.Json 사용)
+	public static class ZZJsonProtocol
+	{
+		public static string ToString(object _packet)
+		{
+			return JsonConvert.SerializeObject(_packet);
+		}
+
+		public static T ToObject<T>(string _text)
+		{
+			return JsonConvert.DeserializeObject<T>(_text);
+		}
+
+		// 정수는 int, 실수는 float 로 담는다 (읽는 쪽이 (int), (float) 로 꺼낸다)
+		public static Dictionary<string, object> ToJsonObject(string _text)
+		{
+			return (Dictionary<string, object>)ToValue(JObject.Parse(_text));
+		}
+
+		static object ToValue(JToken _token)
+		{
+			switch (_token.Type)
+			{
+			case JTokenType.Object:
+				Dictionary<string, object> dic = new Dictionary<string, object>();
+				foreach (JProperty property in ((JObject)_token).Properties())
+					dic[property.Name] = ToValue(property.Value);
+				return dic;
+			case JTokenType.Array:
+				List<object> list = new List<object>();
+				foreach (JToken item in (JArray)_token)
+					list.Add(ToValue(item));
+				return list;
+			case JTokenType.Integer:
+				return (int)_token;
+			case JTokenType.Float:
+				return (float)_token;
+			default:
+				return ((JValue)_token).Value;
+			}
+		}
+	}
+}
