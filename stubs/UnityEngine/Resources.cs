@@ -26,6 +26,8 @@ namespace UnityEngine
 			if (_type.IsAssignableFrom(typeof(TextAsset)))
 				foreach (string extension in new[] { ".txt", ".json" })
 					if (File.Exists(file + extension)) return Cached(file + extension, () => new TextAsset(File.ReadAllText(file + extension)) { name = Path.GetFileName(_path) });
+			// No sound files ship: a sound loads as a blank clip of its name.
+			if (_type == typeof(AudioClip)) return Cached(file + ".audio", () => new AudioClip { name = Path.GetFileName(_path) });
 			return null;
 		}
 
