@@ -12,9 +12,26 @@ namespace solvoLix.Network
 			return JsonConvert.SerializeObject(_packet);
 		}
 
+		// 패킷 안의 Dictionary<string, object> 도 정수는 int 로 받는다 (sauthVerify["aid"] 등)
 		public static T ToObject<T>(string _text)
 		{
-			return JsonConvert.DeserializeObject<T>(_text);
+			return JsonConvert.DeserializeObject<T>(_text, new DictionaryConverter());
+		}
+
+		class DictionaryConverter : JsonConverter<Dictionary<string, object>>
+		{
+			public override Dictionary<string, object> ReadJson(JsonReader _reader, System.Type _type, Dictionary<string, object> _existing, bool _hasExisting, JsonSerializer _serializer)
+			{
+				JToken token = JToken.Load(_reader);
+				return token.Type == JTokenType.Object ? (Dictionary<string, object>)ToValue(token) : null;
+			}
+
+			public override bool CanWrite { get { return false; } }
+
+			public override void WriteJson(JsonWriter _writer, Dictionary<string, object> _value, JsonSerializer _serializer)
+			{
+				throw new System.NotSupportedException();
+			}
 		}
 
 		// 정수는 int, 실수는 float 로 담는다 (읽는 쪽이 (int), (float) 로 꺼낸다)
