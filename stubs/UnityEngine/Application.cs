@@ -11,5 +11,7 @@ namespace UnityEngine
 
 		public static void LoadLevel(string _name) { PlayerLoop.RequestLoad(_name); }
 		public static void Quit() { PlayerLoop.Quit(); }
+		public static void OpenURL(string _url) {}
+		public static void CaptureScreenshot(string _fileName) {}
 	}
 }
