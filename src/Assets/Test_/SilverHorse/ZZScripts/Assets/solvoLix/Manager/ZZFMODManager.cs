@@ -12,7 +12,7 @@ namespace solvoLix.Manager
 	        {
 	            if (instance == null)
 	            {
-	                instance = Object.FindObjectOfType(typeof(ZZFMODManager)) as ZZFMODManager;
+	                instance = UnityEngine.Object.FindObjectOfType(typeof(ZZFMODManager)) as ZZFMODManager;
 	            }
 	            if (instance == null)
 	            {
