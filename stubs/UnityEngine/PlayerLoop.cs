@@ -28,7 +28,11 @@ namespace UnityEngine
 		/// <summary>Destroys every object and forgets all state, as a fresh start of the player.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in Objects.ToArray()) go.isDestroyed = true;
+			foreach (GameObject go in Objects.ToArray())
+			{
+				go.isDestroyed = true;
+				go.components.ForEach(c => c.isDestroyed = true);
+			}
 			Objects.Clear();
 			Coroutines.Clear();
 			Invokes.Clear();
