@@ -1,0 +1,4 @@
+public enum BombProperties
+{
+	Bomb = 6012
+}

@@ -1,0 +1,4 @@
+public enum EmptyProperties
+{
+	Empty = 999
+}

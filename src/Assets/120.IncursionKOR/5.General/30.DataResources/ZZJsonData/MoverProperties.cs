@@ -1,0 +1,4 @@
+public enum MoverProperties
+{
+	Spin_Changer_CW = 6020
+}

@@ -1,0 +1,4 @@
+public enum StageGrade
+{
+	NotShow = -2, NotEntered, Zero, One, Two, Three
+}

@@ -1,0 +1,4 @@
+public enum ZZTileType
+{
+	BLANK = 999
+}

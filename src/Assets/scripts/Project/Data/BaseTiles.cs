@@ -1,0 +1,4 @@
+public enum BaseTiles
+{
+	NeutralEnemy = 1006, RedEnemy, GreenEnemy, BlueEnemy
+}

@@ -1,0 +1,6 @@
+public class KVCondition
+{
+	public string leftArg;
+	public string middleOps;
+	public string rightArg;
+}

@@ -1,0 +1,6 @@
+public class QuestReward
+{
+	public string type;
+	public string name;
+	public int option;
+}

@@ -1,0 +1,4 @@
+public enum ElementType
+{
+	Invalid = -1, Fire, Water, Earth, Air, Neutral
+}

@@ -1,0 +1,11 @@
+using System.Collections;
+using UnityEngine;
+
+namespace solvoLix.Definition.Type
+{
+	public class ButtonClickParameter
+	{
+		public GameObject buttonObject;
+		public Hashtable parameter;
+	}
+}
