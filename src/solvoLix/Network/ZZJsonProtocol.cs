@@ -53,7 +53,8 @@ namespace solvoLix.Network
 				List<object> list = new List<object>();
 				foreach (JToken item in (JArray)_token)
 					list.Add(ToValue(item));
-				return list;
+				// 객체 배열은 Dictionary<string, object>[] 로 (ZZDP_Stage 가 "gimmicks" 를 그렇게 꺼낸다)
+				return list.Count > 0 && list.TrueForAll(item => item is Dictionary<string, object>) ? list.ConvertAll(item => (Dictionary<string, object>)item).ToArray() : list;
 			case JTokenType.Integer:
 				return (int)_token;
 			case JTokenType.Float:
