@@ -37,6 +37,7 @@ namespace UnityEngine
 		public static int GetInt(string _key, int _default) { return Values.ints.TryGetValue(_key, out int v) ? v : _default; }
 		public static float GetFloat(string _key, float _default) { return Values.floats.TryGetValue(_key, out float v) ? v : _default; }
 		public static string GetString(string _key) { return Values.strings.TryGetValue(_key, out string v) ? v : ""; }
+		public static string GetString(string _key, string _default) { return Values.strings.TryGetValue(_key, out string v) ? v : _default; }
 		public static void SetInt(string _key, int _value) { Values.ints[_key] = _value; Save(); }
 		public static void SetFloat(string _key, float _value) { Values.floats[_key] = _value; Save(); }
 		public static void SetString(string _key, string _value) { Values.strings[_key] = _value; Save(); }

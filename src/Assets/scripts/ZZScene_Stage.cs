@@ -38,7 +38,7 @@ public class ZZScene_Stage : ZZScene
 		// 현재 스테이지 세팅
 		if (isTestStage)
 		{
-			var testTheme = ZZDataContainer.Instance.themetest;
+			var testTheme = ZZDataContainer_163.Instance.themetest;
 			dpGame.CurrentTheme = new ZZDP_Theme(testTheme, 1);
 			dpGame.CurrentStageIndex = 0;
 			

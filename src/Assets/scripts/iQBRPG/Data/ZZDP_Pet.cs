@@ -16,14 +16,14 @@ public class ZZDP_Pet
 
 	public ZZDP_Pet(int _id)
 	{
-		petData = ZZDataContainer.Instance.pets.Find(item => item.iD == _id);
+		petData = ZZDataContainer_163.Instance.pets.Find(item => item.iD == _id);
 		
 		InitPetData(petData);
 	}
 
 	public ZZDP_Pet(string _name)
 	{
-		petData = ZZDataContainer.Instance.pets.Find(item => item.name == _name);
+		petData = ZZDataContainer_163.Instance.pets.Find(item => item.name == _name);
 
 		InitPetData(petData);
 	}
@@ -150,14 +150,14 @@ public class ZZDP_Pet
 
 	public int GetRestExp()
 	{
-		ZZData_PetExp petExp = ZZDataContainer.Instance.petexp.Find(item => item.level == Level);
+		ZZData_PetExp petExp = ZZDataContainer_163.Instance.petexp.Find(item => item.level == Level);
 		
 		int curExp = (int)(petExp.exp * ExpRate);
 		
 		int lastExp = 0;
 		for(int i = 1; i < Level; i += 1)
 		{
-			petExp = ZZDataContainer.Instance.petexp.Find(item => item.level == i);
+			petExp = ZZDataContainer_163.Instance.petexp.Find(item => item.level == i);
 			
 			lastExp += (int)(petExp.exp * ExpRate);
 		}
@@ -167,7 +167,7 @@ public class ZZDP_Pet
 
 	public int GetNextExp()
 	{
-		ZZData_PetExp petExp = ZZDataContainer.Instance.petexp.Find(item => item.level == Level);
+		ZZData_PetExp petExp = ZZDataContainer_163.Instance.petexp.Find(item => item.level == Level);
 		
 		int curExp = (int)(petExp.exp * ExpRate);
 
@@ -189,7 +189,7 @@ public class ZZDP_Pet
 	{
 		Level = 1;
 
-		ZZData_PetExp petExp = ZZDataContainer.Instance.petexp.Find(item => item.level == Level);
+		ZZData_PetExp petExp = ZZDataContainer_163.Instance.petexp.Find(item => item.level == Level);
 		
 		int curExp = (int)(petExp.exp * ExpRate);
 
@@ -206,7 +206,7 @@ public class ZZDP_Pet
 				break;
 			}
 
-			petExp = ZZDataContainer.Instance.petexp.Find(item => item.level == Level);
+			petExp = ZZDataContainer_163.Instance.petexp.Find(item => item.level == Level);
 			
 			curExp += (int)(petExp.exp * ExpRate);
 		}

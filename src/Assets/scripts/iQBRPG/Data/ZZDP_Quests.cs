@@ -39,7 +39,7 @@ public class ZZDP_Quests
 	
 	public void InitQuests(int[] _completeQuests)
 	{
-        List<ZZData_Quest> mainQuests = ZZDataContainer.Instance.mainquest_stage;
+        List<ZZData_Quest> mainQuests = ZZDataContainer_163.Instance.mainquest_stage;
         QuestCategory.Clear();
         QuestQueues.Clear();
 		CompleteQuestList.Clear();

@@ -45,7 +45,7 @@ public class ZZVRP_Tutorial : ZZViewReceiverPanel
 		RemoveHighlights();
 		
 		ZZDP_Game gameDP = ZZGlobalSingletonData<ZZDP_Game>.Instance;
-        ZZData_Tutorial tutorialData = ZZDataContainer.Instance.tutorialstage.Find(item => item.section == gameDP.CurrentTutorialSection && item.sectionCount == gameDP.CurrentTutorialSectionCount);
+        ZZData_Tutorial tutorialData = ZZDataContainer_163.Instance.tutorialstage.Find(item => item.section == gameDP.CurrentTutorialSection && item.sectionCount == gameDP.CurrentTutorialSectionCount);
 		
 		if(!string.IsNullOrEmpty(tutorialData.dialogTitle))
 		{

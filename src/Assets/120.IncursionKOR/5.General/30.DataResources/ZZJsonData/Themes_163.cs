@@ -3,6 +3,7 @@ using UnityEngine;
 
 public class ZZDP_Stage
 {
+    public const int EmptyTile = 999, RandomTile = 2000, RandomTilePet = 3000, Xenocide = 6011, InvalidTime = -1, ValidTime = 0, Wall_tile = 6000, WallRed_tile = 6001, WallGreen_tile = 6002, WallBlue_tile = 6003, Key_Pink_tile = 6004, Key_Red_tile = 6008, Key_Green_tile = 6009, Key_Blue_tile = 6010, Bomb_tile = 6012, Switch_Red_tile = 6014, Switch_Green_tile = 6015, Switch_Blue_tile = 6016;
     private string name;
     private StageGrade grade = StageGrade.NotShow;
     private StageGrade currentGrade = StageGrade.NotShow;
