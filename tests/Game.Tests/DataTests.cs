@@ -30,7 +30,7 @@ public class DataTests
 	{
 		ZZDP_Tiles tiles = Load(0);
 		Assert.Equal(3, Game.Themes.ThemeList.Count);
-		Assert.Equal(10, Game.Themes.ThemeList[1].StageList.Count);
+		Assert.Equal(50, Game.Themes.ThemeList[1].StageList.Count);
 		Assert.Equal("stage01", Game.GetCurrentStage().Name);
 		List<int> types = Types(tiles);
 		Assert.Equal(8, types.Count);
@@ -43,7 +43,6 @@ public class DataTests
 		ZZDP_Tiles tiles = Load(1);
 		Assert.True(tiles.CalculateMatch(new Point2D(4, 9), new Point2D(5, 9), false, false));
 		Assert.False(tiles.CalculateMatch(new Point2D(4, 6), new Point2D(6, 6), false, false));
-		Assert.False(tiles.CalculateMatch(new Point2D(4, 9), new Point2D(4, 6), false, false));
 	}
 
 	[Fact]

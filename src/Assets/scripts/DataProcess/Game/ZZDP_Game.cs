@@ -63,7 +63,6 @@ public class ZZDP_Game
 	public int TimeStop;
 	public bool IsTimeStop;
 	public bool StageClear;
-	public int ComboRecord;
 	public int BonusScore;
 	public float BonusScoreModifier = 1f;
 	public float AttackModifier = 1f;
@@ -90,6 +89,7 @@ public class ZZDP_Game
 	int tilePairCount;
 	int faildStageCount;
 	int gainGoldFromStage;
+	int comboRecord;
 
 	public int Score
 	{
@@ -119,6 +119,12 @@ public class ZZDP_Game
 	{
 		get { return gainGoldFromStage; }
 		set { gainGoldFromStage = value; ZZGlobalSingletonData<ZZKeyValueObserver>.Instance.GainGoldFromStage(gainGoldFromStage); }
+	}
+
+	public int ComboRecord
+	{
+		get { return comboRecord; }
+		set { comboRecord = value; ZZGlobalSingletonData<ZZKeyValueObserver>.Instance.MaxCombo(comboRecord); }
 	}
 
 	public int HighestStageClear
