@@ -58,6 +58,18 @@ public class DataTests
 	}
 
 	[Fact]
+	public void ClearingTheLastStageWithEnoughStarsOpensTheNextTheme()
+	{
+		Load(49);
+		Game.Themes.ThemeList[1].StageList.GetRange(0, 7).ForEach(stage => stage.Grade = StageGrade.Three);
+		Game.TimeRemaining = 50f;
+		Game.ProcessStageEnd();
+		Assert.Equal(StageGrade.Three, Game.GetCurrentStage().Grade);
+		Assert.True(Game.IsNextThemeOpen);
+		Assert.Equal(StageGrade.NotEntered, Game.Themes.ThemeList[2].StageList[0].Grade);
+	}
+
+	[Fact]
 	public void ShuffleKeepsTheTiles()
 	{
 		ZZDP_Tiles tiles = Load(9);

@@ -58,7 +58,6 @@ public class ZZDP_Game
 	public int StageGold;
 	public float MaxTime;
 	public float TimeRemaining;
-	public float TimeElapsed;
 	public float TimeBonus;
 	public int TimeStop;
 	public bool IsTimeStop;
@@ -125,6 +124,12 @@ public class ZZDP_Game
 	{
 		get { return comboRecord; }
 		set { comboRecord = value; ZZGlobalSingletonData<ZZKeyValueObserver>.Instance.MaxCombo(comboRecord); }
+	}
+
+	// 스테이지 시작부터 흐른 시간 (스킬로 늘어난 시간 포함)
+	public float TimeElapsed
+	{
+		get { return MaxTime + TimeBonus - TimeRemaining; }
 	}
 
 	public int HighestStageClear
@@ -209,7 +214,6 @@ public class ZZDP_Game
 	{
 		Score = 0;
 		StageGold = 0;
-		TimeElapsed = 0f;
 		TimeBonus = 0f;
 		TimeStop = 0;
 		TilePairCount = 0;

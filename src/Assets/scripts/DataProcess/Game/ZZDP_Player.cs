@@ -16,12 +16,12 @@ public class ZZDP_Player
 
 	public int MaxStamina = 5;
 	public int Stamina;
-	public int ServerStamina;
+	public int ServerStamina = 5;
 	public int RestStaminaQueue = GameDefine.StaminaChargeTime;
 	public DateTime LastStaminaTime = DateTime.Now;
 	public int BlitzMaxStamina = 5;
 	public int BlitzStamina;
-	public int ServerBlitzStamina;
+	public int ServerBlitzStamina = 5;
 	public int BlitzRestStaminaQueue = GameDefine.StaminaChargeTime;
 	public DateTime BlitzLastStaminaTime = DateTime.Now;
 	// 서버 시각 = ServerTime + (지금 - StartGameTime)
