@@ -7,6 +7,13 @@ using Xunit;
 
 public class DataTests
 {
+	// 퀘스트 완료가 씬에 알린다
+	public DataTests()
+	{
+		if (solvoLix.Scene.ZZScene.Instance == null)
+			new GameObject("Scene").AddComponent<solvoLix.Scene.ZZScene>();
+	}
+
 	static ZZDP_Game Game { get { return ZZGlobalSingletonData<ZZDP_Game>.Instance; } }
 
 	// theme01 의 스테이지 하나를 판에 깐다
@@ -91,7 +98,6 @@ public class DataTests
 	[Fact]
 	public void AQuestCompletesWhenTheObservedValueMeetsItsCondition()
 	{
-		new GameObject("Scene").AddComponent<solvoLix.Scene.ZZScene>();
 		ZZDP_Tiles tiles = Load(1);
 		Game.ProcessStageInit();
 		Game.Quests.InitQuests(new int[0]);

@@ -43,4 +43,11 @@ public class GameDefine
 	{
 		return GetAID();
 	}
+
+	// 로그 서버에 유저 정보를 남긴다 (로그아웃, 일시 정지 때)
+	public static void UploadZenvalorUserInfo()
+	{
+		ZZDP_Game game = ZZGlobalSingletonData<ZZDP_Game>.Instance;
+		ZenvaLorLog.P1_LogSender.SetUserInfo(GetAID(), game.UserName, game.Player.Rank);
+	}
 }
