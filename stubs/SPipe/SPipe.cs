@@ -1,0 +1,2 @@
+// Stand-in for the SPipe library: the game names its namespace in using lines only.
+namespace SPipe { class Namespace {} }

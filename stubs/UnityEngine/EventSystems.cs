@@ -1,0 +1,2 @@
+// Stand-in for UnityEngine.EventSystems: named in using lines only.
+namespace UnityEngine.EventSystems { class Namespace {} }
