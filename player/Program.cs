@@ -1,4 +1,4 @@
-// The player: starts the game at Logo (or the scene named), runs frames in real time and, between them,
+// The player: starts the server stand-in (unless GAME_SERVER_URL is set) and the game at Logo (or the scene named), runs frames in real time and, between them,
 // the typed lines: "<Handler> [int|text]", "wait SECONDS", "quit".
 using System;
 using System.Collections.Concurrent;
@@ -12,6 +12,9 @@ public static class Program
 
 	public static int Main(string[] _args)
 	{
+		// the server stand-in, unless GAME_SERVER_URL names a running server (GameDefine.ServerIP reads it)
+		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")))
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", GameServer.Server.Start().Address);
 		PlayerLoop.SceneBuilder = SceneTable.Build;
 		PlayerLoop.LoadLevel(_args.Length > 0 ? _args[0] : "Logo");
 
