@@ -1,0 +1,109 @@
+// Requests through ZZNetManager and WWW to the server stand-in, with the frame loop stepped in real time.
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using GameServer;
+using Newtonsoft.Json.Linq;
+using Packet.Web;
+using solvoLix.Manager;
+using solvoLix.Network;
+using solvoLix.Network.WebIO;
+using solvoLix.Scene;
+using UnityEngine;
+using Xunit;
+
+public class NetworkTests
+{
+	static readonly Server server = Server.Start();
+
+	class TimeOutProbe : MonoBehaviour
+	{
+		public int timeOuts;
+		void OnServerConnectingTimeOut() { timeOuts++; }
+	}
+
+	static void StepUntil(Func<bool> _done)
+	{
+		for (int i = 0; i < 300 && !_done(); i++)
+		{
+			Thread.Sleep(10);
+			PlayerLoop.Step(0.01f);
+		}
+	}
+
+	static T Send<T>(object _packet, string _restApi)
+	{
+		ZZNetManager.instance.Init(server.Address);
+		ZZWebResponse answer = null;
+		ZZNetManager.instance.Request(ZZJsonProtocol.ToString(_packet), _restApi, (_req, _res) => answer = _res, 5f, true);
+		StepUntil(() => answer != null);
+		Assert.True(answer.success);
+		return ZZJsonProtocol.ToObject<T>(answer._txt);
+	}
+
+	static User Register(string _uid)
+	{
+		Assert.Equal(Server.Ok, Send<ACK_REGISTER>(new REQ_REGISTER { uid = _uid, nickname = "nick" }, "RequestRegister").result);
+		return server.Users[_uid];
+	}
+
+	[Fact]
+	public void NewUserLoginFailsUntilRegistered()
+	{
+		REQ_LOGIN login = new REQ_LOGIN { uid = "new-user" };
+		Assert.Equal(Server.Failed, Send<ACK_LOGIN>(login, login.RestApiString()).result);
+		User user = Register("new-user");
+		ACK_LOGIN ack = Send<ACK_LOGIN>(login, login.RestApiString());
+		Assert.Equal(Server.Ok, ack.result);
+		Assert.Equal("nick", ack.personal.nickname);
+		Assert.Equal(Server.StartGold, ack.gold);
+		Assert.Equal(user.pets.Select(p => p.id), ack.characters.Select(c => c.id));
+		Assert.Equal(Server.AlreadyRegistered, Send<ACK_REGISTER>(new REQ_REGISTER { uid = "new-user" }, "RequestRegister").result);
+	}
+
+	[Fact]
+	public void SilentServerTimesOutAndRetrySendsAgain()
+	{
+		PlayerLoop.Reset();
+		GameObject scene = new GameObject("Scene_Test");
+		scene.AddComponent<ZZScene>();
+		TimeOutProbe probe = scene.AddComponent<TimeOutProbe>();
+		TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+		silent.Start();
+		ZZNetManager.instance.Init("http://" + silent.LocalEndpoint + "/");
+		bool answered = false;
+		ZZNetManager.instance.Request("{}", "RequestLogin", (_req, _res) => answered = true, 0.3f, true);
+		StepUntil(() => probe.timeOuts == 1 && silent.Pending());
+		Assert.Equal(1, probe.timeOuts);
+		Assert.True(silent.Pending());
+		silent.AcceptTcpClient();
+		ZZNetManager.instance.RetryLastRequest();
+		StepUntil(() => probe.timeOuts == 2 && silent.Pending());
+		Assert.Equal(2, probe.timeOuts);
+		Assert.True(silent.Pending());
+		Assert.False(answered);
+		silent.Stop();
+	}
+
+	[Fact]
+	public void GoldGachaNeedsGoldAndDrawsFromThePetTable()
+	{
+		User user = Register("gacha-user");
+		int pets = user.pets.Count;
+		user.state.gold = Server.ConsumeGachaGold - 1;
+		REQ_GACHA_GOLD gacha = new REQ_GACHA_GOLD { uid = "gacha-user" };
+		Assert.Equal(Server.Failed, Send<ACK_GACHA_GOLD>(gacha, gacha.RestApiString()).result);
+		Assert.Equal(pets, user.pets.Count);
+
+		user.state.gold = Server.ConsumeGachaGold;
+		ACK_GACHA_GOLD ack = Send<ACK_GACHA_GOLD>(gacha, gacha.RestApiString());
+		Assert.Equal(Server.Ok, ack.result);
+		Assert.Equal(0, user.state.gold);
+		Assert.Equal(pets + 1, user.pets.Count);
+		JToken table = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "ZZDataContainer_163.prefab")))["ZZDataContainer_163"]["pets"];
+		Assert.Contains(table, row => (int)row["iD"] == ack.character.id);
+	}
+}
