@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Threading;
+using System.Threading.Tasks;
 using GameServer;
 using Newtonsoft.Json.Linq;
 using Packet.Web;
@@ -25,47 +25,48 @@ public class NetworkTests
 		void OnServerConnectingTimeOut() { timeOuts++; }
 	}
 
-	static void StepUntil(Func<bool> _done)
+	// awaits between frames, so the thread pool that carries the HTTP exchange is free
+	static async Task StepUntil(Func<bool> _done)
 	{
 		for (int i = 0; i < 300 && !_done(); i++)
 		{
-			Thread.Sleep(10);
+			await Task.Delay(10);
 			PlayerLoop.Step(0.01f);
 		}
 	}
 
-	static T Send<T>(object _packet, string _restApi)
+	static async Task<T> Send<T>(object _packet, string _restApi)
 	{
 		ZZNetManager.instance.Init(server.Address);
 		ZZWebResponse answer = null;
 		ZZNetManager.instance.Request(ZZJsonProtocol.ToString(_packet), _restApi, (_req, _res) => answer = _res, 5f, true);
-		StepUntil(() => answer != null);
+		await StepUntil(() => answer != null);
 		Assert.True(answer.success);
 		return ZZJsonProtocol.ToObject<T>(answer._txt);
 	}
 
-	static User Register(string _uid)
+	static async Task<User> Register(string _uid)
 	{
-		Assert.Equal(Server.Ok, Send<ACK_REGISTER>(new REQ_REGISTER { uid = _uid, nickname = "nick" }, "RequestRegister").result);
+		Assert.Equal(Server.Ok, (await Send<ACK_REGISTER>(new REQ_REGISTER { uid = _uid, nickname = "nick" }, "RequestRegister")).result);
 		return server.Users[_uid];
 	}
 
 	[Fact]
-	public void NewUserLoginFailsUntilRegistered()
+	public async Task NewUserLoginFailsUntilRegistered()
 	{
 		REQ_LOGIN login = new REQ_LOGIN { uid = "new-user" };
-		Assert.Equal(Server.Failed, Send<ACK_LOGIN>(login, login.RestApiString()).result);
-		User user = Register("new-user");
-		ACK_LOGIN ack = Send<ACK_LOGIN>(login, login.RestApiString());
+		Assert.Equal(Server.Failed, (await Send<ACK_LOGIN>(login, login.RestApiString())).result);
+		User user = await Register("new-user");
+		ACK_LOGIN ack = await Send<ACK_LOGIN>(login, login.RestApiString());
 		Assert.Equal(Server.Ok, ack.result);
 		Assert.Equal("nick", ack.personal.nickname);
 		Assert.Equal(Server.StartGold, ack.gold);
 		Assert.Equal(user.pets.Select(p => p.id), ack.characters.Select(c => c.id));
-		Assert.Equal(Server.AlreadyRegistered, Send<ACK_REGISTER>(new REQ_REGISTER { uid = "new-user" }, "RequestRegister").result);
+		Assert.Equal(Server.AlreadyRegistered, (await Send<ACK_REGISTER>(new REQ_REGISTER { uid = "new-user" }, "RequestRegister")).result);
 	}
 
 	[Fact]
-	public void SilentServerTimesOutAndRetrySendsAgain()
+	public async Task SilentServerTimesOutAndRetrySendsAgain()
 	{
 		PlayerLoop.Reset();
 		GameObject scene = new GameObject("Scene_Test");
@@ -76,12 +77,12 @@ public class NetworkTests
 		ZZNetManager.instance.Init("http://" + silent.LocalEndpoint + "/");
 		bool answered = false;
 		ZZNetManager.instance.Request("{}", "RequestLogin", (_req, _res) => answered = true, 0.3f, true);
-		StepUntil(() => probe.timeOuts == 1 && silent.Pending());
+		await StepUntil(() => probe.timeOuts == 1 && silent.Pending());
 		Assert.Equal(1, probe.timeOuts);
 		Assert.True(silent.Pending());
 		silent.AcceptTcpClient();
 		ZZNetManager.instance.RetryLastRequest();
-		StepUntil(() => probe.timeOuts == 2 && silent.Pending());
+		await StepUntil(() => probe.timeOuts == 2 && silent.Pending());
 		Assert.Equal(2, probe.timeOuts);
 		Assert.True(silent.Pending());
 		Assert.False(answered);
@@ -89,17 +90,17 @@ public class NetworkTests
 	}
 
 	[Fact]
-	public void GoldGachaNeedsGoldAndDrawsFromThePetTable()
+	public async Task GoldGachaNeedsGoldAndDrawsFromThePetTable()
 	{
-		User user = Register("gacha-user");
+		User user = await Register("gacha-user");
 		int pets = user.pets.Count;
 		user.state.gold = Server.ConsumeGachaGold - 1;
 		REQ_GACHA_GOLD gacha = new REQ_GACHA_GOLD { uid = "gacha-user" };
-		Assert.Equal(Server.Failed, Send<ACK_GACHA_GOLD>(gacha, gacha.RestApiString()).result);
+		Assert.Equal(Server.Failed, (await Send<ACK_GACHA_GOLD>(gacha, gacha.RestApiString())).result);
 		Assert.Equal(pets, user.pets.Count);
 
 		user.state.gold = Server.ConsumeGachaGold;
-		ACK_GACHA_GOLD ack = Send<ACK_GACHA_GOLD>(gacha, gacha.RestApiString());
+		ACK_GACHA_GOLD ack = await Send<ACK_GACHA_GOLD>(gacha, gacha.RestApiString());
 		Assert.Equal(Server.Ok, ack.result);
 		Assert.Equal(0, user.state.gold);
 		Assert.Equal(pets + 1, user.pets.Count);
