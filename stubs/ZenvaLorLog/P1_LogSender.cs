@@ -5,5 +5,6 @@ namespace ZenvaLorLog
 	{
 		public static void Log_Load() {}
 		public static void Log_LogoutRole() {}
+		public static void SetUserInfo(string _uid, string _name, int _level) {}
 	}
 }
