@@ -16,21 +16,17 @@ namespace GameServer
 {
 	public class Server
 	{
-		// The server's own values; GameDefine holds the client's (the same names where it has them).
+		// The server's own values (the costs and the stamina charge time are GameDefine's, as the client charges them).
 		public const int Ok = 200;
 		public const int Failed = 401;				// unknown user, not enough cash/gold/stamina, no such pet/order/gift
 		public const int AlreadyRegistered = 402;
-		public const int StaminaChargeTime = 600;	// seconds for one stamina point
-		public const int MaxStamina = 5;
+		public const int MaxStamina = 5;			// ZZDP_Player.MaxStamina and BlitzMaxStamina
 		public const int BlitzMaxStamina = 5;
 		public const int StartCash = 10;
 		public const int StartGold = 3000;
 		public const int StartPetCount = 3;
-		public const int ConsumeGachaGold = 1000;
-		public const int ConsumeGachaCash = 10;
-		public const int ConsumeMultiGachaCash = 90;
-		public const int InventoryExtendCost = 5;
-		static readonly Dictionary<int, int> stageItemCost = new Dictionary<int, int> { { 1000, 3 }, { 1001, 3 }, { 1002, 3 } };	// purchaseCode -> cash
+		static readonly Dictionary<int, int> stageItemCost = new Dictionary<int, int>	// purchaseCode -> cash
+		{ { 1000, GameDefine.StageItemTiemBonusCost }, { 1001, GameDefine.StageItemComboBonusCost }, { 1002, GameDefine.StageItemEasyModeBonusCost } };
 
 		public readonly string Address;
 		public readonly Dictionary<string, User> Users = new Dictionary<string, User>();
@@ -134,14 +130,14 @@ namespace GameServer
 				s.gold += (int)_req["gold"];
 				return Result(Ok);
 			case "RequestInventoryExtend":
-				if (!Pay(ref s.cash, InventoryExtendCost)) return Result(Failed);
+				if (!Pay(ref s.cash, GameDefine.InventoryExtendCost)) return Result(Failed);
 				return new ACK_INVENTORY_EXTEND { result = Ok, inventoryExtendCount = ++s.inventoryExtendCount };
 			case "RequestGachaGold":
-				return Pay(ref s.gold, ConsumeGachaGold) ? new ACK_GACHA_GOLD { result = Ok, character = Draw(user) } : Result(Failed);
+				return Pay(ref s.gold, GameDefine.ConsumeGachaGold) ? new ACK_GACHA_GOLD { result = Ok, character = Draw(user) } : Result(Failed);
 			case "RequestGachaCash":
-				return Pay(ref s.cash, ConsumeGachaCash) ? new ACK_GACHA_CASH { result = Ok, character = Draw(user) } : Result(Failed);
+				return Pay(ref s.cash, GameDefine.ConsumeGachaCash) ? new ACK_GACHA_CASH { result = Ok, character = Draw(user) } : Result(Failed);
 			case "RequestGachaCash10":
-				return Pay(ref s.cash, ConsumeMultiGachaCash) ? new ACK_GACHA_CASH_10 { result = Ok, characters = Enumerable.Range(0, 10).Select(i => Draw(user)).ToArray() } : Result(Failed);
+				return Pay(ref s.cash, GameDefine.ConsumeMultiGachaCash) ? new ACK_GACHA_CASH_10 { result = Ok, characters = Enumerable.Range(0, 10).Select(i => Draw(user)).ToArray() } : Result(Failed);
 			case "RequestGachaCharacter":
 				int[] offering = _req["offering"].ToObject<int[]>();
 				if (offering.Length == 0 || offering.Any(uid => user.Pet(uid) == null)) return Result(Failed);
@@ -228,10 +224,10 @@ namespace GameServer
 			return true;
 		}
 
-		// One point per StaminaChargeTime up to the maximum; at the maximum the time is now.
+		// One point per GameDefine.StaminaChargeTime up to the maximum; at the maximum the time is now.
 		static void Recharge(ref int _stamina, ref long _time, int _max)
 		{
-			long period = StaminaChargeTime * 1000L, points = (Now() - _time) / period;
+			long period = GameDefine.StaminaChargeTime * 1000L, points = (Now() - _time) / period;
 			if (_stamina < _max && points > 0)
 			{
 				_stamina = (int)Math.Min(_max, _stamina + points);

@@ -94,12 +94,12 @@ public class NetworkTests
 	{
 		User user = await Register("gacha-user");
 		int pets = user.pets.Count;
-		user.state.gold = Server.ConsumeGachaGold - 1;
+		user.state.gold = GameDefine.ConsumeGachaGold - 1;
 		REQ_GACHA_GOLD gacha = new REQ_GACHA_GOLD { uid = "gacha-user" };
 		Assert.Equal(Server.Failed, (await Send<ACK_GACHA_GOLD>(gacha, gacha.RestApiString())).result);
 		Assert.Equal(pets, user.pets.Count);
 
-		user.state.gold = Server.ConsumeGachaGold;
+		user.state.gold = GameDefine.ConsumeGachaGold;
 		ACK_GACHA_GOLD ack = await Send<ACK_GACHA_GOLD>(gacha, gacha.RestApiString());
 		Assert.Equal(Server.Ok, ack.result);
 		Assert.Equal(0, user.state.gold);
