@@ -28,7 +28,11 @@ namespace UnityEngine
 		/// <summary>Destroys every object and forgets all state, as a fresh start of the player.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in Objects.ToArray()) go.isDestroyed = true;
+			foreach (GameObject go in Objects.ToArray())
+			{
+				go.isDestroyed = true;
+				foreach (Component c in go.components) c.isDestroyed = true;	// so that cached components (ZZScene.Instance) read as null
+			}
 			Objects.Clear();
 			Coroutines.Clear();
 			Invokes.Clear();
