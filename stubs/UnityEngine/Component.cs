@@ -11,6 +11,7 @@ namespace UnityEngine
 		public Transform transform { get { return owner.transform; } }
 		public override string name { get { return owner.name; } set { owner.name = value; } }
 		public string tag { get { return owner.tag; } set { owner.tag = value; } }
+		public Animation animation { get { return owner.animation; } }
 
 		public Component GetComponent(Type _type) { return owner.GetComponent(_type); }
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }

@@ -17,6 +17,7 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public Transform transform { get { return ownTransform; } }
 		public bool activeSelf { get { return active; } }
+		public Animation animation { get { return GetComponent<Animation>(); } }
 		public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
 		public GameObject() : this("New Game Object") {}

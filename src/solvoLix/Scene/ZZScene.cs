@@ -1,5 +1,8 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
+using solvoLix.Definition.Type;
+using solvoLix.View;
 
 namespace solvoLix.Scene
 {
@@ -7,6 +10,7 @@ namespace solvoLix.Scene
 	public class ZZScene : MonoBehaviour
 	{
 		static ZZScene instance;
+		static readonly List<ZZViewReceiverPanel> viewReceivers = new List<ZZViewReceiverPanel>();
 
 		public static ZZScene Instance
 		{
@@ -28,9 +32,19 @@ namespace solvoLix.Scene
 			Application.LoadLevel(_sceneName);
 		}
 
+		public static void AddViewReceiver(ZZViewReceiverPanel _receiver)
+		{
+			viewReceivers.Add(_receiver);
+		}
+
+		// 등록된 리시버 가운데 이 메시지를 선언한 리시버의 선언된 메서드를 부른다
 		public void BroadCastViewMessage(string _message, object _parameter)
 		{
 			Debug.Log("BroadCastViewMessage : " + _message);
+			viewReceivers.RemoveAll(_receiver => _receiver == null);
+			foreach (ZZViewReceiverPanel receiver in viewReceivers.ToArray())
+				foreach (ViewReceiverMessageInformation information in receiver.MessageInformations.ToArray())
+					if (information.message == _message) receiver.SendMessage(information.method, _parameter);
 		}
 	}
 }

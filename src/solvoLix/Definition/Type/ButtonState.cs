@@ -1,0 +1,8 @@
+namespace solvoLix.Definition.Type
+{
+	public enum ButtonState
+	{
+		Normal,
+		Highlight,
+	}
+}

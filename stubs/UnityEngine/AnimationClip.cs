@@ -1,0 +1,5 @@
+// Stand-in for UnityEngine.AnimationClip: a named clip asset.
+namespace UnityEngine
+{
+	public class AnimationClip : Object {}
+}
