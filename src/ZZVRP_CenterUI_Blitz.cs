@@ -21,6 +21,7 @@ public class ZZVRP_CenterUI_Blitz : ZZViewReceiverPanel
             if(messageInformations.Count <= 0)
             {
                 messageInformations.Add(new ViewReceiverMessageInformation("UpdateScore", "UpdateScore"));
+                messageInformations.Add(new ViewReceiverMessageInformation("HideGameStart", "HideGameStart"));
                 messageInformations.Add(new ViewReceiverMessageInformation("ShowPauseMenu", "ShowPauseMenu"));
                 messageInformations.Add(new ViewReceiverMessageInformation("HidePauseMenu", "HidePauseMenu"));
                 messageInformations.Add(new ViewReceiverMessageInformation("ShowComboBreak", "ShowComboBreak"));

@@ -23,6 +23,8 @@ public class ZZVRP_StageShop : ZZViewReceiverPanel
 				messageInformations.Add( new ViewReceiverMessageInformation( "StageShopClose", "HideCloseButton"));
 				
 				messageInformations.Add( new ViewReceiverMessageInformation( "ShowCashShopPanel", "ShowCashShopPanel"));
+				messageInformations.Add( new ViewReceiverMessageInformation( "ShowGoldShopPanel", "ShowGoldShopPanel"));
+				messageInformations.Add( new ViewReceiverMessageInformation( "ToggleStageShopTab", "ToggleStageShopTab"));
 				
 				messageInformations.Add( new ViewReceiverMessageInformation( "UpdateShopPanel", "UpdateShopPanel"));
 				

@@ -12,6 +12,9 @@ namespace UnityEngine
 		public override string name { get { return owner.name; } set { owner.name = value; } }
 		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 		public Animation animation { get { return owner.animation; } }
+		public Collider collider { get { return owner.collider; } }
+		public Renderer renderer { get { return owner.renderer; } }
+		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 
 		public Component GetComponent(Type _type) { return owner.GetComponent(_type); }
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }

@@ -18,6 +18,9 @@ namespace UnityEngine
 		public Transform transform { get { return ownTransform; } }
 		public bool activeSelf { get { return active; } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
+		public Collider collider { get { return GetComponent<Collider>(); } }
+		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
+		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
 		public GameObject() : this("New Game Object") {}
@@ -40,6 +43,11 @@ namespace UnityEngine
 			return null;
 		}
 
+		public static GameObject FindGameObjectWithTag(string _tag)
+		{
+			return PlayerLoop.Objects.Find(_go => _go.activeInHierarchy && _go.tag == _tag);
+		}
+
 		string Path() { return (transform.parent == null ? "/" : transform.parent.gameObject.Path() + "/") + name; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -58,6 +66,11 @@ namespace UnityEngine
 			foreach (Component c in components)
 				if (!c.isDestroyed && _type.IsInstanceOfType(c)) return c;
 			return null;
+		}
+
+		public Component GetComponent(string _typeName)
+		{
+			return components.Find(_c => !_c.isDestroyed && _c.GetType().Name == _typeName);
 		}
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }

@@ -26,6 +26,15 @@ namespace UnityEngine
 			return _original is Component c ? clone.GetComponent(c.GetType()) : clone;
 		}
 
+		public static Object Instantiate(Object _original, Vector3 _position, Quaternion _rotation)
+		{
+			Object clone = Instantiate(_original);
+			Transform t = clone is GameObject go ? go.transform : ((Component)clone).transform;
+			t.position = _position;
+			t.rotation = _rotation;
+			return clone;
+		}
+
 		public static T Instantiate<T>(T _original) where T : Object { return (T)Instantiate((Object)_original); }
 
 		public static void Destroy(Object _obj) { Destroy(_obj, 0f); }

@@ -1,4 +1,5 @@
 // Stand-in for UnityEngine.Transform: the parent/child hierarchy of GameObjects.
+using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -35,6 +36,14 @@ namespace UnityEngine
 
 		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+
+		// The rotation about z turns the axes (nothing else is drawn or simulated).
+		public Vector3 up { get { double a = rotation.eulerAngles.z * Math.PI / 180; return new Vector3((float)-Math.Sin(a), (float)Math.Cos(a), 0f); } }
+		public Vector3 right
+		{
+			get { double a = rotation.eulerAngles.z * Math.PI / 180; return new Vector3((float)Math.Cos(a), (float)Math.Sin(a), 0f); }
+			set { rotation = Quaternion.Euler(0f, 0f, (float)(Math.Atan2(value.y, value.x) * 180 / Math.PI)); }
+		}
 
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 		public int childCount { get { return children.Count; } }

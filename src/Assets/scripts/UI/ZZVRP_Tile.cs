@@ -93,7 +93,7 @@ public class ZZVRP_Tile : ZZViewReceiverPanel
 
 		if (tileDeselectTwn != null)
 			tileDeselectTwn.Kill();
-		tileDeselectTwn = HOTween.To(sprites["Sprite - Select"], 0.2f, new TweenParms().Prop("Alpha", 0f).OnComplete(delegate
+		tileDeselectTwn = HOTween.To(sprites["Sprite - Select"], 0.2f, new TweenParms().Prop("Alpha", 0f).OnComplete(() =>
 		{
 			guiObjects["Sprite - Select"].SetActive(false);
 		}));
@@ -686,7 +686,7 @@ public class ZZVRP_Tile : ZZViewReceiverPanel
 			{
 				guiObjects["ProgressBar - HP"].SetActive(false);
 				HOTween.To(guiObjects["ProgressBar - HP_Other"].transform, 0.3f, new TweenParms().Prop("localScale", new Vector3(0.7f, 1f, 1f)).Delay(0.3f));
-                HOTween.To(guiObjects["ProgressBar - HP_Other"].transform, 0.3f, new TweenParms().Prop("localPosition", new Vector3(0f, -71.5f, -1f)).Delay(0.3f).OnComplete(delegate
+                HOTween.To(guiObjects["ProgressBar - HP_Other"].transform, 0.3f, new TweenParms().Prop("localPosition", new Vector3(0f, -71.5f, -1f)).Delay(0.3f).OnComplete(() =>
                 {
                     guiObjects["ProgressBar - HP_Other"].SetActive(false);
                     guiObjects["ProgressBar - HP"].SetActive(true);
@@ -697,7 +697,7 @@ public class ZZVRP_Tile : ZZViewReceiverPanel
             {
                 guiObjects["ProgressBar - HP"].SetActive(false);
                 HOTween.To(guiObjects["ProgressBar - HP_Other"].transform, 0.3f, new TweenParms().Prop("localScale", new Vector3(1.5f, 1f, 1f)).Delay(0.3f));
-                HOTween.To(guiObjects["ProgressBar - HP_Other"].transform, 0.3f, new TweenParms().Prop("localPosition", new Vector3(0f, -132.7f, -1f)).Delay(0.3f).OnComplete(delegate
+                HOTween.To(guiObjects["ProgressBar - HP_Other"].transform, 0.3f, new TweenParms().Prop("localPosition", new Vector3(0f, -132.7f, -1f)).Delay(0.3f).OnComplete(() =>
                 {
                     guiObjects["ProgressBar - HP_Other"].SetActive(false);
                     guiObjects["ProgressBar - HP"].SetActive(true);
@@ -731,7 +731,7 @@ public class ZZVRP_Tile : ZZViewReceiverPanel
 		guiObjects["Sprite - AttrBack"].transform.localScale = Vector3.zero;
 		HOTween.To(guiObjects["Sprite - AttrBack"].transform, 0.3f, "localScale", Vector3.one, false, EaseType.EaseInOutBack, 0.3f);
 		guiObjects["Sprite - AttrBack"].animation.Stop();
-		HOTween.To(guiObjects["Sprite - AttrBack"].transform, 0.5f, new TweenParms().Prop("rotation", new Vector3(0f, 0f, 720f), true).Delay(0.3f).OnComplete(delegate
+		HOTween.To(guiObjects["Sprite - AttrBack"].transform, 0.5f, new TweenParms().Prop("rotation", new Vector3(0f, 0f, 720f), true).Delay(0.3f).OnComplete(() =>
 		{
 			guiObjects["Sprite - AttrBack"].animation.Play();
 			ShowMonsterItem(_dpTileEnemy);
@@ -773,7 +773,7 @@ public class ZZVRP_Tile : ZZViewReceiverPanel
         {
             guiObjects["ProgressBar - HP"].SetActive(false);
             HOTween.To(guiObjects["ProgressBar - HP_Other"].transform, 0f, new TweenParms().Prop("localScale", new Vector3(0.7f, 1f, 1f)).Delay(0f));
-            HOTween.To(guiObjects["ProgressBar - HP_Other"].transform, 0f, new TweenParms().Prop("localPosition", new Vector3(0f, -71.5f, -1f)).Delay(0f).OnComplete(delegate
+            HOTween.To(guiObjects["ProgressBar - HP_Other"].transform, 0f, new TweenParms().Prop("localPosition", new Vector3(0f, -71.5f, -1f)).Delay(0f).OnComplete(() =>
             {
                 guiObjects["ProgressBar - HP_Other"].SetActive(false);
                 guiObjects["ProgressBar - HP"].SetActive(true);
@@ -784,7 +784,7 @@ public class ZZVRP_Tile : ZZViewReceiverPanel
         {
             guiObjects["ProgressBar - HP"].SetActive(false);
             HOTween.To(guiObjects["ProgressBar - HP_Other"].transform, 0f, new TweenParms().Prop("localScale", new Vector3(1.5f, 1f, 1f)).Delay(0f));
-            HOTween.To(guiObjects["ProgressBar - HP_Other"].transform, 0f, new TweenParms().Prop("localPosition", new Vector3(0f, -132.7f, -1f)).Delay(0f).OnComplete(delegate
+            HOTween.To(guiObjects["ProgressBar - HP_Other"].transform, 0f, new TweenParms().Prop("localPosition", new Vector3(0f, -132.7f, -1f)).Delay(0f).OnComplete(() =>
             {
                 guiObjects["ProgressBar - HP_Other"].SetActive(false);
                 guiObjects["ProgressBar - HP"].SetActive(true);
@@ -870,7 +870,7 @@ public class ZZVRP_Tile : ZZViewReceiverPanel
 			if (dpEnemyTile.ResourceSize == 2)
 			{
 				ringObject.transform.localScale = Vector3.one * 0.5f;
-				HOTween.To(ringObject.transform, 0.1f, new TweenParms().Prop("localPosition", ringObject.transform.up * 66f).OnComplete(delegate
+				HOTween.To(ringObject.transform, 0.1f, new TweenParms().Prop("localPosition", ringObject.transform.up * 66f).OnComplete(() =>
 				{
 					guiObjects["Panel - TargetRing"].animation.Play();
 				}));
@@ -878,7 +878,7 @@ public class ZZVRP_Tile : ZZViewReceiverPanel
 			else if (dpEnemyTile.ResourceSize == 4)
 			{
 				ringObject.transform.localScale = Vector3.one * 0.8f;
-				HOTween.To(ringObject.transform, 0.1f, new TweenParms().Prop("localPosition", ringObject.transform.up * 132f).OnComplete(delegate
+				HOTween.To(ringObject.transform, 0.1f, new TweenParms().Prop("localPosition", ringObject.transform.up * 132f).OnComplete(() =>
 				{
 					guiObjects["Panel - TargetRing"].animation.Play();
 				}));
@@ -931,7 +931,7 @@ public class ZZVRP_Tile : ZZViewReceiverPanel
 		GameObject guiRoot = GameObject.FindGameObjectWithTag("GUIRoot");
 		Transform pointTarget = ZZExt_Transform.FindChildWithName(guiRoot.transform, "Point - TimeNumber");
 		Vector3[] path = Utility.GetTwoPathFromSpline(attackTime.transform.position, pointTarget.position, 0.3f);
-		HOTween.To(attackTime.transform, 0.5f, new TweenParms().Prop("position", new PlugVector3Path(path, PathType.Curved)).Delay(0.7f).Ease(EaseType.Linear).OnComplete(delegate
+		HOTween.To(attackTime.transform, 0.5f, new TweenParms().Prop("position", new PlugVector3Path(path, PathType.Curved)).Delay(0.7f).Ease(EaseType.Linear).OnComplete(() =>
 		{
 			ZZGlobalSingletonData<ZZDP_Game>.Instance.TimeRemaining -= (float)_parameter["timeDecreased"];
 			ZZExt_Transform.FindChildWithName(attackTime.transform, "Effect - AttackTime").gameObject.SetActive(true);
@@ -954,7 +954,7 @@ public class ZZVRP_Tile : ZZViewReceiverPanel
 		for (int i = 0; i < receivedTiles.Count; i++)
 		{
 			Vector3[] path = Utility.GetTwoPathFromSpline(wallMaker.transform.position, ZZVRP_Tiles.CalcTilePosition(receivedTiles[i].x, receivedTiles[i].y), 0.3f);
-			HOTween.To(wallMaker.transform, 0.5f, new TweenParms().Prop("position", new PlugVector3Path(path, PathType.Curved)).Delay(0.7f).Ease(EaseType.EaseOutQuad).OnComplete(delegate
+			HOTween.To(wallMaker.transform, 0.5f, new TweenParms().Prop("position", new PlugVector3Path(path, PathType.Curved)).Delay(0.7f).Ease(EaseType.EaseOutQuad).OnComplete(() =>
 			{
 				ZZExt_Transform.FindChildWithName(wallMaker.transform, "Sprite - Wall").gameObject.SetActive(false);
 				Destroy(wallMaker, 0.5f);

@@ -46,6 +46,8 @@ public class ZZVRP_Tiles : ZZViewReceiverPanel {
                 messageInformations.Add(new ViewReceiverMessageInformation("ShowMatchTileConcentration", "ShowMatchTileConcentration"));
                 messageInformations.Add(new ViewReceiverMessageInformation("ShowVanishingWalls", "ShowVanishingWalls"));
                 messageInformations.Add(new ViewReceiverMessageInformation("ShowVanishingTiles", "ShowVanishingTiles"));
+                messageInformations.Add(new ViewReceiverMessageInformation("ShowChangelingTiles", "ShowChangelingTiles"));
+                messageInformations.Add(new ViewReceiverMessageInformation("ExplodeBombTiles", "ExplodeBombTiles"));
                 messageInformations.Add(new ViewReceiverMessageInformation("ShowXenocide", "ShowXenocide"));
                 messageInformations.Add(new ViewReceiverMessageInformation("RefreshBombTiles", "RefreshBombTiles"));
                 messageInformations.Add(new ViewReceiverMessageInformation("ShowWallClear", "ShowWallClear"));
