@@ -1,0 +1,98 @@
+using System.Collections;
+using System.Collections.Generic;
+using Holoville.HOTween;
+using Packet.Web;
+using solvoLix.Scene;
+using solvoLix.View;
+using UnityEngine;
+using Xunit;
+
+public class ViewTests
+{
+	class Handler : MonoBehaviour
+	{
+		public List<float> values = new List<float>();
+		void OnClickGiftGet(int _index) { values.Add(_index); }
+		void OnValue(float _value) { values.Add(_value); }
+	}
+
+	static Handler StartScene()
+	{
+		PlayerLoop.Reset();
+		GameObject scene = new GameObject("Scene_Test");
+		scene.AddComponent<ZZScene>();
+		return scene.AddComponent<Handler>();
+	}
+
+	static GameObject Panel<T>(params string[] _children) where T : Component
+	{
+		GameObject panel = new GameObject("Panel");
+		foreach (string child in _children)
+		{
+			GameObject go = new GameObject(child);
+			go.transform.parent = panel.transform;
+			if (child.StartsWith("Label")) go.AddComponent<solvoLix.GUI.ZZGUIModifierLabel>();
+		}
+		panel.AddComponent<T>();
+		return panel;
+	}
+
+	[Fact]
+	public void BroadcastCallsOnlyTheMethodsTheReceiverDeclares()
+	{
+		StartScene();
+		Transform panel = Panel<ZZVRP_CenterUI_BlitzMenu>("Panel - BlitzInformation", "Panel - BlitzReady", "Panel - CharacterInfo").transform;
+		ZZScene.Instance.BroadCastViewMessage("ShowBlitzReady", new Hashtable());
+		Assert.True(panel.Find("Panel - BlitzReady").gameObject.activeSelf);
+		Assert.False(panel.Find("Panel - BlitzInformation").gameObject.activeSelf);
+		ZZScene.Instance.BroadCastViewMessage("HideCharacterInfo", new Hashtable());
+		Assert.True(panel.Find("Panel - CharacterInfo").gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void ButtonSendsItsHandlerWithTheIndexItsItemSet()
+	{
+		Handler handler = StartScene();
+		GameObject item = Panel<ZZVRP_GiftItem>("Label - Message", "Label - Value", "Button - Get");
+		GameObject button = item.transform.Find("Button - Get").gameObject;
+		button.AddComponent<ZZViewSender>().functionName = "OnClickGiftGet";
+		item.GetComponent<ZZVRP_GiftItem>().UpdateGiftItem(new GIFT_INFO { message = "Gold", value = 1500 }, 3);
+		button.GetComponent<ZZViewSender>().OnReceiveEvent(button);
+		Assert.Equal(new List<float> { 3 }, handler.values);
+		Assert.Equal("1,500", item.GetComponent<ZZVRP_GiftItem>().labels["Label - Value"].Text);
+	}
+
+	[Fact]
+	public void HOTweenMovesItsTargetWithEaseDelayYoyoAndOnComplete()
+	{
+		StartScene();
+		Transform target = new GameObject("Target").transform;
+		bool completed = false;
+		HOTween.To(target, 1f, new TweenParms().Prop("localPosition", new Vector3(10f, 0f, 0f)).Ease(EaseType.EaseInQuad)
+			.Delay(0.5f).Loops(2, LoopType.Yoyo).OnComplete(() => completed = true));
+		Scenes.Run(0.45f);
+		Assert.Equal(0f, target.localPosition.x);
+		Scenes.Run(0.5f);
+		Assert.InRange(target.localPosition.x, 2f, 3f);
+		Scenes.Run(0.5f);
+		Assert.InRange(target.localPosition.x, 9f, 10f);
+		Assert.False(completed);
+		Scenes.Run(1.1f);
+		Assert.True(completed);
+		Assert.Equal(0f, target.localPosition.x);
+	}
+
+	[Fact]
+	public void TweenerValueToSendsEachFrameUpToTheEndValue()
+	{
+		Handler handler = StartScene();
+		ZZTweener.ValueTo(handler.gameObject, 100f, 200f, 1f, "OnValue", 0.5f);
+		Scenes.Run(0.45f);
+		Assert.Empty(handler.values);
+		Scenes.Run(1.2f);
+		Assert.InRange(handler.values.Count, 28, 32);
+		Assert.True(handler.values.TrueForAll(_v => _v >= 100f && _v <= 200f));
+		Assert.Equal(200f, handler.values[handler.values.Count - 1]);
+		for (int i = 1; i < handler.values.Count; i++) Assert.True(handler.values[i] > handler.values[i - 1]);
+	}
+}
