@@ -75,7 +75,7 @@ public class ZZVA_Stage : ZZViewAnimation
         vrpDict["Anchor - Top UI_Stage"].SendMessage("InitStageGUI", _parameter);
         vrpDict["Panel - Tiles"].SendMessage("InitTiles", _parameter);
 
-        StartCoroutine(vrpDict["Anchor - Center UI_Stage"].gameObject.SendMessage("ShowGameStart", _parameter, -0f));
+        StartCoroutine(vrpDict["Anchor - Center UI_Stage"].gameObject.SendMessage("ShowGameStart", _parameter, _delay: 0f));
         StartCoroutine(currentThemeBG.SendMessage("ShowBG", _parameter, 2.6f));
         StartCoroutine(vrpDict["Panel - Tiles"].gameObject.SendMessage("ShowTiles", _parameter, 2.6f));
         StartCoroutine(vrpDict["Anchor - Top UI_Stage"].gameObject.SendMessage("ShowGameStart", _parameter, 2.6f));
