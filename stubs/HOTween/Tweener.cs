@@ -175,18 +175,13 @@ namespace Holoville.HOTween
 
 		public Sequence() { paused = true; }
 
-		public float Append(Tweener _tweener)
+		public void Append(Tweener _tweener)
 		{
 			HOTween.tweens.Remove(_tweener);
 			parts.Add(_tweener);
-			return 0f;
 		}
 
-		public float AppendInterval(float _interval)
-		{
-			parts.Add(_interval);
-			return 0f;
-		}
+		public void AppendInterval(float _interval) { parts.Add(_interval); }
 
 		public void AppendCallback(TweenDelegate.TweenCallback _callback) { parts.Add(_callback); }
 
