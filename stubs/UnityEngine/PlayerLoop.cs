@@ -31,7 +31,7 @@ namespace UnityEngine
 			foreach (GameObject go in Objects.ToArray())
 			{
 				go.isDestroyed = true;
-				go.components.ForEach(c => c.isDestroyed = true);
+				foreach (Component c in go.components) c.isDestroyed = true;	// so that cached components (ZZScene.Instance) read as null
 			}
 			Objects.Clear();
 			Coroutines.Clear();

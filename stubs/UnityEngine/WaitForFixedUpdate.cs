@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.WaitForFixedUpdate: resumes the coroutine at the next frame (the frame loop has no separate physics step).
+// Stand-in for UnityEngine.WaitForFixedUpdate: resumes the coroutine on the next frame.
 namespace UnityEngine
 {
 	public sealed class WaitForFixedUpdate : YieldInstruction {}
