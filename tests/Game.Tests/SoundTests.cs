@@ -18,22 +18,34 @@ public class SoundTests
 	}
 
 	[Fact]
-	public void OptionVolumesApplyAndComeBackFromPlayerPrefs()
+	public void OptionSliderVolumesApplyAndComeBackFromPlayerPrefs()
 	{
-		PlayerLoop.Reset();
-		ZZSoundManager.Instance.PlayBGM("ui_v1");
-		// ZZScene_BaseMenu: OnSliderChangeBGM, OnSliderChangeSE, then OnClickOptionClose keeps them
-		ZZSoundManager.Instance.SetVolumeBGM(0.25f);
-		ZZSoundManager.Instance.SetVolumeEffect(0.5f);
-		PlayerPrefs.SetFloat("bgmVolume", ZZSoundManager.Instance.currentBGMVolume);
-		PlayerPrefs.SetFloat("seVolume", ZZSoundManager.Instance.currentEffectVolume);
+		Scenes.Start("StageMenu");
+		GameObject scene = GameObject.Find("Scene_StageMenu");
+		scene.SendMessage("OnSliderChangeBGM", 0.25f);
+		scene.SendMessage("OnSliderChangeSE", 0.5f);
 		Assert.Equal(0.25f, ZZSoundManager.Instance.GetComponent<AudioSource>().volume);
+		scene.SendMessage("OnClickOptionClose");
 
-		PlayerLoop.Reset();
-		ZZSoundManager.Instance.PlayBGM("ui_v1");
-		Assert.Equal(0.25f, ZZSoundManager.Instance.GetComponent<AudioSource>().volume);
+		Scenes.Start("ModeSelect");
+		Scenes.Run(Scenes.Frame);
+		AudioSource bgm = ZZSoundManager.Instance.GetComponent<AudioSource>();
+		Assert.Equal("ui_v1", bgm.clip.name);
+		Assert.Equal(0.25f, bgm.volume);
 		Assert.Equal(0.5f, ZZSoundManager.Instance.currentEffectVolume);
 		PlayerPrefs.DeleteAll();
+	}
+
+	[Fact]
+	public void TestFMODLoopingEffectStartsAndStopEffectStopsIt()
+	{
+		Scenes.Start("TestFMOD");
+		GameObject scene = GameObject.Find("Scene_TestFMOD");
+		FMOD_StudioSystem.instance.playing.Clear();
+		scene.SendMessage("OnClickTestSE03");
+		Assert.Single(FMOD_StudioSystem.instance.playing);
+		scene.SendMessage("OnClickTestSE04");
+		Assert.Empty(FMOD_StudioSystem.instance.playing);
 	}
 
 	[Fact]
