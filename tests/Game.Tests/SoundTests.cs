@@ -33,7 +33,8 @@ public class SoundTests
 		Assert.Equal("ui_v1", bgm.clip.name);
 		Assert.Equal(0.25f, bgm.volume);
 		Assert.Equal(0.5f, ZZSoundManager.Instance.currentEffectVolume);
-		PlayerPrefs.DeleteAll();
+		PlayerPrefs.SetFloat("bgmVolume", 1f);
+		PlayerPrefs.SetFloat("seVolume", 1f);
 	}
 
 	[Fact]
