@@ -243,8 +243,19 @@ public class ZZDP_Game
 		observer.GainTotalStar(GainTotalStar);
 	}
 
+	// 튜토리얼 중에는 씬을 옮기는 대신 불린다: 진행을 기기에 남기고, 새 구간이 진행되는 씬으로 간다
+	static readonly Dictionary<string, string> tutorialScenes = new Dictionary<string, string>
+	{
+		{ "StageSelect", "StageMenu" }, { "NextStage", "StageMenu" }, { "StageTutorialEnd", "StageMenu" },
+		{ "StagePlay", "Stage" }, { "StageItemPlay", "Stage" },
+		{ "BlitzPlay", "Blitz" }, { "BlitzPlayCharacterChange", "Blitz" },
+	};
+
 	public void StoreTutorialData()
 	{
+		string scene;
+		if (tutorialScenes.TryGetValue(CurrentTutorialSection, out scene) && Application.loadedLevelName != scene)
+			Application.LoadLevel(scene);
 		PlayerPrefs.SetInt("SawTutorialStage", SawTutorialStage ? 1 : 0);
 		PlayerPrefs.SetInt("SawTutorialBlitz", SawTutorialBlitz ? 1 : 0);
 		PlayerPrefs.SetInt("IsBlitzModeOpened", IsBlitzModeOpened ? 1 : 0);

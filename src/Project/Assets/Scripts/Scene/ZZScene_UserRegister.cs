@@ -7,7 +7,8 @@ using solvoLix.Network.WebIO;
 using Packet.Web;
 using NtUniSdk.Unity3d;
 
-// 로그인 씬 (UserRegister, Title): SDK 로그인 → 서버 로그인 (처음 온 유저는 가입 후 다시 로그인) → ModeSelect
+// 로그인 씬 (UserRegister, Title): SDK 로그인 → 서버 로그인 (처음 온 유저는 가입 후 다시 로그인)
+// → 스테이지 진행 랭킹 → ModeSelect. 받은 것은 ZZDP_ReceivedServer 에 둔다.
 public class ZZScene_UserRegister : ZZScene
 {
 	void Start()
@@ -45,9 +46,23 @@ public class ZZScene_UserRegister : ZZScene
 			ZZNetManager.instance.Request(ZZJsonProtocol.ToString(register), register.RestApiString(), ResponseRegister, 5f, true);
 			return;
 		}
-		ZZGlobalSingletonData<ZZDP_ReceivedServer>.Instance.LoginPacket = packet;
-		ZZGlobalSingletonData<ZZDP_ReceivedServer>.Instance.SauthVerify = packet.sauthVerify;
+		ZZDP_ReceivedServer received = ZZGlobalSingletonData<ZZDP_ReceivedServer>.Instance;
+		received.LoginPacket = packet;
+		received.SauthVerify = packet.sauthVerify;
+		received.SeasonInfo = packet.seasonInfo;
+		received.SeasonRewardInfo = packet.seasonRewardInfo;
+		received.DownloadedResource = new AssetBundle();
 		ZZGlobalSingletonData<ZZDP_Game>.Instance.IsGameInit = false;
+
+		REQ_STAGE_PROGRESS progress = new REQ_STAGE_PROGRESS();
+		progress.uid = GameDefine.GetAID();
+		progress.count = 20;
+		ZZNetManager.instance.Request(ZZJsonProtocol.ToString(progress), progress.RestApiString(), ResponseStageProgress, 5f, true);
+	}
+
+	void ResponseStageProgress(ZZWebRequest _req, ZZWebResponse _res)
+	{
+		ZZGlobalSingletonData<ZZDP_ReceivedServer>.Instance.StoryModeRanking = ZZJsonProtocol.ToObject<ACK_STAGE_PROGRESS>(_res._txt).players;
 		LoadSceneWithDelay("ModeSelect", 0f);
 	}
 
