@@ -1,5 +1,5 @@
 // The player: starts the server stand-in (unless GAME_SERVER_URL is set) and the game at Logo (or the scene named), runs frames in real time and, between them,
-// the typed lines: "<Handler> [int|text]", "wait SECONDS", "quit".
+// the typed lines: "<Handler> [int|text]", "tile X Y", "wait SECONDS", "quit".
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -61,7 +61,13 @@ public static class Program
 			return _waitUntil;
 		}
 		object argument = null;
-		if (words.Length > 1) argument = int.TryParse(words[1], out int number) ? number : (object)words[1];
+		if (words[0] == "tile")	// a touched tile, as ZZTileChecker.ProcessClickTile(Point2D) passes it on
+		{
+			string[] xy = words[1].Split(' ');
+			words[0] = "OnClickTile";
+			argument = new solvoLix.Definition.Type.ButtonClickParameter { parameter = new System.Collections.Hashtable { { "x", int.Parse(xy[0]) }, { "y", int.Parse(xy[1]) } }, buttonObject = sceneObject };
+		}
+		else if (words.Length > 1) argument = int.TryParse(words[1], out int number) ? number : (object)words[1];
 		sceneObject.SendMessage(words[0], argument);
 		return _waitUntil;
 	}

@@ -44,6 +44,8 @@ namespace UnityEngine
 		{
 			MethodInfo method = FindMethod(GetType(), _methodName);
 			if (method == null) return false;
+			if (_value != null && method.GetParameters().Length == 1 && !method.GetParameters()[0].ParameterType.IsInstanceOfType(_value))	// an overload for the value's type
+				method = GetType().GetMethod(_methodName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { _value.GetType() }, null) ?? method;
 			ParameterInfo[] parameters = method.GetParameters();
 			object[] args = new object[parameters.Length];
 			if (parameters.Length == 1)
