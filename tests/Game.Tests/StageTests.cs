@@ -67,4 +67,73 @@ public class StageTests
 		Assert.Equal((int)StageGrade.Three, record.grade);
 		Assert.Equal(Game.Score, record.highScore);
 	}
+
+	[Fact]
+	public async Task AWrongPairCostsAMoveAndTheLastMoveOffersAContinueThatAddsMoves()
+	{
+		await Enter("stage-moves", 9);	// stage10: NormalTurn, counted in moves
+		ZZDP_Stage stage = Game.GetCurrentStage();
+		var row = stage.Tiles.TileTable[5];
+		int a = row.FindIndex(t => t.Type != ZZDP_Stage.EmptyTile), b = row.FindIndex(t => t.Type != ZZDP_Stage.EmptyTile && t.Type != row[a].Type);
+		float moves = stage.StageCount;
+		Tile(a, 5);
+		Tile(b, 5);
+		Assert.Equal(moves - 1, stage.StageCount);
+		Assert.Equal(1, stage.MissCount);
+		stage.StageCount = 1;
+		Tile(a, 5);
+		Scenes.Run(0.1f);
+		Assert.Equal(StageGrade.Zero, stage.CurrentGrade);	// ProcessStageResult offers the continue (ShowGameContinue)
+		GameObject.Find("Scene_Stage").SendMessage("OnClickContinueYes", null);
+		await Scenes.RunUntil(() => stage.StageCount > 0);
+		Assert.Equal(GameDefine.ContinueIncreaseCount, stage.StageCount);
+		Assert.Equal(Server.StartCash - GameDefine.ContinueCosumeCash, server.Users["stage-moves"].state.cash);
+	}
+
+	[Fact]
+	public async Task OutOfTimeAPaidContinueAddsTimeAndAnUnpaidOneIsRefused()
+	{
+		await Enter("stage-time", 0);
+		GameObject scene = GameObject.Find("Scene_Stage");
+		Game.TimeRemaining = 0.05f;
+		Scenes.Run(0.3f);
+		float left = Game.TimeRemaining;
+		scene.SendMessage("OnClickContinueYes", null);
+		await Scenes.RunUntil(() => Game.TimeRemaining > left);
+		Assert.Equal(left + GameDefine.ContinueIncreaseTime, Game.TimeRemaining);
+		scene.SendMessage("OnCallCompleteContinueAnim", null);	// the continue animation's end restarts the timer
+		Scenes.Run(1f);
+		Assert.True(Game.TimeRemaining < left + GameDefine.ContinueIncreaseTime - 0.9f);
+		Game.Cash = server.Users["stage-time"].state.cash = GameDefine.ContinueCosumeCash - 1;
+		scene.SendMessage("OnClickContinueYes", null);
+		Scenes.Run(0.5f);
+		Assert.Equal(1, Game.GetCurrentStage().ContinueCount);
+		Assert.Equal(GameDefine.ContinueCosumeCash - 1, Game.Cash);
+	}
+
+	[Fact]
+	public async Task TheShuffleItemUsesItsCountAndKeepsTheTiles()
+	{
+		await Enter("stage-shuffle", 0);
+		Game.ItemComboBonusCount = 1;
+		var tiles = Game.GetCurrentStage().Tiles.TileTable;
+		var before = tiles.SelectMany(r => r.Select(t => t.Type)).OrderBy(t => t).ToList();
+		GameObject.Find("Scene_Stage").SendMessage("OnClickItemShuffle", null);
+		Assert.Equal(0, Game.ItemComboBonusCount);
+		Assert.Equal(before, tiles.SelectMany(r => r.Select(t => t.Type)).OrderBy(t => t).ToList());
+	}
+
+	[Fact]
+	public async Task PauseStopsTheTimerAndResumeStartsIt()
+	{
+		await Enter("stage-pause", 0);
+		GameObject scene = GameObject.Find("Scene_Stage");
+		scene.SendMessage("OnClickPause", null);
+		float left = Game.TimeRemaining;
+		Scenes.Run(1f);
+		Assert.Equal(left, Game.TimeRemaining);
+		scene.SendMessage("OnClickPauseResume", null);
+		Scenes.Run(1f);
+		Assert.True(Game.TimeRemaining < left - 0.9f);
+	}
 }
