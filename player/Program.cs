@@ -1,5 +1,5 @@
 // The player: starts the server stand-in (unless GAME_SERVER_URL is set) and the game at Logo (or the scene named), runs frames in real time and, between them,
-// the typed lines: "<Handler> [int|text]", "tile X Y", "wait SECONDS", "quit".
+// the typed lines: "<Handler> [int|float|text]", "tile X Y", "wait SECONDS", "quit".
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -67,7 +67,7 @@ public static class Program
 			words[0] = "OnClickTile";
 			argument = new solvoLix.Definition.Type.ButtonClickParameter { parameter = new System.Collections.Hashtable { { "x", int.Parse(xy[0]) }, { "y", int.Parse(xy[1]) } }, buttonObject = sceneObject };
 		}
-		else if (words.Length > 1) argument = int.TryParse(words[1], out int number) ? number : (object)words[1];
+		else if (words.Length > 1) argument = int.TryParse(words[1], out int number) ? number : float.TryParse(words[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float value) ? value : (object)words[1];
 		sceneObject.SendMessage(words[0], argument);
 		return _waitUntil;
 	}
