@@ -16,15 +16,17 @@ public class StageTests
 
 	static ZZDP_Game Game { get { return ZZGlobalSingletonData<ZZDP_Game>.Instance; } }
 
-	// Logs in _uin and starts stage _stage of theme 1 as StageSelect sets it, until the timer runs.
+	// Logs in _uin and enters stage _stage of theme01 from StageMenu (REQ_STAGE_ENTER), until the timer runs.
 	static async Task Enter(string _uin, int _stage)
 	{
 		await Scenes.LogIn(server, _uin, true);
 		PlayerPrefs.SetInt("StageTimedModeTutorial", 1);
-		Game.Init();
-		Game.LoadTheme(1);
-		Game.CurrentStageIndex = Game.LastSelectStageIndex = _stage;
-		Application.LoadLevel("Stage");
+		GameObject.Find("Scene_ModeSelect").SendMessage("OnClickStageMode", null);
+		await Scenes.RunUntil(() => Application.loadedLevelName == "StageMenu");
+		Scenes.Run(0.1f);
+		GameObject.Find("Scene_StageMenu").SendMessage("OnClickStageItem", _stage);
+		GameObject.Find("Scene_StageMenu").SendMessage("OnClickStageStartOK", null);
+		await Scenes.RunUntil(() => Application.loadedLevelName == "Stage");
 		Scenes.Run(3.5f);
 	}
 
