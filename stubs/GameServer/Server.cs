@@ -33,6 +33,7 @@ namespace GameServer
 		readonly HttpListener listener = new HttpListener();
 		readonly JArray pets;
 		readonly JArray petexp;
+		readonly JArray quests;
 		readonly Random random = new Random();
 
 		// Starts on a free loopback port; Address is "http://127.0.0.1:PORT/".
@@ -51,6 +52,7 @@ namespace GameServer
 			JToken data = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "ZZDataContainer_163.prefab")))["ZZDataContainer_163"];
 			pets = (JArray)data["pets"];
 			petexp = data["petexp"] as JArray;
+			quests = data["mainquest_stage"] as JArray ?? new JArray();
 			listener.Prefixes.Add(Address);
 			listener.Start();
 			Thread thread = new Thread(Serve);
@@ -317,6 +319,10 @@ namespace GameServer
 			record.highScore = Math.Max(record.highScore, _req.score);
 			s.gold += Math.Max(0, _req.incGold);
 			s.stageHighClearIndex = Math.Max(s.stageHighClearIndex, _req.stageIndex);
+			// 새로 끝낸 퀘스트의 보상 (클라이언트도 ZZDP_Quest.ProcessRewards 로 더한다)
+			foreach (JToken quest in quests.Where(q => (_req.doneQuests ?? new int[0]).Contains((int)q["questID"]) && !s.doneQuests.Contains((int)q["questID"])))
+				if ((string)quest["rwd01_type"] == "gold") s.gold += (int)quest["rwd01_value"];
+				else if ((string)quest["rwd01_type"] == "cash") s.cash += (int)quest["rwd01_value"];
 			s.doneQuests = s.doneQuests.Union(_req.doneQuests ?? new int[0]).ToArray();
 			s.accGoldFromStage += Math.Max(0, _req.incGold);
 			s.accStagePlay++;

@@ -68,6 +68,7 @@ public class StageTests
 		STAGE_RECORD record = server.Users["stage-clear"].stages.Single();
 		Assert.Equal((int)StageGrade.Three, record.grade);
 		Assert.Equal(Game.Score, record.highScore);
+		Assert.Equal(Game.Gold + Game.StageGold, server.Users["stage-clear"].state.gold);	// the rewards of the completed quests on both sides
 	}
 
 	[Fact]
