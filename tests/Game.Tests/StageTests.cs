@@ -84,9 +84,9 @@ public class StageTests
 		Assert.Equal(moves - 1, stage.StageCount);
 		Assert.Equal(1, stage.MissCount);
 		stage.StageCount = 1;
+		int failed = Game.FaildStageCount;
 		Tile(a, 5);
-		Scenes.Run(0.1f);
-		Assert.Equal(StageGrade.Zero, stage.CurrentGrade);	// ProcessStageResult offers the continue (ShowGameContinue)
+		Assert.Equal(failed + 1, Game.FaildStageCount);	// ProcessGameOver: no continue yet, so ProcessStageResult offers one
 		GameObject.Find("Scene_Stage").SendMessage("OnClickContinueYes", null);
 		await Scenes.RunUntil(() => stage.StageCount > 0);
 		Assert.Equal(GameDefine.ContinueIncreaseCount, stage.StageCount);
@@ -99,7 +99,9 @@ public class StageTests
 		await Enter("stage-time", 0);
 		GameObject scene = GameObject.Find("Scene_Stage");
 		Game.TimeRemaining = 0.05f;
+		int failed = Game.FaildStageCount;
 		Scenes.Run(0.3f);
+		Assert.Equal(failed + 1, Game.FaildStageCount);
 		float left = Game.TimeRemaining;
 		scene.SendMessage("OnClickContinueYes", null);
 		await Scenes.RunUntil(() => Game.TimeRemaining > left);
