@@ -121,11 +121,11 @@ public class StageTests
 	{
 		await Enter("stage-shuffle", 0);
 		Game.ItemComboBonusCount = 1;
-		var tiles = Game.GetCurrentStage().Tiles.TileTable;
-		var before = tiles.SelectMany(r => r.Select(t => t.Type)).OrderBy(t => t).ToList();
+		Func<string> types = () => string.Join(",", Game.GetCurrentStage().Tiles.TileTable.SelectMany(r => r.Select(t => t.Type)).OrderBy(t => t));
+		string before = types();
 		GameObject.Find("Scene_Stage").SendMessage("OnClickItemShuffle", null);
 		Assert.Equal(0, Game.ItemComboBonusCount);
-		Assert.Equal(before, tiles.SelectMany(r => r.Select(t => t.Type)).OrderBy(t => t).ToList());
+		Assert.Equal(before, types());
 	}
 
 	[Fact]
