@@ -6,6 +6,13 @@ public class tk2dUIItem : MonoBehaviour
 {
 	public event Action<tk2dUIItem> OnDownUIItem;
 	public event Action<tk2dUIItem> OnReleaseUIItem;
+
+	// A touch on the button, as the host's input gives it: down, then release.
+	public void Press()
+	{
+		OnDownUIItem?.Invoke(this);
+		OnReleaseUIItem?.Invoke(this);
+	}
 }
 
 public class tk2dUIScrollableArea : MonoBehaviour

@@ -55,9 +55,12 @@ public class ViewTests
 		Handler handler = StartScene();
 		GameObject item = Panel<ZZVRP_GiftItem>("Label - Message", "Label - Value", "Button - Get");
 		GameObject button = item.transform.Find("Button - Get").gameObject;
+		tk2dUIItem press = button.AddComponent<tk2dUIItem>();
+		button.AddComponent<solvoLix.GUI.ZZTk2dGUIEventSenderButtonClick>();
 		button.AddComponent<ZZViewSender>().functionName = "OnClickGiftGet";
 		item.GetComponent<ZZVRP_GiftItem>().UpdateGiftItem(new GIFT_INFO { message = "Gold", value = 1500 }, 3);
-		button.GetComponent<ZZViewSender>().OnReceiveEvent(button);
+		PlayerLoop.Step(Scenes.Frame);
+		press.Press();
 		Assert.Equal(new List<float> { 3 }, handler.values);
 		Assert.Equal("1,500", item.GetComponent<ZZVRP_GiftItem>().labels["Label - Value"].Text);
 	}
