@@ -33,6 +33,7 @@ namespace GameServer
 		readonly HttpListener listener = new HttpListener();
 		readonly JArray pets;
 		readonly JArray petexp;
+		readonly JArray rewards;
 		readonly Random random = new Random();
 
 		// Starts on a free loopback port; Address is "http://127.0.0.1:PORT/".
@@ -51,6 +52,7 @@ namespace GameServer
 			JToken data = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "ZZDataContainer_163.prefab")))["ZZDataContainer_163"];
 			pets = (JArray)data["pets"];
 			petexp = data["petexp"] as JArray;
+			rewards = data["reward"] as JArray ?? new JArray();
 			listener.Prefixes.Add(Address);
 			listener.Start();
 			Thread thread = new Thread(Serve);
@@ -170,7 +172,8 @@ namespace GameServer
 				return new ACK_STAGE_PROGRESS { result = Ok, players = Page(Progress(), _req) };
 			case "RequestStageProgressMyInfo":
 				PROGRESS_INFO mine = Progress().First(p => p.uid == user.uid);
-				return new ACK_STAGE_PROGRESS_MY_INFO { result = Ok, ranking = mine.ranking, player = mine };
+				// the client numbers the pages from 0 (ranking = offset + position) and looks itself up by that number
+				return new ACK_STAGE_PROGRESS_MY_INFO { result = Ok, ranking = mine.ranking - 1, player = mine };
 			case "RequestInfiniteLobby":
 				INFINITE_INFO[] all = InfiniteRanking();
 				int myRank = Array.FindIndex(all, e => e.uid == user.uid);
@@ -180,6 +183,13 @@ namespace GameServer
 			case "RequestInfiniteResult":
 				return InfiniteResult(user, _req.ToObject<REQ_INFINITE_RESULT>());
 			case "RequestGiftAll":
+				// the Blitz total-score rewards (reward table, shown by the reward panel) reached and not yet given come as gifts
+				foreach (JToken r in rewards.Where(r => (int)r["totalScore"] <= s.accInfiniteScore && !s.rewards.Contains((int)r["rewardID"])))
+				{
+					s.rewards = s.rewards.Append((int)r["rewardID"]).ToArray();
+					int code = Array.IndexOf(new[] { "cash", "gold", "stg_stm", "infi_stm", "pet" }, (string)r["rwd01_type"]);
+					user.gifts.Add(new GIFT_INFO { uid = user.uid, _id = Guid.NewGuid().ToString("N"), message = (string)r["rewardName"], code = code, value = int.Parse((string)r[code == 4 ? "rwd01_name" : "rwd01_value"]) });
+				}
 				return new ACK_GIFT_ALL { result = Ok, gifts = user.gifts.ToArray() };
 			case "RequestGiftApply":
 				return ApplyGift(user, (string)_req["_id"]);
@@ -300,11 +310,10 @@ namespace GameServer
 			JToken row = target == null ? null : Row(target.id);
 			int[] uids = { _req.evolutionChara, _req.offeringChara1, _req.offeringChara2 };
 			if (row == null || (int)row["evolution"] == 0 || Row((int)row["evolution"]) == null || uids.Distinct().Count() < 3 || uids.Any(uid => _user.Pet(uid) == null)) return Result(Failed);
-			_user.pets.RemoveAll(p => uids.Contains(p.uid));
-			CHARACTER_ELEMENT evolved = Add(_user, (int)row["evolution"]);
-			int[] party = _user.state.partyMembers;
-			if (party != null) _user.state.partyMembers = party.Select(uid => uid == target.uid ? evolved.uid : uid).ToArray();
-			return new ACK_CHARACTER_EVOLUTION { result = Ok, character = evolved };
+			// the target evolves in place (same uid: the client swaps its party slot by uid), the two offerings are consumed
+			_user.pets.RemoveAll(p => p != target && uids.Contains(p.uid));
+			target.id = (int)row["evolution"];
+			return new ACK_CHARACTER_EVOLUTION { result = Ok, character = target };
 		}
 
 		object StageComplete(User _user, REQ_STAGE_COMPLETE _req)

@@ -49,7 +49,12 @@ namespace UnityEngine
 			if (parameters.Length == 1)
 			{
 				Type pt = parameters[0].ParameterType;
-				if (_value != null && !pt.IsInstanceOfType(_value)) return false;
+				if (_value != null && !pt.IsInstanceOfType(_value))
+				{
+					// an overload taking the value's type (OnClickStageItem(GameObject) / OnClickStageItem(int))
+					method = Array.Find(GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance), m => m.Name == _methodName && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.IsInstanceOfType(_value));
+					if (method == null) return false;
+				}
 				args[0] = _value ?? (parameters[0].HasDefaultValue ? parameters[0].DefaultValue : pt.IsValueType ? Activator.CreateInstance(pt) : null);
 			}
 			try

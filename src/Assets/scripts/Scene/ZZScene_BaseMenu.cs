@@ -2106,8 +2106,8 @@ public class ZZScene_BaseMenu : MonoBehaviour
 	{	
 		REQ_CHARACTER_EVOLUTION packet = new REQ_CHARACTER_EVOLUTION();
 		packet.uid = GameDefine.GetAID();
-		packet.offeringChara1 = selectedEvolutionPets[0].Uid;
-		packet.offeringChara2 = selectedEvolutionPets[1].Uid;
+		packet.offeringChara1 = selectedEvolutionPets[1].Uid;
+		packet.offeringChara2 = selectedEvolutionPets[2].Uid;
 		packet.evolutionChara = ZZGlobalSingletonData<ZZDP_Game>.Instance.TargetMenuPet.Uid;
 		string json_str = ZZJsonProtocol.ToString(packet);
 		ZZNetManager.instance.Request(json_str, packet.RestApiString(), ResponseCharaEvolution, 5, true);
@@ -2400,7 +2400,7 @@ public class ZZScene_BaseMenu : MonoBehaviour
 	{
 		if(_res.success)
 		{			
-			ACK_GACHA_CHARACTER packet = ZZJsonProtocol.ToObject<ACK_GACHA_CHARACTER>(_res._txt);
+			ACK_PURCHASE_GOLD packet = ZZJsonProtocol.ToObject<ACK_PURCHASE_GOLD>(_res._txt);
 			
 			int result = packet.result;
 			switch(result)
