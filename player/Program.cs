@@ -1,5 +1,5 @@
 // The player: starts the server stand-in (unless GAME_SERVER_URL is set) and the game at Logo (or the scene named), runs frames in real time and, between them,
-// the typed lines: "<Handler> [int|text]", "wait SECONDS", "quit".
+// the typed lines: "<Handler> [int|float|text]", "wait SECONDS", "quit".
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -61,7 +61,7 @@ public static class Program
 			return _waitUntil;
 		}
 		object argument = null;
-		if (words.Length > 1) argument = int.TryParse(words[1], out int number) ? number : (object)words[1];
+		if (words.Length > 1) argument = int.TryParse(words[1], out int number) ? number : float.TryParse(words[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float real) ? real : (object)words[1];
 		sceneObject.SendMessage(words[0], argument);
 		return _waitUntil;
 	}
