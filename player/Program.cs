@@ -54,7 +54,7 @@ public static class Program
 		case "wait":
 			return Time.realtimeSinceStartup + float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture);
 		}
-		GameObject sceneObject = GameObject.Find("Scene_" + Application.loadedLevelName);
+		solvoLix.Scene.ZZScene sceneObject = solvoLix.Scene.ZZScene.Instance;
 		if (sceneObject == null)
 		{
 			Console.WriteLine("Player: no scene object to send " + words[0] + " to");

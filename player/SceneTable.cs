@@ -1,5 +1,6 @@
-// The scenes of the game as the Unity project places them: each scene has one object, named Scene_<SceneName>,
-// holding the scene's controllers. Scenes themselves (views, art) are not written.
+// The scenes of the game as the Unity project places them: each scene has one object holding the scene's controllers,
+// named after the first one (Scene_StageSelect for ZZScene_StageSelect), as the SDK's callback module names show.
+// Scenes themselves (views, art) are not written.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -27,7 +28,7 @@ public static class SceneTable
 			Console.WriteLine("Player: no scene named " + _sceneName);
 			return;
 		}
-		GameObject sceneObject = new GameObject("Scene_" + _sceneName);
+		GameObject sceneObject = new GameObject(controllers[0].Replace("ZZScene_", "Scene_"));
 		sceneObject.SetActive(false);
 		foreach (string controller in controllers)
 		{

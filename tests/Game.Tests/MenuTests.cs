@@ -47,7 +47,7 @@ public class MenuTests
 	// Sends the handler to the scene object, as a tapped button does.
 	static void Tap(string _handler, object _value = null)
 	{
-		GameObject.Find("Scene_" + Application.loadedLevelName).SendMessage(_handler, _value);
+		solvoLix.Scene.ZZScene.Instance.SendMessage(_handler, _value);
 	}
 
 	static void AddPets(User _user, int _count)
@@ -206,7 +206,7 @@ public class MenuTests
 	{
 		ZZDP_Game game = await StageMenu("menu-cash");
 		User user = server.Users["menu-cash"];
-		PurchaseProbe probe = GameObject.Find("Scene_StageMenu").AddComponent<PurchaseProbe>();
+		PurchaseProbe probe = GameObject.Find("Scene_StageSelect").AddComponent<PurchaseProbe>();
 		Tap("OnClickCashPurchase", 0);
 		Tap("OnClickCashPurchaseConfirm");
 		await Scenes.RunUntil(() => probe.failed);

@@ -21,7 +21,7 @@ public class SoundTests
 	public void OptionSliderVolumesApplyAndComeBackFromPlayerPrefs()
 	{
 		Scenes.Start("StageMenu");
-		GameObject scene = GameObject.Find("Scene_StageMenu");
+		GameObject scene = GameObject.Find("Scene_StageSelect");
 		scene.SendMessage("OnSliderChangeBGM", 0.25f);
 		scene.SendMessage("OnSliderChangeSE", 0.5f);
 		Assert.Equal(0.25f, ZZSoundManager.Instance.GetComponent<AudioSource>().volume);

@@ -101,7 +101,7 @@ public class ZZScene_StageSelect : ZZScene
 		dpGame.Player.StageStartElapseTime = Time.realtimeSinceStartup;
 		
 		// 스폰서 SDK
-		NtUniSdk.Unity3d.SdkU3d.setCallbackModule("Scene_StageMenu");
+		NtUniSdk.Unity3d.SdkU3d.setCallbackModule("Scene_StageSelect");
 		NtUniSdk.Unity3d.SdkU3d.ntIsDarenUpdated();
 		
 		StartCoroutine(this.UpdateStaminaView());
