@@ -11,13 +11,16 @@ public class BlitzTests
 	static readonly Server server = Server.Start();
 	static ZZDP_Game game { get { return ZZGlobalSingletonData<ZZDP_Game>.Instance; } }
 
-	// Log in, Blitz mode, OnClickBlitzReady: one Blitz stamina is spent and Blitz starts.
+	// Log in, Blitz mode, a shown friend's leader as helper, OnClickBlitzReady: one Blitz stamina is spent and Blitz starts.
 	static async Task<User> EnterBlitz(string _uin)
 	{
 		await Scenes.LogIn(server, _uin, true);
 		Scenes.Run(0.1f);
 		GameObject.Find("Scene_ModeSelect").SendMessage("OnClickBlitzMode", null);
 		await Scenes.RunUntil(() => Application.loadedLevelName == "BlitzMenu");
+		ZZDP_Friends friends = game.Player.GameFriends;
+		friends.GetShowSelectFriendList();	// as ZZVRP_BlitzFriendSelect does on ShowSelectFriend (views are not placed)
+		if (friends.CurrentShowFriends.Count > 0) GameObject.Find("Scene_BlitzMenu").SendMessage("OnClickSelectedFriendIndex", 0);
 		User user = server.Users[_uin];
 		int stamina = user.state.infiniteStamina;
 		GameObject.Find("Scene_BlitzMenu").SendMessage("OnClickBlitzReady", null);
@@ -52,7 +55,9 @@ public class BlitzTests
 	[Fact]
 	public async Task MatchingPairsDamagesTheEnemyAndAKillScoresAndSpawnsTheNext()
 	{
+		await Scenes.LogIn(server, "blitz-helper");
 		await EnterBlitz("blitz-match");
+		Assert.Equal(server.Users["blitz-helper"].Leader().id, game.Player.EquipPets[3].IDNumber);
 		ZZDP_BlitzStage stage = game.BlitzStage;
 		float attack = stage.CalculateCurrentAttack();
 		MatchPair();
@@ -90,5 +95,8 @@ public class BlitzTests
 		await Scenes.RunUntil(() => game.Gold == user.state.gold);
 		GameObject.Find("Scene_Blitz").SendMessage("OnClickBlitzGameOverHome", null);
 		await Scenes.RunUntil(() => Application.loadedLevelName == "BlitzMenu");
+		Scenes.Run(0.1f);
+		GameObject.Find("Scene_BlitzMenu").SendMessage("OnClickButtonNextRanking", null);
+		await Scenes.RunUntil(() => ZZGlobalSingletonData<ZZDP_ReceivedServer>.Instance.InfinityTireRanking?.rankings[0].uid == "blitz-end");
 	}
 }
