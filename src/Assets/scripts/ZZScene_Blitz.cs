@@ -13,6 +13,7 @@ public class ZZScene_Blitz : ZZScene
 {
 	private bool isPaused;
 	private bool isGameOver;
+	private bool isTimeAlert;
 	private int gainExp;
 
 	IEnumerator Start()
@@ -61,6 +62,13 @@ public class ZZScene_Blitz : ZZScene
 			dpGame.TimeRemaining -= Time.deltaTime;
 			dpGame.BlitzStage.CurrentComboTime += Time.deltaTime;
 
+			//남은 10초 경고
+			if (!isTimeAlert && dpGame.TimeRemaining <= 10f)
+			{
+				isTimeAlert = true;
+				BroadCastViewMessage("ShowBlitzTimeAlert", new Hashtable());
+			}
+
 			//빈 칸에 예고한 타일을 놓고 다음 타일을 예고한다
 			spawnTime += Time.deltaTime;
 			if (spawnTime >= GameDefine.BlitzTileSpawnTime)
@@ -89,11 +97,12 @@ public class ZZScene_Blitz : ZZScene
 		}
 
 		ZZDP_TileEnemy enemy = dpStage.GetCurrentEnemy();
+		int killScore = dpStage.CalculateBlitzKillScore(dpStage.CurrentWave, enemy, enemy.MaxHp);
 		Hashtable param = new Hashtable();
 		param.Add("preTotalScore", dpGame.Score);
-		dpGame.Score += dpStage.CalculateBlitzKillScore(dpStage.CurrentWave, enemy, enemy.MaxHp);
+		dpGame.Score += killScore;
 		param.Add("totalScore", dpGame.Score);
-		param.Add("score", dpGame.Score - (int)param["preTotalScore"]);
+		param.Add("score", killScore);
 		dpGame.StageGold += dpStage.CalculateBlitzKillGold(enemy);
 		gainExp += dpStage.CalculateBlitzKillExp(enemy);
 
