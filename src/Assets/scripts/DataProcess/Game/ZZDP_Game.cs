@@ -63,7 +63,7 @@ public class ZZDP_Game
 	public bool IsTimeStop;
 	public bool StageClear;
 	public int BonusScore;
-	public float BonusScoreModifier = 1f;
+	public float BonusScoreModifier;
 	public float AttackModifier = 1f;
 	public float ExtraAttackModifier = 1f;
 	public float MaxComboTimeModifier;
@@ -222,7 +222,7 @@ public class ZZDP_Game
 		StageClear = false;
 		IsTimeStop = false;
 		IsBlitzFeverMode = false;
-		BonusScoreModifier = 1f;
+		BonusScoreModifier = 0f;
 		AttackModifier = 1f;
 		ExtraAttackModifier = 1f;
 		MaxComboTimeModifier = 0f;
