@@ -54,7 +54,7 @@ public static class Program
 		case "wait":
 			return Time.realtimeSinceStartup + float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture);
 		}
-		GameObject sceneObject = GameObject.Find("Scene_" + Application.loadedLevelName);
+		solvoLix.Scene.ZZScene sceneObject = solvoLix.Scene.ZZScene.Instance;
 		if (sceneObject == null)
 		{
 			Console.WriteLine("Player: no scene object to send " + words[0] + " to");
@@ -65,9 +65,9 @@ public static class Program
 		{
 			string[] xy = words[1].Split(' ');
 			words[0] = "OnClickTile";
-			argument = new solvoLix.Definition.Type.ButtonClickParameter { parameter = new System.Collections.Hashtable { { "x", int.Parse(xy[0]) }, { "y", int.Parse(xy[1]) } }, buttonObject = sceneObject };
+			argument = new solvoLix.Definition.Type.ButtonClickParameter { parameter = new System.Collections.Hashtable { { "x", int.Parse(xy[0]) }, { "y", int.Parse(xy[1]) } }, buttonObject = sceneObject.gameObject };
 		}
-		else if (words.Length > 1) argument = int.TryParse(words[1], out int number) ? number : float.TryParse(words[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float value) ? value : (object)words[1];
+		else if (words.Length > 1) argument = int.TryParse(words[1], out int number) ? number : float.TryParse(words[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float real) ? real : (object)words[1];
 		sceneObject.SendMessage(words[0], argument);
 		return _waitUntil;
 	}

@@ -44,14 +44,17 @@ namespace UnityEngine
 		{
 			MethodInfo method = FindMethod(GetType(), _methodName);
 			if (method == null) return false;
-			if (_value != null && method.GetParameters().Length == 1 && !method.GetParameters()[0].ParameterType.IsInstanceOfType(_value))	// an overload for the value's type
-				method = GetType().GetMethod(_methodName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { _value.GetType() }, null) ?? method;
 			ParameterInfo[] parameters = method.GetParameters();
 			object[] args = new object[parameters.Length];
 			if (parameters.Length == 1)
 			{
 				Type pt = parameters[0].ParameterType;
-				if (_value != null && !pt.IsInstanceOfType(_value)) return false;
+				if (_value != null && !pt.IsInstanceOfType(_value))
+				{
+					// an overload taking the value's type (OnClickStageItem(GameObject) / OnClickStageItem(int))
+					method = Array.Find(GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance), m => m.Name == _methodName && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.IsInstanceOfType(_value));
+					if (method == null) return false;
+				}
 				args[0] = _value ?? (parameters[0].HasDefaultValue ? parameters[0].DefaultValue : pt.IsValueType ? Activator.CreateInstance(pt) : null);
 			}
 			try

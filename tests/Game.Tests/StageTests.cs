@@ -24,8 +24,8 @@ public class StageTests
 		GameObject.Find("Scene_ModeSelect").SendMessage("OnClickStageMode", null);
 		await Scenes.RunUntil(() => Application.loadedLevelName == "StageMenu");
 		Scenes.Run(0.1f);
-		GameObject.Find("Scene_StageMenu").SendMessage("OnClickStageItem", _stage);
-		GameObject.Find("Scene_StageMenu").SendMessage("OnClickStageStartOK", null);
+		GameObject.Find("Scene_StageSelect").SendMessage("OnClickStageItem", _stage);
+		GameObject.Find("Scene_StageSelect").SendMessage("OnClickStageStartOK", null);
 		await Scenes.RunUntil(() => Application.loadedLevelName == "Stage");
 		Scenes.Run(3.5f);
 	}
