@@ -248,7 +248,7 @@ public class ZZDP_Game
 	{
 		{ "StageSelect", "StageMenu" }, { "NextStage", "StageMenu" }, { "StageTutorialEnd", "StageMenu" },
 		{ "StagePlay", "Stage" }, { "StageItemPlay", "Stage" },
-		{ "BlitzPlay", "Blitz" }, { "BlitzPlayCharacterChange", "Blitz" },
+		{ "BlitzStart", "BlitzMenu" }, { "BlitzPlay", "Blitz" }, { "BlitzPlayCharacterChange", "Blitz" },
 	};
 
 	public void StoreTutorialData()
