@@ -97,20 +97,11 @@ namespace UnityEngine
 			return co;
 		}
 
-		public Coroutine StartCoroutine(string _methodName) { return StartCoroutine(_methodName, null); }
-
-		public Coroutine StartCoroutine(string _methodName, object _value)
+		public Coroutine StartCoroutine(string _methodName, object _value = null)
 		{
 			MethodInfo method = FindMethod(GetType(), _methodName);
 			IEnumerator routine = method.Invoke(this, method.GetParameters().Length == 1 ? new object[] { _value } : null) as IEnumerator;
-			Coroutine co = StartCoroutine(routine);
-			if (co != null) co.methodName = _methodName;
-			return co;
-		}
-
-		public void StopCoroutine(string _methodName)
-		{
-			PlayerLoop.Coroutines.RemoveAll(co => co.owner == this && co.methodName == _methodName);
+			return StartCoroutine(routine);
 		}
 
 		public void StopAllCoroutines()
@@ -121,11 +112,6 @@ namespace UnityEngine
 		public void Invoke(string _methodName, float _time)
 		{
 			PlayerLoop.Invokes.Add(new PlayerLoop.Invocation { owner = this, methodName = _methodName, time = Time.time + _time });
-		}
-
-		public void CancelInvoke()
-		{
-			PlayerLoop.Invokes.RemoveAll(i => i.owner == this);
 		}
 	}
 
@@ -146,7 +132,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour owner;
-		internal string methodName;
 		internal bool done;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		object waitingFor;
