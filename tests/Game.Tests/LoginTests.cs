@@ -11,7 +11,7 @@ public class LoginTests
 {
 	static readonly Server server = Server.Start();
 
-	class PurchaseProbe : MonoBehaviour
+	internal class PurchaseProbe : MonoBehaviour
 	{
 		public bool failed;
 		void OnFailPurchase(NtOrderInfo _order) { failed = true; }
@@ -26,19 +26,12 @@ public class LoginTests
 		Assert.Equal(server.Users["login-new"].state.gold, game.Gold);
 		Assert.Equal(server.Users["login-new"].state.personal.nickname, game.UserName);
 
-		TextWriter console = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try
+		using (Scenes.Log log = new Scenes.Log())
 		{
 			await Scenes.LogIn(server, "login-new");
+			Assert.True(log.Has("RequestLogin"));
+			Assert.False(log.Has("RequestRegister"));
 		}
-		finally
-		{
-			Console.SetOut(console);
-		}
-		Assert.Contains("RequestLogin", log.ToString());
-		Assert.DoesNotContain("RequestRegister", log.ToString());
 	}
 
 	[Fact]

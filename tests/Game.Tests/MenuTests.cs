@@ -13,22 +13,6 @@ public class MenuTests
 {
 	static readonly Server server = Server.Start();
 
-	class PurchaseProbe : MonoBehaviour
-	{
-		public bool failed;
-		void OnFailPurchase(NtOrderInfo _order) { failed = true; }
-	}
-
-	// The game's log lines (Debug.Log, BroadCastViewMessage) while it is open.
-	sealed class Log : IDisposable
-	{
-		readonly TextWriter console = Console.Out;
-		readonly StringWriter lines = new StringWriter();
-		public Log() { Console.SetOut(lines); }
-		public bool Has(string _text) { return lines.ToString().Contains(_text); }
-		public void Dispose() { Console.SetOut(console); }
-	}
-
 	// Signs _uin in (tutorials seen) and opens the stage map; _setup changes the server's record first, then the client signs in again to read it.
 	static async Task<ZZDP_Game> StageMenu(string _uin, Action<User> _setup = null)
 	{
@@ -66,7 +50,7 @@ public class MenuTests
 		Assert.Equal(Server.MaxStamina - 1, game.Player.Stamina);
 
 		await StageMenu("menu-tired", u => { u.state.stamina = 0; u.state.staminaTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(); });
-		using (Log log = new Log())
+		using (Scenes.Log log = new Scenes.Log())
 		{
 			Tap("OnClickStageItem", 0);
 			Assert.True(log.Has("ShowNoStamina"));
@@ -85,7 +69,7 @@ public class MenuTests
 		Assert.Equal(Server.StartCash - 5, game.Cash);
 		Assert.Equal((record.cash, record.gold), (game.Cash, game.Gold));
 
-		using (Log log = new Log())
+		using (Scenes.Log log = new Scenes.Log())
 		{
 			Tap("OnClickShopGoldItem4");	// 100,000 gold for 30 cash
 			Tap("OnClickShopBuyGoldConfirm");
@@ -134,7 +118,7 @@ public class MenuTests
 		Assert.Equal(user.state.gold, game.Gold);
 
 		game = await StageMenu("menu-full", u => AddPets(u, 20 - Server.StartPetCount));
-		using (Log log = new Log())
+		using (Scenes.Log log = new Scenes.Log())
 		{
 			Tap("OnClickGoldGacha");
 			Assert.True(log.Has("ShowExpendInventory"));
@@ -206,7 +190,7 @@ public class MenuTests
 	{
 		ZZDP_Game game = await StageMenu("menu-cash");
 		User user = server.Users["menu-cash"];
-		PurchaseProbe probe = GameObject.Find("Scene_StageSelect").AddComponent<PurchaseProbe>();
+		LoginTests.PurchaseProbe probe = GameObject.Find("Scene_StageSelect").AddComponent<LoginTests.PurchaseProbe>();
 		Tap("OnClickCashPurchase", 0);
 		Tap("OnClickCashPurchaseConfirm");
 		await Scenes.RunUntil(() => probe.failed);

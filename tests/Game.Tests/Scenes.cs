@@ -1,5 +1,6 @@
 // Runs the game as the player does: scenes built by the player's scene table, frames stepped in game time.
 using System;
+using System.IO;
 using System.Threading.Tasks;
 using GameServer;
 using NtUniSdk.Unity3d;
@@ -10,6 +11,16 @@ using Xunit;
 
 public static class Scenes
 {
+	// The game's log lines (Debug.Log, BroadCastViewMessage) while it is open.
+	public sealed class Log : IDisposable
+	{
+		readonly TextWriter console = Console.Out;
+		readonly StringWriter lines = new StringWriter();
+		public Log() { Console.SetOut(lines); }
+		public bool Has(string _text) { return lines.ToString().Contains(_text); }
+		public void Dispose() { Console.SetOut(console); }
+	}
+
 	public const float Frame = 1f / 30f;
 
 	public static void Start(string _sceneName)

@@ -40,10 +40,7 @@ public class StageTests
 	public async Task PairingTilesClearsTheStageAndTheServerKeepsItsRecord()
 	{
 		await Enter("stage-clear", 0);
-		TextWriter console = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try
+		using (Scenes.Log log = new Scenes.Log())
 		{
 			for (int i = 0; i < 10 && !Game.StageClear; i++)
 			{
@@ -53,17 +50,13 @@ public class StageTests
 				Scenes.Run(0.2f);
 			}
 			Scenes.Run(1f);
-			Assert.Contains("BroadCastViewMessage : ShowStageClear", log.ToString());
+			Assert.True(log.Has("BroadCastViewMessage : ShowStageClear"));
 			Assert.Equal(StageGrade.Three, Game.GetCurrentStage().Grade);
 			GameObject scene = GameObject.Find("Scene_Stage");
 			scene.SendMessage("OnClickStageClearHome", null);
-			await Scenes.RunUntil(() => log.ToString().Contains("ShowStageResultQuest"));
+			await Scenes.RunUntil(() => log.Has("ShowStageResultQuest"));
 			scene.SendMessage("OnClickQuestNext", null);	// the quests the stage completed are shown first
 			await Scenes.RunUntil(() => Application.loadedLevelName == "StageMenu");
-		}
-		finally
-		{
-			Console.SetOut(console);
 		}
 		STAGE_RECORD record = server.Users["stage-clear"].stages.Single();
 		Assert.Equal((int)StageGrade.Three, record.grade);
