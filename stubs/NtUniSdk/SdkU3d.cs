@@ -1,5 +1,5 @@
-// Stand-in for NetEase's NtUniSdk (sign-in and billing): signs in a made-up user; an order always comes back unpaid,
-// unless a test's own call says otherwise. Answers go, as the SDK's Unity bridge sends them, to the callback module object in the frame loop.
+// Stand-in for NetEase's NtUniSdk (sign-in and billing): signs in a made-up user; an order always comes back unpaid.
+// Answers go, as the SDK's Unity bridge sends them, to the callback module object in the frame loop.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -30,9 +30,6 @@ namespace NtUniSdk.Unity3d
 		static readonly List<KeyValuePair<string, object>> pending = new List<KeyValuePair<string, object>>();
 		static string callbackModule;
 		static Bridge bridge;
-
-		/// <summary>For tests only: the billing answers paid while this is set.</summary>
-		internal static bool testOrdersPaid;
 
 		static void Answer(string _message, object _value)
 		{
@@ -81,7 +78,7 @@ namespace NtUniSdk.Unity3d
 
 		public static void ntCheckOrder(string _goodsId, string _orderId, string _goodsName, string _description)
 		{
-			Answer(testOrdersPaid ? "OnCompletePurchase" : "OnFailPurchase", new NtOrderInfo { orderId = _orderId });
+			Answer("OnFailPurchase", new NtOrderInfo { orderId = _orderId });
 		}
 	}
 }
