@@ -1,6 +1,4 @@
 // Log in and the lobby: from the login scene to ModeSelect through the SDK stand-in and the server stand-in.
-using System;
-using System.IO;
 using System.Threading.Tasks;
 using GameServer;
 using NtUniSdk.Unity3d;
