@@ -17,6 +17,7 @@ public static class Program
 			Environment.SetEnvironmentVariable("GAME_SERVER_URL", GameServer.Server.Start().Address);
 		PlayerLoop.SceneBuilder = SceneTable.Build;
 		PlayerLoop.LoadLevel(_args.Length > 0 ? _args[0] : "Logo");
+		new GameObject("EPlay").AddComponent<EPlay>();	// the first scene's EPlay object: its Awake starts EPlay's Android side and keeps it across scenes
 
 		BlockingCollection<string> lines = new BlockingCollection<string>();
 		Thread reader = new Thread(() =>

@@ -24,7 +24,7 @@ namespace GameServer
 		public const int BlitzMaxStamina = 5;
 		public const int StartCash = 10;
 		public const int StartGold = 3000;
-		public const int StartPetCount = 3;
+		public const int StartPetCount = 7;		// the Blitz tutorial's combine step picks the fifth to seventh (ZZScene_BaseMenu)
 		static readonly Dictionary<int, int> stageItemCost = new Dictionary<int, int>	// purchaseCode -> cash
 		{ { 1000, GameDefine.StageItemTiemBonusCost }, { 1001, GameDefine.StageItemComboBonusCost }, { 1002, GameDefine.StageItemEasyModeBonusCost } };
 
@@ -79,6 +79,7 @@ namespace GameServer
 				}
 				try
 				{
+					context.Response.KeepAlive = false;	// each answer closes its connection: the listener drops an idle one after 15 s, maybe as the next request is sent on it
 					string json = new StreamReader(context.Request.InputStream).ReadToEnd();
 					string answer;
 					lock (Users) answer = JsonConvert.SerializeObject(Answer(context.Request.Url.AbsolutePath.Trim('/'), JObject.Parse(json)));
@@ -128,7 +129,9 @@ namespace GameServer
 			case "RequestStageContinue":
 				return Result(Pay(ref s.cash, (int)_req["cash"]) ? Ok : Failed);
 			case "RequestItemBuyInStage":
-				return Result(stageItemCost.TryGetValue((int)_req["purchaseCode"], out int cost) && Pay(ref s.cash, cost) ? Ok : Failed);
+				if (!stageItemCost.TryGetValue((int)_req["purchaseCode"], out int cost) || !Pay(ref s.cash, cost)) return Result(Failed);
+				s.items[(int)_req["purchaseCode"] - 1000]++;	// time bonus, combo bonus, easy mode
+				return Result(Ok);
 			case "RequestGameGoldPurchase":
 				if (!Pay(ref s.cash, (int)_req["cash"])) return Result(Failed);
 				s.gold += (int)_req["gold"];
@@ -181,7 +184,7 @@ namespace GameServer
 				int myRank = Array.FindIndex(all, e => e.uid == user.uid);
 				return new ACK_INFINITE_LOBBY { result = Ok, totalTop3s = all.Take(3).ToArray(), totalMyArounds = Around(all, myRank), totalRanking = myRank < 0 ? -1 : myRank + 1, tierRanking = -1, playerInfos = new PLAYER_INFO[0] };
 			case "RequestInfiniteRanking":
-				return new ACK_INFINITE_RANKING { result = Ok, rankings = Page(InfiniteRanking(), _req), playerInfos = new PLAYER_INFO[0] };
+				return new ACK_INFINITE_RANKING { result = Ok, rankings = Page(InfiniteRanking((int)_req["tier"]), _req), playerInfos = new PLAYER_INFO[0] };
 			case "RequestInfiniteResult":
 				return InfiniteResult(user, _req.ToObject<REQ_INFINITE_RESULT>());
 			case "RequestGiftAll":
@@ -262,8 +265,8 @@ namespace GameServer
 				stamina = MaxStamina, staminaTime = now, infiniteStamina = BlitzMaxStamina, infiniteStaminaTime = now,
 				stageHighClearIndex = -1, doneQuests = new int[0], items = new int[3], rewards = new int[0],
 			};
-			for (int i = 0; i < Math.Min(StartPetCount, pets.Count); i++) Add(user, (int)pets[i]["iD"]);
-			user.state.partyMembers = user.pets.Select(p => p.uid).ToArray();
+			for (int i = 0; i < StartPetCount; i++) Add(user, (int)pets[i % pets.Count]["iD"]);
+			user.state.partyMembers = user.pets.Take(3).Select(p => p.uid).ToArray();
 			Users[user.uid] = user;
 			return new ACK_REGISTER { result = Ok, nickname = _req.nickname };
 		}
@@ -279,7 +282,6 @@ namespace GameServer
 			s.friendInfos = _user.follows.Select(uid => Friend(Users[uid])).ToArray();
 			s.randomInfos = Users.Values.Where(u => u != _user && !_user.follows.Contains(u.uid)).Take(5).Select(Friend).ToArray();
 			s.giftCount = _user.gifts.Count;
-			s.seasonRewardInfo.tier = s.tier;
 			return s;
 		}
 
@@ -327,6 +329,7 @@ namespace GameServer
 			record.grade = Math.Max(record.grade, _req.grade);
 			record.highScore = Math.Max(record.highScore, _req.score);
 			s.gold += Math.Max(0, _req.incGold);
+			for (int i = 0; i < s.items.Length && i < (_req.consumeItems?.Length ?? 0); i++) s.items[i] = Math.Max(0, s.items[i] - _req.consumeItems[i]);
 			s.stageHighClearIndex = Math.Max(s.stageHighClearIndex, _req.stageIndex);
 			// 새로 끝낸 퀘스트의 보상 (클라이언트도 ZZDP_Quest.ProcessRewards 로 더한다)
 			foreach (JToken quest in quests.Where(q => (_req.doneQuests ?? new int[0]).Contains((int)q["questID"]) && !s.doneQuests.Contains((int)q["questID"])))
@@ -394,9 +397,10 @@ namespace GameServer
 			{ uid = u.uid, ranking = i + 1, personal = u.state.personal, stage = new STAGE_PROGRESS { highClearIndex = u.state.stageHighClearIndex } }).ToArray();
 		}
 
-		INFINITE_INFO[] InfiniteRanking()
+		// The Blitz season ranking, or with a tier (0 and up) that tier's players
+		INFINITE_INFO[] InfiniteRanking(int _tier = -1)
 		{
-			return Users.Values.Where(u => u.state.accInfinitePlayCount > 0).OrderByDescending(u => u.state.infiniteHighScore)
+			return Users.Values.Where(u => u.state.accInfinitePlayCount > 0 && (_tier < 0 || u.state.tier == _tier)).OrderByDescending(u => u.state.infiniteHighScore)
 				.Select((u, i) => new INFINITE_INFO { uid = u.uid, ranking = i + 1, tier = u.state.tier }).ToArray();
 		}
 

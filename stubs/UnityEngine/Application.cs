@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Application: scene loading through the PlayerLoop, quitting, and the folder kept between runs.
+// Stand-in for UnityEngine.Application: scene loading through the PlayerLoop, quitting, the folder kept between runs; OpenURL writes the address.
 using System;
 using System.IO;
 
@@ -11,7 +11,7 @@ namespace UnityEngine
 
 		public static void LoadLevel(string _name) { PlayerLoop.RequestLoad(_name); }
 		public static void Quit() { PlayerLoop.Quit(); }
-		public static void OpenURL(string _url) {}
+		public static void OpenURL(string _url) { Debug.Log("OpenURL : " + _url); }
 		public static void CaptureScreenshot(string _fileName) {}
 	}
 }

@@ -16,16 +16,25 @@ public class StageTests
 
 	static ZZDP_Game Game { get { return ZZGlobalSingletonData<ZZDP_Game>.Instance; } }
 
-	// Logs in _uin and enters stage _stage of theme01 from StageMenu (REQ_STAGE_ENTER), until the timer runs.
-	static async Task Enter(string _uin, int _stage)
+	// Logs in _uin and enters stage _stage of theme01 from StageMenu (REQ_STAGE_ENTER), until the timer runs; with _timeBonus, buys one first.
+	static async Task Enter(string _uin, int _stage, bool _timeBonus = false)
 	{
 		await Scenes.LogIn(server, _uin, true);
 		PlayerPrefs.SetInt("StageTimedModeTutorial", 1);
 		GameObject.Find("Scene_ModeSelect").SendMessage("OnClickStageMode", null);
 		await Scenes.RunUntil(() => Application.loadedLevelName == "StageMenu");
 		Scenes.Run(0.1f);
-		GameObject.Find("Scene_StageSelect").SendMessage("OnClickStageItem", _stage);
-		GameObject.Find("Scene_StageSelect").SendMessage("OnClickStageStartOK", null);
+		GameObject menu = GameObject.Find("Scene_StageSelect");
+		menu.SendMessage("OnClickStageItem", _stage);
+		if (_timeBonus)
+		{
+			Game.Cash = server.Users[_uin].state.cash = GameDefine.StageItemTiemBonusCost;
+			menu.SendMessage("OnClickItemTimeBonus", null);
+			menu.SendMessage("OnClickItemBuyOK", null);
+			await Scenes.RunUntil(() => Game.ItemTimeBonusCount == 1);
+			Assert.Equal(new[] { 1, 0, 0 }, server.Users[_uin].state.items);
+		}
+		menu.SendMessage("OnClickStageStartOK", null);
 		await Scenes.RunUntil(() => Application.loadedLevelName == "Stage");
 		Scenes.Run(3.5f);
 	}
@@ -39,7 +48,9 @@ public class StageTests
 	[Fact]
 	public async Task PairingTilesClearsTheStageAndTheServerKeepsItsRecord()
 	{
-		await Enter("stage-clear", 0);
+		await Enter("stage-clear", 0, true);
+		Assert.Equal(Game.GetCurrentStage().StageTime + 5f, Game.MaxTime);	// the time bonus, used up by this stage
+		Assert.Equal(0, Game.ItemTimeBonusCount);
 		using (Scenes.Log log = new Scenes.Log())
 		{
 			for (int i = 0; i < 10 && !Game.StageClear; i++)
@@ -61,7 +72,8 @@ public class StageTests
 		STAGE_RECORD record = server.Users["stage-clear"].stages.Single();
 		Assert.Equal((int)StageGrade.Three, record.grade);
 		Assert.Equal(Game.Score, record.highScore);
-		Assert.Equal(Game.Gold + Game.StageGold, server.Users["stage-clear"].state.gold);	// the rewards of the completed quests on both sides
+		Assert.Equal(Game.Gold, server.Users["stage-clear"].state.gold);	// the stage's gold and the completed quests' rewards on both sides
+		Assert.Equal(new[] { 0, 0, 0 }, server.Users["stage-clear"].state.items);	// consumeItems reported the time bonus
 	}
 
 	[Fact]

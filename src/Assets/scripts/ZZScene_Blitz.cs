@@ -43,6 +43,13 @@ public class ZZScene_Blitz : ZZScene
 
 		yield return new WaitForSeconds(2.6f);
 
+		//튜토리얼 판은 안내를 보이고 시간을 멈춘 채 시작한다 (튜토리얼이 판을 끝낸다)
+		if (!dpGame.SawTutorialBlitz && (dpGame.CurrentTutorialSection.Equals("BlitzPlay") || dpGame.CurrentTutorialSection.Equals("BlitzPlayCharacterChange")))
+		{
+			isPaused = true;
+			BroadCastViewMessage("StopTime", new Hashtable());
+			BroadCastViewMessage("UpdateTutorialPanel", new Hashtable());
+		}
 		StartCoroutine(ElapseTime());
 	}
 
@@ -133,6 +140,16 @@ public class ZZScene_Blitz : ZZScene
 		ZZGlobalSingletonData<ZZDP_Game>.Instance.BlitzStage.CurrentHintTime = 0.0f;
 	}
 
+	//몬스터의 시간 아이템이 시간을 늘렸다: 10초 위로 돌아가면 경고를 끈다
+	public void UpdateBlitzTimeUp()
+	{
+		if (isTimeAlert && ZZGlobalSingletonData<ZZDP_Game>.Instance.TimeRemaining > 10f)
+		{
+			isTimeAlert = false;
+			BroadCastViewMessage("HideBlitzTimeAlert", new Hashtable());
+		}
+	}
+
 	public void RestartTime()
 	{
 		isPaused = false;
@@ -174,21 +191,24 @@ public class ZZScene_Blitz : ZZScene
 					{
 						ZZDP_Game dpGame = ZZGlobalSingletonData<ZZDP_Game>.Instance;
 						ZZDP_Pet leader = dpGame.Player.EquipPets[0];
+						int[] petLevelUpCount = new int[dpGame.Player.EquipPets.Length];
 						dpGame.Gold = packet.curGold;
 						dpGame.BlitzHighScore = Mathf.Max(dpGame.BlitzHighScore, dpGame.Score);
 						if (leader != null)
 						{
+							int level = leader.Level;
 							leader.Exp = packet.exp;
 							leader.ProcessExpLevelUp();
+							petLevelUpCount[0] = leader.Level - level;	//경험치는 리더 펫이 얻는다
 						}
 
 						Hashtable param = new Hashtable();
 						param.Add("highScore", dpGame.BlitzHighScore);
 						param.Add("currentScore", dpGame.Score);
-						param.Add("petLevelUpCount", new int[dpGame.Player.EquipPets.Length]);
+						param.Add("petLevelUpCount", petLevelUpCount);
 						BroadCastViewMessage("HideConnectionServer", param);
 						BroadCastViewMessage("ShowBlitzGameOver", param);
-						Debug.Log("ResponseBlitzResult s\u200Bucceed");
+						Debug.Log("ResponseBlitzResult succeed");
 					}
 					break;
 
@@ -235,6 +255,20 @@ public class ZZScene_Blitz : ZZScene
 
 	public void OnClickBlitzGameOverHome(GameObject _obj)
 	{
+		//튜토리얼 판의 결과에서: 다음 구간은 BlitzMenu 에서 이어진다
+		ZZDP_Game dpGame = ZZGlobalSingletonData<ZZDP_Game>.Instance;
+		if (!dpGame.SawTutorialBlitz && dpGame.CurrentTutorialSection.Equals("BlitzPlayLevelUp"))
+		{
+			dpGame.CurrentTutorialSection = "BlitzMenuClick";
+			dpGame.CurrentTutorialSectionCount = 1;
+			dpGame.StoreTutorialData();
+		}
+		else if (!dpGame.SawTutorialBlitz && dpGame.CurrentTutorialSection.Equals("BlitzFeverModeEnd"))
+		{
+			dpGame.CurrentTutorialSection = "BlitzCharacterCombineMenu";
+			dpGame.CurrentTutorialSectionCount = 1;
+			dpGame.StoreTutorialData();
+		}
 		Hashtable param = new Hashtable();
 		param.Add("animName", "Open");
 		BroadCastViewMessage("DisableBlitzOverButtons", param);

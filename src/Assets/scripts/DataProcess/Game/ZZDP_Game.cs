@@ -168,6 +168,10 @@ public class ZZDP_Game
 		UserName = login.personal.nickname;
 		Cash = login.cash;
 		Gold = login.gold;
+		int[] items = login.items ?? new int[3];
+		ItemTimeBonusCount = items[0];
+		ItemComboBonusCount = items[1];
+		ItemEasyModeCount = items[2];
 		PlayCount = login.accStagePlay;
 		StageFiveComboCount = login.accFiveCombo;
 		gainGoldFromStage = login.accGoldFromStage;
@@ -228,6 +232,13 @@ public class ZZDP_Game
 		MaxComboTimeModifier = 0f;
 		FeverComboModifier = 0;
 		CurrentWave = 1;
+		// 스테이지 전에 산 부스트는 그 스테이지에서 쓰인다 (Blitz 에는 없다)
+		IsItemTimeBonusActive = IsStageMode && ItemTimeBonusCount > 0;
+		IsItemComboBonusActive = IsStageMode && ItemComboBonusCount > 0;
+		IsItemEasyModeActive = IsStageMode && ItemEasyModeCount > 0;
+		if (IsItemTimeBonusActive) ItemTimeBonusCount--;
+		if (IsItemComboBonusActive) ItemComboBonusCount--;
+		if (IsItemEasyModeActive) ItemEasyModeCount--;
 	}
 
 	// 스테이지를 끝낸 결과: 등급, 최고 점수, 누적 기록
@@ -237,6 +248,7 @@ public class ZZDP_Game
 		stage.ProcessStageGrade(stage.GetCurrentTime());
 		if (Score > stage.Highscore)
 			stage.Highscore = Score;
+		Gold += StageGold;	// 서버도 REQ_STAGE_COMPLETE 의 incGold 로 더한다
 		ZZKeyValueObserver observer = ZZGlobalSingletonData<ZZKeyValueObserver>.Instance;
 		observer.PlayCount(++PlayCount);
 		observer.HighestStageClear(HighestStageClear);
@@ -248,7 +260,7 @@ public class ZZDP_Game
 	{
 		{ "StageSelect", "StageMenu" }, { "NextStage", "StageMenu" }, { "StageTutorialEnd", "StageMenu" },
 		{ "StagePlay", "Stage" }, { "StageItemPlay", "Stage" },
-		{ "BlitzStart", "BlitzMenu" }, { "BlitzPlay", "Blitz" }, { "BlitzPlayCharacterChange", "Blitz" },
+		{ "TitleBlitz", "ModeSelect" }, { "BlitzStart", "BlitzMenu" }, { "BlitzPlay", "Blitz" }, { "BlitzPlayCharacterChange", "Blitz" },
 	};
 
 	public void StoreTutorialData()

@@ -161,6 +161,11 @@ public class ZZScene_Common : MonoBehaviour
 
             StartCoroutine(StartTutorial(2.0f));
         }
+        else if (!dpGame.SawTutorialBlitz && dpGame.CurrentTutorialSection.Equals("BlitzPlayCharacterChange"))
+        {
+            dpGame.CurrentTutorialSection = "BlitzFeverMode";
+            dpGame.CurrentTutorialSectionCount = 1;
+        }
         else if (!dpGame.SawTutorialBlitz && dpGame.CurrentTutorialSection.Equals("BlitzFeverMode"))
         {
             dpGame.CurrentTutorialSection = "BlitzFeverModeEnd";
