@@ -329,7 +329,7 @@ namespace GameServer
 			record.grade = Math.Max(record.grade, _req.grade);
 			record.highScore = Math.Max(record.highScore, _req.score);
 			s.gold += Math.Max(0, _req.incGold);
-			for (int i = 0; i < s.items.Length && i < (_req.consumeItems?.Length ?? 0); i++) s.items[i] = Math.Max(0, s.items[i] - _req.consumeItems[i]);
+			for (int i = 0; i < (_req.consumeItems?.Length ?? 0); i++) s.items[i] = Math.Max(0, s.items[i] - _req.consumeItems[i]);
 			s.stageHighClearIndex = Math.Max(s.stageHighClearIndex, _req.stageIndex);
 			// 새로 끝낸 퀘스트의 보상 (클라이언트도 ZZDP_Quest.ProcessRewards 로 더한다)
 			foreach (JToken quest in quests.Where(q => (_req.doneQuests ?? new int[0]).Contains((int)q["questID"]) && !s.doneQuests.Contains((int)q["questID"])))

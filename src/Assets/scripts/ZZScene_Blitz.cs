@@ -257,15 +257,10 @@ public class ZZScene_Blitz : ZZScene
 	{
 		//튜토리얼 판의 결과에서: 다음 구간은 BlitzMenu 에서 이어진다
 		ZZDP_Game dpGame = ZZGlobalSingletonData<ZZDP_Game>.Instance;
-		if (!dpGame.SawTutorialBlitz && dpGame.CurrentTutorialSection.Equals("BlitzPlayLevelUp"))
+		string nextSection = dpGame.CurrentTutorialSection.Equals("BlitzPlayLevelUp") ? "BlitzMenuClick" : dpGame.CurrentTutorialSection.Equals("BlitzFeverModeEnd") ? "BlitzCharacterCombineMenu" : null;
+		if (!dpGame.SawTutorialBlitz && nextSection != null)
 		{
-			dpGame.CurrentTutorialSection = "BlitzMenuClick";
-			dpGame.CurrentTutorialSectionCount = 1;
-			dpGame.StoreTutorialData();
-		}
-		else if (!dpGame.SawTutorialBlitz && dpGame.CurrentTutorialSection.Equals("BlitzFeverModeEnd"))
-		{
-			dpGame.CurrentTutorialSection = "BlitzCharacterCombineMenu";
+			dpGame.CurrentTutorialSection = nextSection;
 			dpGame.CurrentTutorialSectionCount = 1;
 			dpGame.StoreTutorialData();
 		}
