@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 using Holoville.HOTween;
 using Packet.Web;
 using solvoLix.Scene;
@@ -14,6 +15,13 @@ public class ViewTests
 		public List<float> values = new List<float>();
 		void OnClickGiftGet(int _index) { values.Add(_index); }
 		void OnValue(float _value) { values.Add(_value); }
+	}
+
+	class Medal : MonoBehaviour
+	{
+		public int kickOuts;
+		void UpdateMedal(Hashtable _parameter) { }
+		void ShowMedalKickOut(Hashtable _parameter) { kickOuts++; }
 	}
 
 	static Handler StartScene()
@@ -36,6 +44,9 @@ public class ViewTests
 		panel.AddComponent<T>();
 		return panel;
 	}
+
+	// A view's own field, for what its prefabs (not shipped) would hold.
+	static FieldInfo Field<T>(string _name) { return typeof(T).GetField(_name, BindingFlags.NonPublic | BindingFlags.Instance); }
 
 	[Fact]
 	public void BroadcastCallsOnlyTheMethodsTheReceiverDeclares()
@@ -97,5 +108,45 @@ public class ViewTests
 		Assert.True(handler.values.TrueForAll(_v => _v >= 100f && _v <= 200f));
 		Assert.Equal(200f, handler.values[handler.values.Count - 1]);
 		for (int i = 1; i < handler.values.Count; i++) Assert.True(handler.values[i] > handler.values[i - 1]);
+	}
+
+	[Fact]
+	public void BackgroundWithAHowlStillStartsTheMoonOverTheStageTime()
+	{
+		StartScene();
+		Transform panel = Panel<ZZVRP_BG>("Sprite - Howl_B", "Panel - Moon", "Sprite - BG").transform;
+		panel.GetComponent<ZZVRP_BG>().ShowBG(new Hashtable { { "currentTime", 6f } });
+		Scenes.Run(1f);
+		Assert.InRange(panel.Find("Panel - Moon").localEulerAngles.z, 8f, 12f);
+	}
+
+	[Fact]
+	public void FeverTweenFillsTheFewerChargeIconsThereAre()
+	{
+		StartScene();
+		GameObject panel = Panel<ZZVRP_BottomUI>("Panel - FeverGauge");
+		GameObject icon = new GameObject("Panel - FeverGaugeItem");
+		new GameObject("Sprite - FeverGaugeItem").transform.parent = icon.transform;
+		Field<ZZVRP_BottomUI>("feverIconPrefab").SetValue(panel.GetComponent<ZZVRP_BottomUI>(), icon);
+		Field<ZZVRP_BottomUI>("feverGaugePanel").SetValue(panel.GetComponent<ZZVRP_BottomUI>(), panel.transform.Find("Panel - FeverGauge").gameObject);
+		panel.SendMessage("ShowFeverChargeIcons", 2);
+		panel.GetComponent<ZZVRP_BottomUI>().ShowFeverSkillFever(new Hashtable { { "feverTime", 2f } });
+		Scenes.Run(1.2f);
+		Transform gauge = panel.transform.Find("Panel - FeverGauge");
+		Assert.Equal(2, gauge.childCount);
+		foreach (Transform item in gauge) Assert.True(item.Find("Sprite - FeverGaugeItem").gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void ResultRaceKicksOutAPassedMedalOnce()
+	{
+		StartScene();
+		ZZVRP_ResultRace race = Panel<ZZVRP_ResultRace>().GetComponent<ZZVRP_ResultRace>();
+		GameObject medal = Panel<Medal>("Label - Rank");
+		medal.transform.Find("Label - Rank").GetComponent<solvoLix.GUI.ZZGUIModifierLabel>().Text = "2";
+		Field<ZZVRP_ResultRace>("playerMedalObj").SetValue(race, Panel<Medal>());
+		((List<GameObject>)Field<ZZVRP_ResultRace>("medalList").GetValue(race)).Add(medal);
+		Scenes.Run(0.5f);
+		Assert.Equal(1, medal.GetComponent<Medal>().kickOuts);
 	}
 }

@@ -36,6 +36,7 @@ public class ZZVRP_PetSkill : ZZViewReceiverPanel
 				Vector3 position = speedLineObj.transform.localPosition;
 				alphas[ objName ].Alpha = Random.Range( 0.3f, 1.0f );
 				position.y = Random.Range( 20f, -130f );
+				speedLineObj.transform.localPosition = position;
 				ZZTweener.ScaleTo(  speedLineObj.transform, 0.2f, new Vector3( 1, Random.Range( 0.1f, 2.0f ), 1 ), 0, false, EaseType.EaseOutQuad, 0, LoopType.Yoyo );
 			}
 

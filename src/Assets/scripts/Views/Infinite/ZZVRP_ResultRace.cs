@@ -40,6 +40,7 @@ public class ZZVRP_ResultRace : ZZViewReceiverPanel
                 temp.Add("profileID", ZZGlobalSingletonData<ZZDP_Game>.Instance.UserProfileID);
 				playerMedalObj.SendMessage("UpdateMedal", temp);
 				obj.SendMessage("ShowMedalKickOut", temp);
+				medalList.Remove(obj);
 				break;
 			}
 		}
@@ -88,7 +89,7 @@ public class ZZVRP_ResultRace : ZZViewReceiverPanel
 		GameObject medalObj;
 
 		int currentScore = (int)_parameter["currentScore"];
-        highScore = Mathf.Max((int)rankingHash["userScore"], currentScore);
+        highScore = Mathf.Max(Mathf.Max((int)rankingHash["userScore"], currentScore), 1);
         
 		Hashtable temp = new Hashtable();
 		

@@ -105,6 +105,7 @@ public class ZZVRP_TopUI_Blitz : ZZViewReceiverPanel {
 		// flash effect
 		progressBars[ "ProgressBar - TimeFlash" ].Value = progressBars[ "ProgressBar - Time" ].Value;
 		guiObjects[ "ProgressBar - TimeFlash" ].SetActive( true );
+		sprites[ "Sprite - ProgressBarHighlight_Flash" ].Alpha = 1f;
 		HOTween.To( sprites[ "Sprite - ProgressBarHighlight_Flash" ], 0.2f, new TweenParms().Prop( "Alpha", 0f ).Delay( 0.1f ).OnComplete( () => 
 		                                                                 {guiObjects[ "ProgressBar - TimeFlash" ].SetActive( false );} ) );
 		return;

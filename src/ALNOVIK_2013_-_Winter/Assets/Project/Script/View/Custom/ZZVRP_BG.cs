@@ -30,6 +30,10 @@ public class ZZVRP_BG : ZZViewReceiverPanel
 		}
 		
 		if (guiObjects.ContainsKey ("Sprite - Howl_B")) {
+			StartCoroutine (ShowHowl ());
+		}
+		IEnumerator ShowHowl ()
+		{
 			while (true) {
 				yield return new WaitForSeconds (Random.Range (3.0f, 5.0f));
 				
@@ -107,7 +111,7 @@ public class ZZVRP_BG : ZZViewReceiverPanel
 		guiObjects["Sprite - Wave_Number"].SendMessage ("UpdateSpriteNumber", waveNumber.ToString ());
 			
 
-		float reverseAngle = (50.0f / stageTime) * bonusTime;
+		float reverseAngle = (60.0f / stageTime) * bonusTime;
 		float reverseMove = ((480 * 6) / stageTime) * bonusTime;
 		
 		float moveAngle = guiObjects["Panel - Moon"].transform.localEulerAngles.z - reverseAngle;
@@ -250,7 +254,7 @@ public class ZZVRP_BG : ZZViewReceiverPanel
 		twnMoon.Kill ();
 		twnBG.Kill ();
 		
-		float reverseAngle = (50.0f / stageTime) * bonusTime;
+		float reverseAngle = (60.0f / stageTime) * bonusTime;
 		float reverseMove = ((480 * 6) / stageTime) * bonusTime;
 		
 		float moveAngle = guiObjects["Panel - Moon"].transform.localEulerAngles.z - reverseAngle;

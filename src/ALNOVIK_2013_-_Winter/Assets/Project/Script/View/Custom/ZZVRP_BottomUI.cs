@@ -162,9 +162,9 @@ public class ZZVRP_BottomUI : ZZViewReceiverPanel {
 	private void UpdateFeverGaugeValue (float _value)
 	{
 		if (feverIcons.Count > 0) {
-			int count = Mathf.FloorToInt (_value * 5);
+			int count = Mathf.Min (Mathf.FloorToInt (_value * 5), feverIcons.Count);
 			
-			for (int i = 0; i < 5; i++) {
+			for (int i = 0; i < feverIcons.Count; i++) {
 				GameObject obj = feverIcons[i];
 				obj.transform.FindChildWithName ("Sprite - FeverGaugeItem").gameObject.SetActive (false);
 			}
@@ -180,7 +180,7 @@ public class ZZVRP_BottomUI : ZZViewReceiverPanel {
 				GameObject obj = Instantiate (feverIconPrefab) as GameObject;
 				obj.transform.parent = feverGaugePanel.transform;
 				obj.transform.localPosition = new Vector3 (-190 + 38.0f * i, 0.0f, 0.0f);
-				obj.transform.FindChildWithName ("Sprite - FeverGaugeItem").gameObject.SetActive (true);
+				obj.transform.FindChildWithName ("Sprite - FeverGaugeItem").gameObject.SetActive (i < Mathf.FloorToInt (_value * 5));
 				
 				feverIcons.Add (obj);
 			}

@@ -167,7 +167,7 @@ public class ZZVRP_ScoreRace : ZZViewReceiverPanel
                 previewMedalObj.SendMessage("UpdateMedal", medalParam);
 
                 previewMedalObj.transform.parent = secondTickObj.transform;
-                previewMedalObj.transform.localPosition = new Vector3(medalPosX, 750.0f * (userScore % raceLength / raceLength), medalPosZ);
+                previewMedalObj.transform.localPosition = new Vector3(medalPosX, userScore % raceLength <= 0 ? 750.0f : 750.0f * (userScore % raceLength / raceLength), medalPosZ);
 
                 medalList2.Add(previewMedalObj);
                 previewMedalList.Add(previewMedalObj);
