@@ -1,7 +1,10 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using Holoville.HOTween;
 using Packet.Web;
+using solvoLix.GUI;
 using solvoLix.Scene;
 using solvoLix.View;
 using UnityEngine;
@@ -63,6 +66,63 @@ public class ViewTests
 		press.Press();
 		Assert.Equal(new List<float> { 3 }, handler.values);
 		Assert.Equal("1,500", item.GetComponent<ZZVRP_GiftItem>().labels["Label - Value"].Text);
+	}
+
+	// A board tile as its prefab holds it: the sprites a shuffle shows, its collider and animation.
+	static GameObject BoardTile()
+	{
+		GameObject tile = new GameObject("Panel - Tile");
+		foreach (string child in new[] { "Sprite - BG", "Sprite - FlashTile", "Sprite - BG Glow" })
+		{
+			GameObject go = new GameObject(child);
+			go.transform.parent = tile.transform;
+			go.AddComponent<ZZGUIModifierSprite>();
+			go.AddComponent<ZZGUIModifierSpriteAnimator>();
+		}
+		tile.AddComponent<BoxCollider>();
+		tile.AddComponent<Animation>();
+		tile.AddComponent<ZZVRP_Tile>();
+		return tile;
+	}
+
+	[Fact]
+	public void ShuffleShowsAConcentrationBoardAsItsCreationDoesAndPassesCellsWithoutATile()
+	{
+		StartScene();
+		ZZDP_Game game = ZZGlobalSingletonData<ZZDP_Game>.Instance;
+		game.Init();
+		game.IsStageMode = true;
+		game.LoadTheme(1);
+		game.CurrentStageIndex = 0;
+		game.GetCurrentStage().Rule = StageRule.Rule_Concentration_Count;
+		game.GetCurrentStage().LoadCurrentStage();
+		List<List<GameObject>> board = game.GetCurrentStage().Tiles.TileTable.Select(_row => _row.Select(_tile => _tile.Type == ZZDP_Stage.EmptyTile ? null : BoardTile()).ToList()).ToList();
+		List<GameObject> tiles = board.SelectMany(_row => _row).Where(_tile => _tile != null).ToList();
+		List<GameObject> first = board.First(_row => _row.Contains(tiles[0]));
+		first[first.IndexOf(tiles[0])] = null;	// as CreateTiles leaves a large enemy's other cells
+		ZZVRP_Tiles view = Panel<ZZVRP_Tiles>("Panel - InputBlock").GetComponent<ZZVRP_Tiles>();
+		typeof(ZZVRP_Tiles).GetField("tileObjects", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(view, board);
+		view.ShowTileShuffle(new Hashtable());
+		FieldInfo tileType = typeof(ZZVRP_Tile).GetField("tileType", BindingFlags.NonPublic | BindingFlags.Instance);
+		Assert.All(tiles.Skip(1), _tile => Assert.Equal((int)TileType.Ghost, tileType.GetValue(_tile.GetComponent<ZZVRP_Tile>())));
+	}
+
+	[Fact]
+	public void SkeletonAnimatorFindsItsSkeletonOnAnyFirstCall()
+	{
+		StartScene();
+		System.Func<ZZTk2dGUIModifierSkeletonAnimator> fresh = () =>
+		{
+			GameObject go = new GameObject("Skel");
+			go.AddComponent<SkeletonAnimation>();
+			return go.AddComponent<ZZTk2dGUIModifierSkeletonAnimator>();
+		};
+		Assert.False(fresh().IsPlaying());
+		Assert.True(fresh().ContainAnimation("Idle"));
+		ZZTk2dGUIModifierSkeletonAnimator animator = fresh();
+		animator.PlayQueue("Idle", true, 0.5f);
+		Assert.Equal("Idle", animator.AnimationName);
+		Assert.Equal(0.5f, animator.GetComponent<SkeletonAnimation>().timeScale);
 	}
 
 	[Fact]

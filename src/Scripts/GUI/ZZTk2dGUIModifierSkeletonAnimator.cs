@@ -81,6 +81,8 @@ namespace solvoLix.GUI
 
 		public override void PlayQueue(string _name, bool _isLoop = false, float _timeScele = 1.0f) {
 			if (this.gameObject.activeSelf == false) { return; }
+			this.GetGUIComponent();
+			this.animator.timeScale = _timeScele;
 			this.animator.state.AddAnimation(0, _name, _isLoop, 0.0f);
 		}
 
@@ -116,6 +118,7 @@ namespace solvoLix.GUI
 		}
 
 		public override bool IsPlaying() {
+			this.GetGUIComponent();
 			TrackEntry entry = this.animator.state.GetCurrent(0);
 			if (entry == null) { return false; }
 			return (entry.LastTime < entry.EndTime);
@@ -132,6 +135,7 @@ namespace solvoLix.GUI
 		}
 
 		public override bool  ContainAnimation(string _name) {
+			this.GetGUIComponent();
 			if (this.animator.state.Data.skeletonData.FindAnimation(_name) != null) {
 				return true;
 			}

@@ -50,6 +50,7 @@ public class ZZVRP_Tile : ZZViewReceiverPanel
 		{
 			spriteAnimators["Sprite - BG"].Play("Tile" + tileType.ToString("00") + "_Select");
 		}
+		guiObjects["Sprite - Select"].SetActive(true);
 		sprites["Sprite - Select"].Alpha = 1f;
 		isSelected = true;
 		StartCoroutine(ShowSelectTileAninm());
@@ -303,6 +304,7 @@ public class ZZVRP_Tile : ZZViewReceiverPanel
 		HOTween.To(sprites["Sprite - Target1"], delay, new TweenParms().Prop("Alpha", 0f, false).Ease(EaseType.Linear).Delay(0.2f));
 		HOTween.To(sprites["Sprite - Target0"].transform, delay, new TweenParms().Prop("localRotation", Quaternion.Euler(0f, 0f, 90f), true).Loops(-1).Ease(EaseType.Linear));
 		yield return new WaitForSeconds(delay);
+		HOTween.Kill(sprites["Sprite - Target0"].transform);
 		guiObjects["Sprite - Target0"].SetActive(false);
 		guiObjects["Sprite - Target1"].SetActive(false);
 	}
@@ -948,17 +950,19 @@ public class ZZVRP_Tile : ZZViewReceiverPanel
 		var receivedTiles = (List<Point2D>)_parameter["tilesAdded"];
 
 		GameObject prefab = Resources.Load<GameObject>("Panel - BMS_WallMaker");
-		GameObject wallMaker = Instantiate(prefab) as GameObject;
-		wallMaker.transform.position = guiObjects["Label - AttackTimer"].transform.position;
 
 		for (int i = 0; i < receivedTiles.Count; i++)
 		{
+			GameObject wallMaker = Instantiate(prefab) as GameObject;
+			wallMaker.transform.position = guiObjects["Label - AttackTimer"].transform.position;
+			bool isLast = i == receivedTiles.Count - 1;
 			Vector3[] path = Utility.GetTwoPathFromSpline(wallMaker.transform.position, ZZVRP_Tiles.CalcTilePosition(receivedTiles[i].x, receivedTiles[i].y), 0.3f);
 			HOTween.To(wallMaker.transform, 0.5f, new TweenParms().Prop("position", new PlugVector3Path(path, PathType.Curved)).Delay(0.7f).Ease(EaseType.EaseOutQuad).OnComplete(() =>
 			{
 				ZZExt_Transform.FindChildWithName(wallMaker.transform, "Sprite - Wall").gameObject.SetActive(false);
 				Destroy(wallMaker, 0.5f);
-				_vrpTiles.ShowBlitzTileGroup(_parameter);
+				if (isLast)
+					_vrpTiles.ShowBlitzTileGroup(_parameter);
 			}));
 		}
 	}
@@ -1033,6 +1037,7 @@ public class ZZVRP_Tile : ZZViewReceiverPanel
 
 	public void RemoveActiveSkillTileAttackUp()
 	{
+		HOTween.Kill(sprites["Sprite - FlashTile"]);
 		guiObjects["Sprite - AttackUp"].SetActive(false);
 		guiObjects["Sprite - FlashTile"].SetActive(false);
 	}

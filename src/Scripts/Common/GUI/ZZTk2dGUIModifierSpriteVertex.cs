@@ -24,7 +24,7 @@ namespace solvoLix.GUI
 			Vector3[] modifiedVertices = new Vector3[] { leftTop, rightTop, leftBottom, rightBottom };
 			Vector3[] vertices = meshFilter.mesh.vertices;
 			
-			for( int i = 0; i < vertices.Length; ++ i )
+			for( int i = 0; i < modifiedVertices.Length; ++ i )
 			{
 				vertices[i] = originalVertices[i] + modifiedVertices[i];
 			}

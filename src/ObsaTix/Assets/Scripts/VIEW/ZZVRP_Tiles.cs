@@ -619,7 +619,7 @@ public class ZZVRP_Tiles : ZZViewReceiverPanel {
         List<List<ZZDP_Tile>> dpTiles = dpStage.Tiles.TileTable;
         for(int i = 0; i < dpTiles.Count; ++i) {
             for(int j = 0; j < dpTiles[i].Count; ++j) {
-                if(dpTiles[i][j].Type == (int)TileType.None)
+                if(dpTiles[i][j].Type == (int)TileType.None || tileObjects[i][j] == null)
                     continue;
 
                 int type = dpTiles[i][j].Type;
@@ -633,7 +633,7 @@ public class ZZVRP_Tiles : ZZViewReceiverPanel {
                     }
                 }
 
-                if(dpStage.IsConcentrationMode() || dpTiles[i][j].CheckForGimmick(GimmickTiles.ConcentrationInstant)) {
+                if(dpTiles[i][j].CheckForGimmick(GimmickTiles.ConcentrationInstant)) {
                     if(type != (int)TileType.Wall && !dpTiles[i][j].CheckForGimmick(GimmickTiles.WallRed) 
                         && !dpTiles[i][j].CheckForGimmick(GimmickTiles.WallGreen) 
                         && !dpTiles[i][j].CheckForGimmick(GimmickTiles.WallBlue)) {
@@ -955,8 +955,8 @@ public class ZZVRP_Tiles : ZZViewReceiverPanel {
             if(tileObjects[pt.y][pt.x] != null) {
                 int tileType = tilesChangedTypes[index];
                 tileObjects[pt.y][pt.x].SendMessage("ShowChangelingTile", tileType);
-                ++index;
             }
+            ++index;
         }
     }
 

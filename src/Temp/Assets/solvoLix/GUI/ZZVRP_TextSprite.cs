@@ -71,6 +71,7 @@ public class ZZVRP_TextSprite : ZZViewReceiverPanel
                 if (infoIndex == -1)
                     continue;
 
+                textSprites[i].SpriteName = textInfos[infoIndex].spriteName;
                 var bound_temp = textSprites[i].Bound;
                 float width = bound_temp.x;
                 if (textInfos[infoIndex].customWidth != 0)
@@ -95,6 +96,7 @@ public class ZZVRP_TextSprite : ZZViewReceiverPanel
                 if (infoIndex == -1)
                     continue;
 
+                textSprites[i].SpriteName = textInfos[infoIndex].spriteName;
                 var bound_temp = textSprites[i].Bound;
                 float width = bound_temp.x;
                 if (textInfos[infoIndex].customWidth != 0)
@@ -121,7 +123,10 @@ public class ZZVRP_TextSprite : ZZViewReceiverPanel
             int index = textInfos.FindIndex(item => item.map == chr);
 
             if (index == -1)
+            {
+                textSprites[i].gameObject.SetActive(false);
                 continue;
+            }
 
             textSprites[i].gameObject.SetActive(true);
             textSprites[i].SpriteName = textInfos[index].spriteName;
