@@ -145,6 +145,8 @@ public class ZZVRP_StageShop : ZZViewReceiverPanel
 		int myCash = ZZGlobalSingletonData<ZZDP_Game>.Instance.Cash;
 		
 		// Inventory Item
+		guiObjects["Sprite - InvenItemMask"].SetActive( false);
+		(guiObjects["Button - BuyInvenItem"].GetComponent<BoxCollider>() as BoxCollider).enabled = true;
 		if( myCash < 1)
 		{
 			guiObjects["Sprite - InvenItemMask"].SetActive( true);
@@ -152,6 +154,8 @@ public class ZZVRP_StageShop : ZZViewReceiverPanel
 		}
 		
 		// Gold Item 1
+		guiObjects["Sprite - GoldItem1Mask"].SetActive( false);
+		(guiObjects["Button - BuyGoldItem1"].GetComponent<BoxCollider>() as BoxCollider).enabled = true;
 		if( myCash < 5)
 		{
 			guiObjects["Sprite - GoldItem1Mask"].SetActive( true);
@@ -159,6 +163,8 @@ public class ZZVRP_StageShop : ZZViewReceiverPanel
 		}
 		
 		// Gold Item 2
+		guiObjects["Sprite - GoldItem2Mask"].SetActive( false);
+		(guiObjects["Button - BuyGoldItem2"].GetComponent<BoxCollider>() as BoxCollider).enabled = true;
 		if( myCash < 10)
 		{
 			guiObjects["Sprite - GoldItem2Mask"].SetActive( true);
@@ -166,6 +172,8 @@ public class ZZVRP_StageShop : ZZViewReceiverPanel
 		}
 		
 		// Gold Item 3
+		guiObjects["Sprite - GoldItem3Mask"].SetActive( false);
+		(guiObjects["Button - BuyGoldItem3"].GetComponent<BoxCollider>() as BoxCollider).enabled = true;
 		if( myCash < 20)
 		{
 			guiObjects["Sprite - GoldItem3Mask"].SetActive( true);
@@ -173,6 +181,8 @@ public class ZZVRP_StageShop : ZZViewReceiverPanel
 		}
 		
 		// Gold Item 4
+		guiObjects["Sprite - GoldItem4Mask"].SetActive( false);
+		(guiObjects["Button - BuyGoldItem4"].GetComponent<BoxCollider>() as BoxCollider).enabled = true;
 		if( myCash < 30)
 		{
 			guiObjects["Sprite - GoldItem4Mask"].SetActive( true);
@@ -198,6 +208,8 @@ public class ZZVRP_StageShop : ZZViewReceiverPanel
 		int myCash = ZZGlobalSingletonData<ZZDP_Game>.Instance.Cash;
 		
 		// Inventory Item
+		guiObjects["Sprite - InvenItemMask"].SetActive( false);
+		(guiObjects["Button - BuyInvenItem"].GetComponent<BoxCollider>() as BoxCollider).enabled = true;
 		if( myCash < 1)
 		{
 			guiObjects["Sprite - InvenItemMask"].SetActive( true);
@@ -225,8 +237,10 @@ public class ZZVRP_StageShop : ZZViewReceiverPanel
 		yield return new WaitForSeconds(0.2f);
 
 		skelAnimators["FX - ButtonClose"].PlayWithoutReset("Appear", false, 1f);
+		skelAnimators["FX - ButtonBack"].PlayWithoutReset("Appear", false, 1f);
 		yield return new WaitForSeconds(1.6f);
 		skelAnimators["FX - ButtonClose"].PlayWithoutReset("Idle", true, 1f);
+		skelAnimators["FX - ButtonBack"].PlayWithoutReset("Idle", true, 1f);
 	}
 	
 	public void HideCloseButton( Hashtable _param)

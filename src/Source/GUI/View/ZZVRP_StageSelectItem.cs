@@ -42,7 +42,7 @@ public class ZZVRP_StageSelectItem : ZZViewReceiverPanel
         else if (grade == StageGrade.NotEntered || grade == 0)
         {
             skelAnimators["Skel - BG"].Play("Idle_Active", true, 1f);
-            guiObjects["Button - StageSelectItem"].collider.enabled = true;
+            guiObjects["Button - StageSelectItem"].collider.enabled = !isBlock;
         }
         else
         {

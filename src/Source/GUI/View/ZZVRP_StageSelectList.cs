@@ -199,13 +199,13 @@ public class ZZVRP_StageSelectList : ZZViewReceiverPanel
 
         if (isNextStageOpen)
         {
-            scrolIndex = Mathf.Min(stageItemObjList.Count, ZZGlobalSingletonData<ZZDP_Game>.Instance.GetHighestClearStageIndex() + 1);
+            scrolIndex = Mathf.Min(stageItemObjList.Count - 1, ZZGlobalSingletonData<ZZDP_Game>.Instance.GetHighestClearStageIndex() + 1);
         }
         else if (gameData.LastSelectStageIndex > -1)
         {
             scrolIndex = Mathf.Min(stageItemObjList.Count, gameData.LastSelectStageIndex);
         }
-        else scrolIndex = Mathf.Min(stageItemObjList.Count, ZZGlobalSingletonData<ZZDP_Game>.Instance.GetHighestClearStageIndex() + 1);
+        else scrolIndex = Mathf.Min(stageItemObjList.Count - 1, ZZGlobalSingletonData<ZZDP_Game>.Instance.GetHighestClearStageIndex() + 1);
 
         scrollParam.Add("stageIndex", scrolIndex);
         ScrollStageList(scrollParam, 0f);

@@ -159,7 +159,7 @@ public class ZZVRP_StageRanking : ZZViewReceiverPanel
 			}
 			else
 			{
-				mainMenuRank.UpdateMainMenuRank(rankIndex, false);
+				mainMenuRank.UpdateMainMenuRank(blitzRankList[rankIndex], rankIndex);
 				
 				if(blitzRankList[rankIndex].uid == GameDefine.GetAID())
 				{
@@ -244,10 +244,12 @@ public class ZZVRP_StageRanking : ZZViewReceiverPanel
 		yield return new WaitForSeconds(0.2f);
 		
 		skelAnimators["FX - ButtonClose"].PlayWithoutReset("Appear", false, 1.0f);
+		skelAnimators["FX - ButtonBack"].PlayWithoutReset("Appear", false, 1.0f);
 
 		yield return new WaitForSeconds(1.6f);
 		
 		skelAnimators["FX - ButtonClose"].PlayWithoutReset("Idle", true, 1.0f);
+		skelAnimators["FX - ButtonBack"].PlayWithoutReset("Idle", true, 1.0f);
 	}
 	
 	public void HideCloseButton( Hashtable _param )

@@ -147,10 +147,12 @@ public class ZZVRP_StageReward : ZZViewReceiverPanel
 		yield return new WaitForSeconds(0.2f);
 		
 		skelAnimators["FX - ButtonClose"].PlayWithoutReset("Appear", false, 1.0f);
+		skelAnimators["FX - ButtonBack"].PlayWithoutReset("Appear", false, 1.0f);
 
 		yield return new WaitForSeconds(1.6f);
 		
 		skelAnimators["FX - ButtonClose"].PlayWithoutReset("Idle", true, 1.0f);
+		skelAnimators["FX - ButtonBack"].PlayWithoutReset("Idle", true, 1.0f);
 	}
 	
 	public void HideCloseButton( Hashtable _param )

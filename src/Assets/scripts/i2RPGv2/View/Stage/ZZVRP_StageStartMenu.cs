@@ -124,6 +124,7 @@ public class ZZVRP_StageStartMenu : ZZViewReceiverPanel
 
         labels[ "Label - Count"].Text = stageTime.ToString();
         guiObjects[ "Panel - ObjectiveNormal" ].SetActive( true );
+        guiObjects[ "Panel - ObjectiveKey" ].SetActive( false );
         if( ZZGlobalSingletonData<ZZDP_Game>.Instance.GetCurrentStage().KeyTilesCount > 0 )
         {
             guiObjects[ "Panel - ObjectiveNormal" ].SetActive( false );
@@ -246,6 +247,13 @@ public class ZZVRP_StageStartMenu : ZZViewReceiverPanel
 
             Packet.Web.LEADER_INFO_ELEMENT leaderInfo
                         = leaderInfos.Find( item => item.uid == rankListTop3[ i ].uid );
+
+            if( leaderInfo == null )
+            {
+                Destroy( newProfileObj );
+                continue;
+            }
+
             ZZDP_Pet dpPet = new ZZDP_Pet( leaderInfo.leader.id );
             dpPet.Exp = leaderInfo.leader.exp;
 

@@ -40,6 +40,12 @@ public class ZZVRP_StageUserRankingList : ZZViewReceiverPanel
             scrollLists[ "ScrollableArea" ].AddItem( newProfileObj );
         }
 
+        StopAllCoroutines();
+        foreach( Transform trChild in guiObjects[ "Panel - RankArrowBG" ].transform )
+        {
+            Destroy( trChild.gameObject );
+        }
+
         StartCoroutine( CreateRankArrowBG() );
     }
 

@@ -51,6 +51,9 @@ public class ZZVRP_StagePopups : solvoLix.View.ZZViewReceiverPanel {
         if( false == ZZGlobalSingletonData<ZZDP_Game>.Instance.IsStageMode ) {
             guiObjects[ "Sprite - StaminaStage" ].SetActive( false );
             guiObjects[ "Sprite - StaminaBlitz" ].SetActive( true  );
+        } else {
+            guiObjects[ "Sprite - StaminaStage" ].SetActive( true  );
+            guiObjects[ "Sprite - StaminaBlitz" ].SetActive( false );
         }
 
         CheckStamina();
@@ -104,6 +107,9 @@ public class ZZVRP_StagePopups : solvoLix.View.ZZViewReceiverPanel {
         if( false == ZZGlobalSingletonData<ZZDP_Game>.Instance.IsStageMode ) {
             guiObjects[ "Sprite - StaminaStage" ].SetActive( false );
             guiObjects[ "Sprite - StaminaBlitz" ].SetActive( true  );
+        } else {
+            guiObjects[ "Sprite - StaminaStage" ].SetActive( true  );
+            guiObjects[ "Sprite - StaminaBlitz" ].SetActive( false );
         }
 
         CheckStamina();
@@ -198,6 +204,13 @@ public class ZZVRP_StagePopups : solvoLix.View.ZZViewReceiverPanel {
         currentPlayer.lastLoginTime = ( long )( System.DateTime.UtcNow.Subtract( new System.DateTime( 1970, 1, 1 ) ).TotalSeconds );                
     
         
+        if( guiObjects[ "Panel - TierUp" ].transform.childCount > 0 ) {
+            Destroy( guiObjects[ "Panel - TierUp" ].transform.GetChild( 0 ).gameObject );
+        }
+        if( guiObjects[ "Panel - TierCurrent" ].transform.childCount > 0 ) {
+            Destroy( guiObjects[ "Panel - TierCurrent" ].transform.GetChild( 0 ).gameObject );
+        }
+
         GameObject origin = Resources.Load< GameObject >( "Panel - FriendItem" );
         GameObject cachFriend = Instantiate( origin ) as GameObject;
         GameObject invokeFriend = Instantiate( origin ) as GameObject;
