@@ -1,5 +1,7 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using Holoville.HOTween;
 using Packet.Web;
 using solvoLix.Scene;
@@ -32,10 +34,21 @@ public class ViewTests
 			GameObject go = new GameObject(child);
 			go.transform.parent = panel.transform;
 			if (child.StartsWith("Label")) go.AddComponent<solvoLix.GUI.ZZGUIModifierLabel>();
+			if (child.StartsWith("FX") || child.StartsWith("Skel")) go.AddComponent<solvoLix.GUI.ZZGUIModifierSkeletonAnimator>();
+			if (child.StartsWith("Button")) go.AddComponent<BoxCollider>();
+			if (child == "ScrollableArea") go.AddComponent<solvoLix.GUI.ZZGUIModifierScrollList>();
 		}
 		panel.AddComponent<T>();
 		return panel;
 	}
+
+	// A prefab that Resources.Load finds in the output folder: { "ComponentTypeName": {} }, or none.
+	static void Prefab(string _name, string _json = "{}")
+	{
+		File.WriteAllText(Path.Combine(AppContext.BaseDirectory, "Resources", _name + ".prefab"), _json);
+	}
+
+	static ZZDP_Game Game { get { return ZZGlobalSingletonData<ZZDP_Game>.Instance; } }
 
 	[Fact]
 	public void BroadcastCallsOnlyTheMethodsTheReceiverDeclares()
@@ -97,5 +110,138 @@ public class ViewTests
 		Assert.True(handler.values.TrueForAll(_v => _v >= 100f && _v <= 200f));
 		Assert.Equal(200f, handler.values[handler.values.Count - 1]);
 		for (int i = 1; i < handler.values.Count; i++) Assert.True(handler.values[i] > handler.values[i - 1]);
+	}
+
+	[Fact]
+	public void StageMenuPanelsShowTheirBackButtonAgainAfterItVanished()
+	{
+		StartScene();
+		ZZVRP_StageGift gift = Panel<ZZVRP_StageGift>("FX - ButtonClose", "FX - ButtonBack").GetComponent<ZZVRP_StageGift>();
+		ZZVRP_StageFriend friend = Panel<ZZVRP_StageFriend>("FX - ButtonClose", "FX - ButtonBack").GetComponent<ZZVRP_StageFriend>();
+		ZZScene.Instance.BroadCastViewMessage("StageGiftBack", new Hashtable());
+		ZZScene.Instance.BroadCastViewMessage("StageFriendBack", new Hashtable());
+		gift.ShowCloseBackButtons();
+		friend.ShowCloseBackButtons();
+		Scenes.Run(2f);
+		Assert.Equal("Idle", gift.skelAnimators["FX - ButtonBack"].AnimationName);
+		Assert.Equal("Idle", friend.skelAnimators["FX - ButtonBack"].AnimationName);
+	}
+
+	[Fact]
+	public void ScrolledTireRankingRowsShowTheTireRanking()
+	{
+		StartScene();
+		ZZDP_ReceivedServer received = ZZGlobalSingletonData<ZZDP_ReceivedServer>.Instance;
+		received.InfinityRanking = new ACK_INFINITE_RANKING { rankings = new[] { new INFINITE_INFO { uid = "season0" }, new INFINITE_INFO { uid = "season1" } } };
+		received.InfinityTireRanking = new ACK_INFINITE_RANKING { rankings = new[] { new INFINITE_INFO { uid = "tier0" }, new INFINITE_INFO { uid = "tier1" } } };
+		ZZVRP_StageRanking ranking = Panel<ZZVRP_StageRanking>("Label - Subtitle", "ScrollableArea", "Panel - BlitzRanking").GetComponent<ZZVRP_StageRanking>();
+		GameObject sort = new GameObject("Sort");
+		sort.transform.parent = ranking.scrollLists["ScrollableArea"].transform;
+		sort.AddComponent<solvoLix.ExternalLibrary.ZZTk2dScrollListSort>().visibleItemCount = 0;
+		ranking.UpdateBlitzTireRankingList();
+		List<ZZVRP_MainMenuRank> rows = new List<ZZVRP_MainMenuRank>();
+		for (int i = 0; i < 2; i++)
+		{
+			rows.Add(Panel<ZZVRP_MainMenuRank>("Label - Rank", "Label - Name", "Label - Score", "Sprite - Flash").GetComponent<ZZVRP_MainMenuRank>());
+			ranking.scrollLists["ScrollableArea"].AddItem(rows[i].gameObject);
+		}
+		ranking.BlitzRankingOnScroll(0, 1);
+		Assert.Equal("tier0", rows[0].labels["Label - Name"].Text);
+		Assert.Equal("tier1", rows[1].labels["Label - Name"].Text);
+	}
+
+	[Fact]
+	public void StageStartMenuSkipsARankWithoutLeaderAndHidesTheKeyObjectiveOfAStageWithoutKeys()
+	{
+		StartScene();
+		Prefab("Panel - StageUserProfile");
+		ZZVRP_StageStartMenu menu = Panel<ZZVRP_StageStartMenu>("Panel - RankMe", "Panel - RankTop3", "Panel - RankMeBG", "Panel - RankTop3BG",
+			"Sprite - Clock", "Sprite - Turn", "Label - Count", "Panel - ObjectiveNormal", "Panel - ObjectiveKey", "Label - Clear", "Label - All").GetComponent<ZZVRP_StageStartMenu>();
+		menu.InitRankList(new Hashtable { { "rankList", new List<STAGE_RANKING_ELEMENT> { new STAGE_RANKING_ELEMENT { uid = "gone" } } },
+			{ "leaderInfos", new List<LEADER_INFO_ELEMENT>() } });
+		Scenes.Run(Scenes.Frame);
+		Assert.Equal(0, menu.guiObjects["Panel - RankTop3"].transform.childCount);
+
+		Game.IsStageMode = false;
+		Game.BlitzStage.KeyTilesCount = 1;
+		menu.ShowGameObjective(null);
+		Game.BlitzStage.KeyTilesCount = 0;
+		menu.ShowGameObjective(null);
+		Game.IsStageMode = true;
+		Assert.False(menu.guiObjects["Panel - ObjectiveKey"].activeSelf);
+		Assert.True(menu.guiObjects["Panel - ObjectiveNormal"].activeSelf);
+	}
+
+	[Fact]
+	public void ShopUnmasksItemsOnceCashIsEnough()
+	{
+		StartScene();
+		List<string> names = new List<string> { "Sprite - InvenItemMask", "Button - BuyInvenItem", "Button - ShopItem_Inven", "Sprite - CashIcon", "Sprite - GoldIcon",
+			"Group - Gold Scroll List", "Group - Cash Scroll List" };
+		for (int i = 1; i <= 4; i++) names.AddRange(new[] { "Sprite - GoldItem" + i + "Mask", "Button - BuyGoldItem" + i, "Button - ShopItem_0" + i });
+		foreach (string tab in new[] { "CashTab_P", "CashTab_N", "GoldTab_P", "GoldTab_N" }) names.AddRange(new[] { "Sprite - " + tab, "Label - " + tab });
+		ZZVRP_StageShop shop = Panel<ZZVRP_StageShop>(names.ToArray()).GetComponent<ZZVRP_StageShop>();
+		foreach (bool cashTab in new[] { false, true })
+		{
+			Game.Cash = 0;
+			if (cashTab) shop.ShowCashShopPanel(null); else shop.ShowGoldShopPanel(null);
+			Assert.False(shop.guiObjects["Button - BuyInvenItem"].GetComponent<BoxCollider>().enabled);
+			Game.Cash = 30;
+			shop.UpdateShopPanel(null);
+			Assert.False(shop.guiObjects["Sprite - InvenItemMask"].activeSelf);
+			Assert.True(shop.guiObjects["Button - BuyInvenItem"].GetComponent<BoxCollider>().enabled);
+		}
+		Assert.False(shop.guiObjects["Sprite - GoldItem4Mask"].activeSelf);
+		Assert.True(shop.guiObjects["Button - BuyGoldItem4"].GetComponent<BoxCollider>().enabled);
+	}
+
+	[Fact]
+	public void BlockedStageStaysUnselectable()
+	{
+		StartScene();
+		ZZVRP_StageSelectItem item = Panel<ZZVRP_StageSelectItem>("Button - StageSelectItem", "Label - StageName", "Sprite - Underconstruction", "Skel - BG")
+			.GetComponent<ZZVRP_StageSelectItem>();
+		item.UpdateStageItem(new Hashtable { { "stageIndex", 3 }, { "stageGrade", StageGrade.NotEntered }, { "isBlock", true } });
+		Assert.False(item.guiObjects["Button - StageSelectItem"].GetComponent<BoxCollider>().enabled);
+	}
+
+	[Fact]
+	public void StageListOpensAtTheLastStageOnceAllAreCleared()
+	{
+		StartScene();
+		Prefab("Panel - StageSelectItem");
+		Prefab("Panel - ThemeLock");
+		ZZVRP_StageSelectList list = Panel<ZZVRP_StageSelectList>("ScrollableArea", "Content").GetComponent<ZZVRP_StageSelectList>();
+		GameObject area = list.guiObjects["ScrollableArea"];
+		area.AddComponent<tk2dUIScrollableArea>();
+		GameObject sort = new GameObject("Sort");
+		sort.transform.parent = area.transform;
+		sort.AddComponent<solvoLix.ExternalLibrary.ZZTk2dScrollListSort>();
+		list.bgLeft = list.bgRight = list.bgUp = list.bgBottom = list.bgScroll = area.AddComponent<Animation>();
+		list.bgNextLeft = list.bgNextRight = list.bgNextUp = list.bgNextBottom = list.bgScroll;
+		ZZDP_Themes themes = Game.Themes;
+		Game.Themes = new ZZDP_Themes();
+		Game.Themes.AllStageList[0].Grade = StageGrade.Three;
+		Game.IsNextStageOpen = false;
+		Game.LastSelectStageIndex = -1;
+		try
+		{
+			list.ShowStageSelectList(new Hashtable { { "themeList", new List<List<Hashtable>> { new List<Hashtable> { new Hashtable() } } } });
+		}
+		finally { Game.Themes = themes; }
+	}
+
+	[Fact]
+	public void EachRankingUpdateKeepsOneRowOfArrows()
+	{
+		StartScene();
+		Prefab("Skel - RankArrowBG", "{ \"ZZGUIModifierSkeletonAnimator\": {} }");
+		ZZVRP_StageUserRankingList list = Panel<ZZVRP_StageUserRankingList>("ScrollableArea", "Panel - RankArrowBG").GetComponent<ZZVRP_StageUserRankingList>();
+		for (int i = 0; i < 2; i++)
+		{
+			list.UpdateUserRanking(new Hashtable { { "rankingList", new List<Hashtable>() } });
+			Scenes.Run(0.5f);
+		}
+		Assert.Equal(61, list.guiObjects["Panel - RankArrowBG"].transform.childCount);
 	}
 }
