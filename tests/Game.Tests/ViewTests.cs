@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Holoville.HOTween;
 using Packet.Web;
+using solvoLix.Definition.Type;
 using solvoLix.Scene;
 using solvoLix.View;
 using UnityEngine;
@@ -24,7 +25,10 @@ public class ViewTests
 		return scene.AddComponent<Handler>();
 	}
 
-	static GameObject Panel<T>(params string[] _children) where T : Component
+	static GameObject Panel<T>(params string[] _children) where T : Component { return Panel<T>(null, _children); }
+
+	// _dress gives a child more GUI components before the view collects them
+	static GameObject Panel<T>(System.Action<GameObject> _dress, params string[] _children) where T : Component
 	{
 		GameObject panel = new GameObject("Panel");
 		foreach (string child in _children)
@@ -32,9 +36,27 @@ public class ViewTests
 			GameObject go = new GameObject(child);
 			go.transform.parent = panel.transform;
 			if (child.StartsWith("Label")) go.AddComponent<solvoLix.GUI.ZZGUIModifierLabel>();
+			if (child.StartsWith("Sprite")) go.AddComponent<solvoLix.GUI.ZZGUIModifierSprite>();
+			if (_dress != null) _dress(go);
 		}
 		panel.AddComponent<T>();
 		return panel;
+	}
+
+	// A skeleton that keeps the asset it was last given
+	class Skeleton : solvoLix.GUI.ZZGUIModifierSkeletonAnimator
+	{
+		public string asset;
+		public override void SetSkeletonAsset(string _name) { asset = _name; }
+	}
+
+	static GameObject PetIcon()
+	{
+		GameObject icon = Panel<ZZVRP_PetPortraitIcon>("Sprite - BG", "Sprite - AttrIcon", "Sprite - Portrait", "Label - Name", "Label - Lv", "Label - LvValue",
+			"Sprite - Equipmented", "Panel - Number", "Label - Number");
+		icon.AddComponent<ZZViewSender>();
+		icon.AddComponent<BoxCollider>();
+		return icon;
 	}
 
 	[Fact]
@@ -63,6 +85,62 @@ public class ViewTests
 		press.Press();
 		Assert.Equal(new List<float> { 3 }, handler.values);
 		Assert.Equal("1,500", item.GetComponent<ZZVRP_GiftItem>().labels["Label - Value"].Text);
+	}
+
+	[Fact]
+	public void PetListFindsTheShownIconOfAPetAfterSortingAndScrollingAndEmptiesWhenNoPetIsLeft()
+	{
+		StartScene();
+		ZZDP_Game game = ZZGlobalSingletonData<ZZDP_Game>.Instance;
+		game.Player = new ZZDP_Player();
+		for (int uid = 1; uid <= 8; uid++) game.Player.AddPetDataFromServer(new CHARACTER_ELEMENT { uid = uid, id = 3, level = 1 }).Color = ElementType.Fire;
+		game.FilterButtonStates.Clear();
+		game.SelectedCharaGachaDPPetList.Clear();
+		game.PetIconPressedPosition = new Point2D(-1, -1);
+		PlayerPrefs.SetString("PetSortOrder", "Attain");	// the newest pet first: uids 8 to 1
+		ZZVRP_PetList list = Panel<ZZVRP_PetList>(_go => { if (_go.name == "ScrollableArea") { _go.AddComponent<solvoLix.GUI.ZZGUIModifierScrollList>(); _go.AddComponent<solvoLix.ExternalLibrary.ZZTk2dScrollListSort>(); } },
+			"ScrollableArea", "Sprite - Attr_Fire").GetComponent<ZZVRP_PetList>();
+		using (new Scenes.Log()) list.SendMessage("CreatePetListIcon", "OnClickPetPortraitIcon");	// no icon prefab ships: the icons are placed here
+		GameObject[] icons = new GameObject[5];
+		for (int i = 0; i < icons.Length; i++)
+		{
+			list.scrollLists["ScrollableArea"].AddItem(icons[i] = PetIcon());
+			icons[i].transform.position = new Vector3(100f * (i + 1), 0f, 0f);
+		}
+
+		// scrolled to uids 5 to 1: pressing uid 4 (the player's fourth pet) keeps the second icon's place
+		list.CharacterFilterOnScroll(3, 7);
+		ZZScene.Instance.BroadCastViewMessage("StorePetListPosition", new Hashtable { { "index", 3 } });
+		Assert.Equal(new Point2D(200, 0), game.PetIconPressedPosition);
+
+		// uid 3 selected, scrolled back to the top, uid 8 selected second; deselecting uid 3, now out of sight, makes uid 8 the first
+		game.SelectedCharaGachaDPPetList.Add(game.Player.HasPets[2]);
+		ZZScene.Instance.BroadCastViewMessage("ShowSelectedCharaGachaCharacter", 2);
+		list.CharacterFilterOnScroll(0, 4);
+		game.SelectedCharaGachaDPPetList.Add(game.Player.HasPets[7]);
+		ZZScene.Instance.BroadCastViewMessage("ShowSelectedCharaGachaCharacter", 7);
+		Assert.Equal("2", icons[0].GetComponent<ZZVRP_PetPortraitIcon>().labels["Label - Number"].Text);
+		game.SelectedCharaGachaDPPetList.Remove(game.Player.HasPets[2]);
+		ZZScene.Instance.BroadCastViewMessage("HideSelectedCharaGachaCharacter", 2);
+		Assert.Equal("1", icons[0].GetComponent<ZZVRP_PetPortraitIcon>().labels["Label - Number"].Text);
+
+		// switching Fire off leaves no pet: the icons go
+		ZZScene.Instance.BroadCastViewMessage("ShowCharacterListFilter", new Hashtable { { "element", (int)ElementType.Fire } });
+		PlayerLoop.Step(Scenes.Frame);
+		Assert.All(icons, _icon => Assert.True(_icon == null));
+	}
+
+	[Fact]
+	public void MultiGachaFlowerShowsTheBestPetsGradeAfterAHigherPull()
+	{
+		StartScene();
+		GameObject panel = Panel<ZZVRP_CharacterGacha>(_go => { if (_go.name.StartsWith("Sprite - Gacha")) _go.AddComponent<Skeleton>(); },
+			"Button - GoldGacha", "Button - CashGacha", "Button - CharaGacha", "Button - Close", "Sprite - GachaBG", "Sprite - GachaFlower", "Sprite - GatchaCash");
+		Skeleton flower = panel.transform.Find("Sprite - GachaFlower").GetComponent<Skeleton>();
+		ZZScene.Instance.BroadCastViewMessage("ShowCashGacha", new Hashtable { { "gachaChrRes", "Lingling_R3" }, { "gachaChrGrade", 3 } });
+		Assert.Equal("Scene_Gatcha_Flower3", flower.asset);
+		ZZScene.Instance.BroadCastViewMessage("ShowMultiCashGacha", new Hashtable { { "gatchaChrs", new List<ZZDP_Pet> { new ZZDP_Pet(3), new ZZDP_Pet(6) } } });	// grades 1 and 2
+		Assert.Equal("Scene_Gatcha_Flower2", flower.asset);
 	}
 
 	[Fact]

@@ -94,6 +94,8 @@ public class ZZVRP_CharacterGacha : ZZViewReceiverPanel
 	public void ShowMultiCashGacha(Hashtable _parameter)
 	{
 		List<ZZDP_Pet> list = _parameter["gatchaChrs"] as List<ZZDP_Pet>;
+		this.currentGachaGrade = 1;
+		this.isUpgradeGacha = false;
 		for (int i = 0; i < list.Count; i++)
 		{
 			if (list[i].Rare > this.currentGachaGrade)

@@ -279,7 +279,7 @@ public class ZZVRP_PetList : ZZViewReceiverPanel
 	{
 		if(ZZGlobalSingletonData<ZZDP_Game>.Instance.PetIconPressedPosition == new Point2D(-1, -1))
 		{
-			int index = (int)_param["index"] - characterScrollBeginIdex;
+			int index = createdPetData.FindIndex(item => item.Uid == ZZGlobalSingletonData<ZZDP_Game>.Instance.Player.HasPets[(int)_param["index"]].Uid);
 			GameObject obj = characterScrollList.GetItem(index);
 			ZZGlobalSingletonData<ZZDP_Game>.Instance.PetIconPressedPosition = new Point2D((int)obj.transform.position.x , (int)obj.transform.position.y);
 		}
@@ -338,8 +338,8 @@ public class ZZVRP_PetList : ZZViewReceiverPanel
 	public void HideSelectedCharaEvolutionCharacter(int _index)
 	{
 		int displayedIndex = createdPetData.FindIndex(item => item.Uid == ZZGlobalSingletonData<ZZDP_Game>.Instance.Player.HasPets[_index].Uid);
-		GameObject obj =  characterScrollList.GetItem(displayedIndex);
-		obj.SendMessage("HidePetPortraitSelectedMark");
+		GameObject obj = displayedIndex < 0 ? null : characterScrollList.GetItem(displayedIndex);
+		if(obj != null) obj.SendMessage("HidePetPortraitSelectedMark");
 		
 		selectedObj.Remove(obj);
 		
@@ -453,9 +453,6 @@ public class ZZVRP_PetList : ZZViewReceiverPanel
 			}
 		}
 
-		if(ZZGlobalSingletonData<ZZDP_Game>.Instance.FilteredCharacterList.Count <= 0)
-			return;
-
 		characterScrollList = scrollLists["ScrollableArea"];
 
 		characterScrollList.Value = 0f;
@@ -472,6 +469,9 @@ public class ZZVRP_PetList : ZZViewReceiverPanel
 		int createCount = characterScrollListSort.GetVisibleItemCount();
 
 		createdPetData.Clear();
+
+		if(ZZGlobalSingletonData<ZZDP_Game>.Instance.FilteredCharacterList.Count <= 0)
+			return;
 
 		for (int i = 0; i < createCount; i++)
 		{
@@ -527,8 +527,8 @@ public class ZZVRP_PetList : ZZViewReceiverPanel
 	public void HideSelectedCharaGachaCharacter(int _index)
 	{
 		int displayedIndex = createdPetData.FindIndex(item => item.Uid == ZZGlobalSingletonData<ZZDP_Game>.Instance.Player.HasPets[_index].Uid);
-		GameObject obj =  characterScrollList.GetItem(displayedIndex);
-		obj.SendMessage("HidePetPortraitSelectedMark");
+		GameObject obj = displayedIndex < 0 ? null : characterScrollList.GetItem(displayedIndex);
+		if(obj != null) obj.SendMessage("HidePetPortraitSelectedMark");
 		
 		selectedObj.Remove(obj);
 		
