@@ -67,6 +67,7 @@ namespace Holoville.HOTween
 		public static int Kill(object _target) { return Each(_target, _t => _t.Kill()); }
 		public static int Pause(object _target) { return Each(_target, _t => _t.Pause()); }
 		public static int Restart(object _target) { return Each(_target, _t => _t.Restart()); }
+		public static int Rewind(object _target) { return Each(_target, _t => { _t.Restart(); _t.Pause(); }); }
 		public static bool IsLinkedTo(object _target) { return Each(_target, _t => {}) > 0; }
 	}
 }

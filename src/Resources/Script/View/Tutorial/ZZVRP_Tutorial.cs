@@ -74,8 +74,8 @@ public class ZZVRP_Tutorial : ZZViewReceiverPanel
 		
 		GameObject tmpPre = Resources.Load<GameObject>("Panel - TutorialHighlight");
 		
-		highlight1 = new GameObject();
-		highlight2 = new GameObject();
+		highlight1 = string.IsNullOrEmpty(tutorialData.highlight1Section) ? new GameObject() : null;
+		highlight2 = string.IsNullOrEmpty(tutorialData.highlight2Section) ? new GameObject() : null;
 		if(!string.IsNullOrEmpty(tutorialData.highlight1Section))
 		{
 			highlight1 = Instantiate(tmpPre) as GameObject;
@@ -149,19 +149,19 @@ public class ZZVRP_Tutorial : ZZViewReceiverPanel
 	{
 		if(guiObjects["Panel - Dialog"].activeSelf)
 		{
-			HOTween.Kill(guiObjects["Panel - Dialog"]);
+			HOTween.Kill(guiObjects["Panel - Dialog"].transform);
 			guiObjects["Panel - Dialog"].transform.localScale = Vector3.zero;
 		}
 		
 		if(highlight1!=null && highlight1.activeSelf)
 		{
-			HOTween.Kill(highlight1);
+			HOTween.Kill(highlight1.transform);
 			highlight1.transform.localScale = Vector3.zero;
 		}
 		
 		if(highlight2!=null && highlight2.activeSelf)
 		{
-			HOTween.Kill(highlight2);
+			HOTween.Kill(highlight2.transform);
 			highlight2.transform.localScale = Vector3.zero;
 		}
 		
@@ -180,19 +180,19 @@ public class ZZVRP_Tutorial : ZZViewReceiverPanel
 	{
 		if(guiObjects["Panel - Dialog"].activeSelf)
 		{
-			HOTween.Kill(guiObjects["Panel - Dialog"]);
+			HOTween.Kill(guiObjects["Panel - Dialog"].transform);
 			guiObjects["Panel - Dialog"].transform.localScale = Vector3.one;
 		}
 			
 		if(highlight1!=null && highlight1.activeSelf)
 		{
-			HOTween.Kill(highlight1);
+			HOTween.Kill(highlight1.transform);
 			highlight1.transform.localScale = Vector3.one;
 		}
 		
 		if(highlight2!=null && highlight2.activeSelf)
 		{
-			HOTween.Kill(highlight2);
+			HOTween.Kill(highlight2.transform);
 			highlight2.transform.localScale = Vector3.one;
 		}
 			

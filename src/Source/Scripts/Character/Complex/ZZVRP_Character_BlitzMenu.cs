@@ -308,6 +308,7 @@ public class ZZVRP_Character_BlitzMenu : ZZViewReceiverPanel
         }
 
         StopAllCoroutines();
+        GoldConsumeObjectCleanUp();
 
         guiObjects["Panel - Animation"].SetActive(true);
 
@@ -572,6 +573,7 @@ public class ZZVRP_Character_BlitzMenu : ZZViewReceiverPanel
         Vector3 targetPos = guiObjects["Sprite - Pet"].transform.position;
 
         GameObject iconObj = Instantiate(iconPrefab, new Vector3(targetPos.x, targetPos.y, targetPos.z + 2.0f), Quaternion.identity) as GameObject;
+        Destroy(iconObj, 0.4f);
 
         StartCoroutine(ShowAttackLevelUpAnim());
 
@@ -585,8 +587,6 @@ public class ZZVRP_Character_BlitzMenu : ZZViewReceiverPanel
         skelAnimators[magicCircleName].PlayWithoutReset("Activate", false, 1.0f);
 
         yield return new WaitForSeconds(0.4f);
-
-        Destroy(iconObj);
 
         guiObjects["Panel - LevelUp"].transform.localPosition = new Vector3(0, 0, 1.0f);
 

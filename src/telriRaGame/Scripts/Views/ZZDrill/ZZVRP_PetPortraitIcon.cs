@@ -36,6 +36,7 @@ public class ZZVRP_PetPortraitIcon : ZZViewReceiverPanel
 		this.sprites[ "Sprite - BG" ].SpriteName = "Icon_Frame_" + dpPet.Color.ToString();
         // Cập nhật Attribute icon
         sprites[ "Sprite - AttrIcon" ].SpriteName = "Icon_Attr_" + dpPet.Color.ToString();
+        guiObjects[ "Sprite - AttrIcon" ].SetActive( true );
 
         // Cập nhật Portrait
         guiObjects[ "Sprite - Portrait" ].SetActive( true );
@@ -43,6 +44,8 @@ public class ZZVRP_PetPortraitIcon : ZZViewReceiverPanel
 		this.sprites[ "Sprite - Portrait" ].SpriteName = "PetIcon_" + _dpPet.Name;
         // Cập nhật LV
         currentLevel = dpPet.Level;
+        HOTween.Rewind( labels[ "Label - LvValue" ].GetComponent<EasyFontTextMesh>() );
+        HOTween.Kill( labels[ "Label - LvValue" ].GetComponent<EasyFontTextMesh>() );
         if( _dpPet.Level <= 0 )
         {
             guiObjects[ "Label - Lv" ].SetActive( false );
@@ -83,6 +86,7 @@ public class ZZVRP_PetPortraitIcon : ZZViewReceiverPanel
 
     public void UpdateSelectedStatus()
     {
+        HidePetPortraitSelectedMark();
         for( Int32 n = 0; n < ZZGlobalSingletonData< ZZDP_Game >.Instance.SelectedCharaGachaDPPetList.Count; n++ )
         {
             if( ZZGlobalSingletonData< ZZDP_Game >.Instance.SelectedCharaGachaDPPetList[ n ].Uid == dpPet.Uid )
@@ -115,12 +119,15 @@ public class ZZVRP_PetPortraitIcon : ZZViewReceiverPanel
 		this.sprites[ "Sprite - BG" ].SpriteName    = "Icon_Frame_" + dpPet.Color.ToString();
         // Cập nhật Attribute icon
         sprites[ "Sprite - AttrIcon" ].SpriteName   = "Icon_Attr_" + dpPet.Color.ToString();
+        guiObjects[ "Sprite - AttrIcon" ].SetActive( true );
         // Cập nhật Portrait
         guiObjects[ "Sprite - Portrait" ].SetActive( true );
         guiObjects[ "Label - Name" ].SetActive( false );
 		this.sprites[ "Sprite - Portrait" ].SpriteName      = "PetIcon_" + _dpPet.Name;
 		
 		// Cập nhật LV
+        HOTween.Rewind( labels[ "Label - LvValue" ].GetComponent<EasyFontTextMesh>() );
+        HOTween.Kill( labels[ "Label - LvValue" ].GetComponent<EasyFontTextMesh>() );
         if( _dpPet.Level <= 0 )
         {
             guiObjects[ "Label - Lv" ].SetActive( false );
@@ -128,6 +135,8 @@ public class ZZVRP_PetPortraitIcon : ZZViewReceiverPanel
         }
         else
         {
+            guiObjects[ "Label - Lv" ].SetActive( true );
+            guiObjects[ "Label - LvValue" ].SetActive( true );
             labels[ "Label - LvValue" ].Text = _dpPet.Level.ToString();
 
             if (labels[ "Label - LvValue" ].Text.Length == 1)
