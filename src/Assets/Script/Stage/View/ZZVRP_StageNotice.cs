@@ -71,9 +71,11 @@ public class ZZVRP_StageNotice : ZZViewReceiverPanel
 	{
 		yield return new WaitForSeconds(.2f);
 		skelAnimators["FX - ButtonClose"].PlayWithoutReset("Appear", false);
+		skelAnimators["FX - ButtonBack"].PlayWithoutReset("Appear", false);
 		
 		yield return new WaitForSeconds(1.6f);
 		skelAnimators["FX - ButtonClose"].PlayWithoutReset("Idle", true);
+		skelAnimators["FX - ButtonBack"].PlayWithoutReset("Idle", true);
 	}
 	
 	public void HideCloseButton(Hashtable _param)

@@ -86,8 +86,10 @@ public class ZZVRP_StageOption : solvoLix.View.ZZViewReceiverPanel {
     public IEnumerator ShowCloseBackButtonFX() {
         yield return new WaitForSeconds( 0.2f );
         skelAnimators[ "FX - ButtonClose" ].PlayWithoutReset( "Appear", false, 1.0f );
+        skelAnimators[ "FX - ButtonBack" ].PlayWithoutReset( "Appear", false, 1.0f );
         yield return new WaitForSeconds( 1.6f );
         skelAnimators[ "FX - ButtonClose" ].PlayWithoutReset( "Idle", true, 1.0f );
+        skelAnimators[ "FX - ButtonBack" ].PlayWithoutReset( "Idle", true, 1.0f );
     }
 
     public void HideCloseButton( Hashtable _param ) {
