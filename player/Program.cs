@@ -53,7 +53,7 @@ public static class Program
 			Application.Quit();
 			return _waitUntil;
 		case "wait":
-			return Time.realtimeSinceStartup + float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture);
+			return words.Length > 1 && float.TryParse(words[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float seconds) ? Time.realtimeSinceStartup + seconds : _waitUntil;
 		}
 		solvoLix.Scene.ZZScene sceneObject = solvoLix.Scene.ZZScene.Instance;
 		if (sceneObject == null)

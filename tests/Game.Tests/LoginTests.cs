@@ -2,6 +2,7 @@
 using System.Threading.Tasks;
 using GameServer;
 using NtUniSdk.Unity3d;
+using solvoLix.Network.WebIO;
 using UnityEngine;
 using Xunit;
 
@@ -53,5 +54,19 @@ public class LoginTests
 		await Scenes.RunUntil(() => probe.failed);
 		Assert.Single(user.orders);
 		Assert.Equal(cash, user.state.cash);
+	}
+
+	[Fact]
+	public async Task TestLoginThatFailsForARegisteredUserStopsAtTheRegister()
+	{
+		await Scenes.LogIn(server, "login-again");
+		Application.LoadLevel("TestUniSDK");
+		await Scenes.RunUntil(() => Application.loadedLevelName == "TestUniSDK");
+		using (Scenes.Log log = new Scenes.Log())
+		{
+			GameObject.Find("Scene_TestUniSDK").GetComponent<ZZScene_TestUniSDK>().ResponseLoginPlayer(null, new ZZWebResponse { success = true, _txt = "{\"result\":500}" });
+			await Scenes.RunUntil(() => log.Has("unhandle ResponseRegisterPlayer") || log.Has("Request : RequestLogin"));
+			Assert.False(log.Has("Request : RequestLogin"));
+		}
 	}
 }

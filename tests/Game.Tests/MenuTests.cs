@@ -2,10 +2,12 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using GameServer;
 using NtUniSdk.Unity3d;
 using Packet.Web;
+using solvoLix.Network.WebIO;
 using UnityEngine;
 using Xunit;
 
@@ -155,7 +157,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public async Task EvolutionConsumesItsTwoOfferings()
+	public async Task EvolutionConsumesItsTwoOfferingsAndKeepsAThirdSelected()
 	{
 		ZZDP_Game game = await StageMenu("menu-evolve", u => AddPets(u, 2));
 		User user = server.Users["menu-evolve"];
@@ -164,11 +166,55 @@ public class MenuTests
 		Tap("OnClickButtonPetEvolution");
 		Tap("OnClickEvolutionPetPortraitIcon", 3);
 		Tap("OnClickEvolutionPetPortraitIcon", 4);
+		Tap("OnClickEvolutionPetPortraitIcon", 5);	// only the first two are sent
 		Tap("OnClickEvolutionConfirm");
-		await Scenes.RunUntil(() => game.Player.HasPets.Count == Server.StartPetCount);
+		await Scenes.RunUntil(() => game.TargetMenuPet.IDNumber == 2);
 		Assert.Equal(user.pets.Select(p => (p.uid, p.id)), game.Player.HasPets.Select(p => (p.Uid, p.IDNumber)).OrderBy(p => p.Item1));
 		Assert.Equal(2, game.Player.EquipPets[0].IDNumber);
 		Assert.Same(game.TargetMenuPet, game.Player.EquipPets[0]);
+	}
+
+	[Fact]
+	public async Task APortraitIndexPastThePetsOrMinusOneInATutorialStepIsPassedOver()
+	{
+		ZZDP_Game game = await StageMenu("menu-portrait");
+		Tap("OnClickCharacter");
+		using (Scenes.Log log = new Scenes.Log())
+		{
+			Tap("OnClickPetPortraitIcon", game.Player.HasPets.Count);
+			game.SawTutorialBlitz = false;
+			Tap("OnClickPetPortraitIcon", -1);
+			game.SawTutorialBlitz = true;
+			Assert.False(log.Has("Exception"));
+			Assert.False(log.Has("ShowPetPanel"));
+		}
+	}
+
+	[Fact]
+	public async Task TheStoryRankingShowsForThePlayerJustPastTheFirstPage()
+	{
+		Server own = Server.Start();
+		for (int i = 0; i < 20; i++) own.Users["top" + i] = new User { uid = "top" + i, state = new ACK_LOGIN { stageHighClearIndex = 1 } };
+		await Scenes.LogIn(own, "menu-21st", true);
+		Tap("OnClickStageMode");
+		await Scenes.RunUntil(() => Application.loadedLevelName == "StageMenu");
+		using (Scenes.Log log = new Scenes.Log())
+		{
+			Tap("OnClickRanking");
+			await Scenes.RunUntil(() => log.Has("ShowStageRanking"));
+		}
+		Assert.Equal(20, ZZGlobalSingletonData<ZZDP_ReceivedServer>.Instance.StoryModeRanking.Length);
+		own.Stop();
+	}
+
+	[Fact]
+	public async Task AStageRankingReplyWithoutItsListsIsKeptAndShown()
+	{
+		await StageMenu("menu-rank-me");
+		ZZGlobalSingletonData<ZZDP_ReceivedServer>.Instance.StageRankingMy = null;
+		MethodInfo response = typeof(ZZScene_StageSelect).GetMethod("ResponseStageRankingMe", BindingFlags.NonPublic | BindingFlags.Instance);
+		response.Invoke(GameObject.Find("Scene_StageSelect").GetComponent<ZZScene_StageSelect>(), new object[] { null, new ZZWebResponse { success = true, _txt = "{\"result\":200}" } });
+		Assert.NotNull(ZZGlobalSingletonData<ZZDP_ReceivedServer>.Instance.StageRankingMy);
 	}
 
 	[Fact]

@@ -50,6 +50,21 @@ public class SoundTests
 	}
 
 	[Fact]
+	public void FMODPassesOverANameNotInTheSoundTableAndStartsADelayedLoopAfterItsDelay()
+	{
+		Scenes.Start("TestFMOD");
+		FMOD_StudioSystem.instance.playing.Clear();
+		ZZFMODManager.Instance.PlayBGM("no_such_sound");
+		ZZFMODManager.Instance.PlayEffect("no_such_sound");
+		ZZDataContainer_163.Instance.soundtable.Add(new ZZData_SoundTable { soundName = "delayed_loop", eventName = "delayed_loop", playDelay = 0.5f });
+		ZZFMODManager.Instance.PlayEffect("delayed_loop", 0f, true);
+		Scenes.Run(0.6f);
+		ZZDataContainer_163.Instance.soundtable.RemoveAll(st => st.soundName == "delayed_loop");
+		Assert.Equal("delayed_loop", Assert.Single(FMOD_StudioSystem.instance.playing).path);
+		ZZFMODManager.Instance.StopEffect("delayed_loop");
+	}
+
+	[Fact]
 	public void LocalizedTextComesFromTheDataFileByKey()
 	{
 		Assert.Equal("I cleared a stage! Can you beat my score?", ZZLocalizationManager.Instance.Get("EplayStageScore"));

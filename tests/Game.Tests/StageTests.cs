@@ -122,6 +122,19 @@ public class StageTests
 	}
 
 	[Fact]
+	public async Task BombsThatGoOffEndATimedStageOnceAndStopItsTimer()
+	{
+		await Enter("stage-bomb", 0);
+		foreach (ZZDP_Tile tile in Game.GetCurrentStage().Tiles.TileTable[5].Take(2)) { tile.Type = ZZDP_Stage.Bomb_tile; tile.BombCount = 1; }
+		int failed = Game.FaildStageCount;
+		Scenes.Run(1.5f);
+		float left = Game.TimeRemaining;
+		Scenes.Run(2f);
+		Assert.Equal(failed + 1, Game.FaildStageCount);
+		Assert.Equal(left, Game.TimeRemaining);
+	}
+
+	[Fact]
 	public async Task TheShuffleItemUsesItsCountAndKeepsTheTiles()
 	{
 		await Enter("stage-shuffle", 0);

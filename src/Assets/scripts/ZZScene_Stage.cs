@@ -235,6 +235,7 @@ public class ZZScene_Stage : ZZScene
 				{
 					//게임 오버
 					ProcessGameOver();
+					yield break;
 				}
 				else
 				{
@@ -246,7 +247,8 @@ public class ZZScene_Stage : ZZScene
 			if ( bombTime >= 1.0f && !isInCountMode )
 			{
 				bombTime = 0;
-				ProcessBombCheck();				
+				if ( ProcessBombCheck() )
+					yield break;
 			}
 		}
 
@@ -263,7 +265,7 @@ public class ZZScene_Stage : ZZScene
 		ZZScene.Instance.BroadCastViewMessage("RefreshItemsPanel", param);
 	}
 
-	public void ProcessBombCheck()
+	public bool ProcessBombCheck()
 	{
 		//폭파타일
 		Hashtable param =  ZZGlobalSingletonData<ZZDP_Game>.Instance.GetCurrentStage().Tiles.ProcessBombTiles(1);
@@ -274,6 +276,7 @@ public class ZZScene_Stage : ZZScene
 			//게임 오버
 			StartCoroutine(ProcessGameOverBomb(param));
 		}
+		return (bool)param[ "isGameOver" ];
 	}
 	
 	IEnumerator ProcessGameOverBomb(Hashtable _param)

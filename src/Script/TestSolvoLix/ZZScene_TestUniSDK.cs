@@ -208,12 +208,12 @@ public class ZZScene_TestUniSDK : ZZScene
             int Code = res_.result;
             switch (Code)
             {
-                case 401:
-                case 402:
                 case 200: //Success
                     OnCompleteUniSDKLogin();
                     Debug.Log("already registered");
                     break;
+                case 401:
+                case 402:
                 default: //Failed.
                     ZZScene.Instance.BroadCastViewMessage("ShowConnectionInvaild", new Hashtable());
                     Debug.Log("unhandle ResponseRegisterPlayer");

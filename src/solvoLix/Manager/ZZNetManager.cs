@@ -55,14 +55,12 @@ namespace solvoLix.Manager
 
 			bool answered = www.isDone && www.error == null;
 			if (!answered)
-			{
-				www.Dispose();
 				Debug.Log("Request failed : " + _req._restApi + " " + (www.error ?? "time out"));
-			}
 			if (!answered && _req._showTimeOut)
 				ZZScene.Instance.SendMessage("OnServerConnectingTimeOut", SendMessageOptions.DontRequireReceiver);
 			else if (_req._complete != null)
 				_req._complete(_req, new ZZWebResponse { success = answered, _txt = www.text });
+			www.Dispose();
 		}
 	}
 }

@@ -174,7 +174,7 @@ public class ZZScene_BaseMenu : MonoBehaviour
 
 		ZZDP_Player dpPlayer = dpGame.Player;
 		
-		if (dpPlayer.HasPets.Count < _index)
+		if (dpPlayer.HasPets.Count <= _index)
 			return;
 		
 		if (!dpGame.SawTutorialBlitz && dpGame.CurrentTutorialSection.Equals("BlitzCharacterMenu"))
@@ -184,6 +184,10 @@ public class ZZScene_BaseMenu : MonoBehaviour
 		else if (!dpGame.SawTutorialBlitz && dpGame.CurrentTutorialSection.Equals("BlitzCharacterList"))
 		{
 			ZZGlobalSingletonData<ZZDP_Game>.Instance.TargetMenuPet = new ZZDP_Pet("Bingbing_R3");
+		}
+		else if (_index == -1)
+		{
+			return;
 		}
 		else
 		{
@@ -320,7 +324,7 @@ public class ZZScene_BaseMenu : MonoBehaviour
 		
 		ZZDP_Player dpPlayer = ZZGlobalSingletonData<ZZDP_Game>.Instance.Player;
 		
-		if (dpPlayer.HasPets.Count < _index)
+		if (dpPlayer.HasPets.Count <= _index)
 			return;
 		
 		ZZGlobalSingletonData<ZZDP_Game>.Instance.TargetMenuPet = dpPlayer.HasPets[_index];
@@ -1099,7 +1103,8 @@ public class ZZScene_BaseMenu : MonoBehaviour
 					break;
 				}
 				
-				prb.Insert(index, player);
+				if (index != -1)
+					prb.Insert(index, player);
 				
 				int index2 = prb.FindIndex(delegate(PROGRESS_INFO item)
 				{
@@ -1496,7 +1501,6 @@ public class ZZScene_BaseMenu : MonoBehaviour
 			return;
 		}
 		
-		ZZGlobalSingletonData<ZZDP_Game>.Instance.Gold -= GameDefine.ConsumeGachaGold;
 		REQ_GACHA_GOLD packet = new REQ_GACHA_GOLD();
         packet.uid = GameDefine.GetAID();
         string json_str = ZZJsonProtocol.ToString(packet);
@@ -1513,6 +1517,7 @@ public class ZZScene_BaseMenu : MonoBehaviour
 			switch(result)
 			{
 			case 200:
+				ZZGlobalSingletonData<ZZDP_Game>.Instance.Gold -= GameDefine.ConsumeGachaGold;
 				ZZDP_Pet dpGachaData = ZZGlobalSingletonData<ZZDP_Game>.Instance.Player.AddPetDataFromServer(packet.character);
 				
 				Hashtable param = new Hashtable();
@@ -2131,7 +2136,7 @@ public class ZZScene_BaseMenu : MonoBehaviour
 				ZZDP_Player dpPlayer = ZZGlobalSingletonData<ZZDP_Game>.Instance.Player;
 				dpPlayer.HasPets.Remove(currentTargetPet);
 
-				for (int i = 0; i < selectedEvolutionPets.Count; ++i)
+				for (int i = 0; i < selectedEvolutionPets.Count && i < 3; ++i)	// the target and the two offerings sent
 				{
 					dpPlayer.HasPets.Remove(selectedEvolutionPets[i]);
 				}
@@ -2231,7 +2236,7 @@ public class ZZScene_BaseMenu : MonoBehaviour
 			packet.uid = GameDefine.GetAID();
 			packet.gold = 0;
 			packet.cash = GameDefine.StaminaCosumeCash;
-			packet.stamina = dpPlayer.MaxStamina;
+			packet.stamina = dpPlayer.BlitzMaxStamina;
 			
 			string json_str = ZZJsonProtocol.ToString(packet);
 			ZZNetManager.instance.Request(json_str, packet.RestApiString(), ResponseStageBlitzStaminaCharge, 5, true);

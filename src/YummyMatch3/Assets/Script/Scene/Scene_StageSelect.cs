@@ -588,7 +588,7 @@ public class ZZScene_StageSelect : ZZScene
 					Hashtable parameter = new Hashtable();
 					
 					List<STAGE_RANKING_ELEMENT> rankList = new List<STAGE_RANKING_ELEMENT>();
-					rankList.AddRange(packet.stageNearRanking);
+					if(packet.stageNearRanking != null) rankList.AddRange(packet.stageNearRanking);
 					
 					rankList.Sort( ( STAGE_RANKING_ELEMENT right, STAGE_RANKING_ELEMENT left ) =>
 					              {
@@ -597,7 +597,7 @@ public class ZZScene_StageSelect : ZZScene
 					               );
 					
 					List<LEADER_INFO_ELEMENT> leaderInfos = new List<LEADER_INFO_ELEMENT>();
-					leaderInfos.AddRange(packet.leaderInfos);
+					if(packet.leaderInfos != null) leaderInfos.AddRange(packet.leaderInfos);
 					
 					parameter.Add("rankList", rankList);
 					parameter.Add("leaderInfos", leaderInfos);

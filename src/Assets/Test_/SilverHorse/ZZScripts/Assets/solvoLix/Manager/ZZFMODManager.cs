@@ -37,7 +37,7 @@ namespace solvoLix.Manager
 	    Dictionary<string, FMOD.Studio.EventInstance> loopEffectSounds = new Dictionary<string, FMOD.Studio.EventInstance>();
 	    public void PlayBGM(string _name, bool _isLoop = true, float _volume = 1.0f, float _pitch = 1.0f)
 	    {		    
-		    if(lastPlayedBGMName == FindEventName(_name).eventName)
+		    if(FindEventName(_name) == null || lastPlayedBGMName == FindEventName(_name).eventName)
 			    return;
 
 		    if(currentBGMVolume <= 0)
@@ -45,7 +45,10 @@ namespace solvoLix.Manager
 
 		    lastPlayedBGMName = FindEventName(_name).eventName;		
 		    if(bgmEvent != null)
+		    {
 			    bgmEvent.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT );
+			    bgmEvent.release();
+		    }
 					
 		    bgmEvent = FMOD_StudioSystem.instance.GetEvent(lastPlayedBGMName);
 		    if(bgmEvent == null)
@@ -64,6 +67,8 @@ namespace solvoLix.Manager
 			    return;
 
 		    ZZData_SoundTable st = FindEventName(_name);
+		    if(st == null)
+			    return;
 		    _delay = st.playDelay;
 
 		    FMOD.Studio.EventInstance se = null;
@@ -80,6 +85,8 @@ namespace solvoLix.Manager
 					    se.setVolume(currentEffectVolume);
 					    if(_delay == 0.0f)
 						    se.start();
+					    else
+						    StartCoroutine(PlayEffectWithDelay(se, _name, _delay));
 				    }
 				    else
 					    Debug.LogWarning("already play se loop : " + _name);
