@@ -355,7 +355,7 @@ public class ZZDP_BlitzStage : ZZDP_Stage {
 		
 		int randomNumber = 0;
 		for(int i=0; i<_points.Count; i++) {
-			randomNumber = UnityEngine.Random.Range (0, _points.Count - 1);
+			randomNumber = UnityEngine.Random.Range (0, _points.Count);
 			
 			int temp;
 			temp = TileMap[_points[i].y][_points[i].x];
@@ -369,7 +369,7 @@ public class ZZDP_BlitzStage : ZZDP_Stage {
 		
 		int randomNumber = 0;
 		for(int i=0; i<_points.Count; i++) {
-			randomNumber = UnityEngine.Random.Range (0, _points.Count - 1);
+			randomNumber = UnityEngine.Random.Range (0, _points.Count);
 			
 			int temp;
 			temp = Tiles.TileTable[_points[i].y][_points[i].x].Type;
@@ -383,7 +383,7 @@ public class ZZDP_BlitzStage : ZZDP_Stage {
 		
 		int randomNumber = 0;
 		for(int i=0; i<_points.Count; i++) {
-			randomNumber = UnityEngine.Random.Range (0, _points.Count - 1);
+			randomNumber = UnityEngine.Random.Range (0, _points.Count);
 			
 			int temp;
 			temp = TileQueue[_points[i].y][_points[i].x];
@@ -589,7 +589,7 @@ public class ZZDP_BlitzStage : ZZDP_Stage {
 			
 			for (int i = 0; i < Mathf.Min (tileCount, ZZGlobalSingletonData<ZZDP_Game>.Instance.TileCountInc); ++i) {
 			
-				int random = UnityEngine.Random.Range (0, emptyPointList.Count - 1);
+				int random = UnityEngine.Random.Range (0, emptyPointList.Count);
 				Point2D randomPointToUse = emptyPointList[random];
 				
 				// BlitzFever
@@ -758,7 +758,7 @@ public class ZZDP_BlitzStage : ZZDP_Stage {
 		
 		ZZDP_Game game = ZZGlobalSingletonData<ZZDP_Game>.Instance;
 		
-		int retVal = _level * 50 * _enemy.EnemySize * (_damage / _enemy.MaxHp);
+		int retVal = _level * 50 * _enemy.EnemySize * _damage / _enemy.MaxHp;
 
 		int bonus = (int) (retVal * game.BonusScoreModifier);
 		game.BonusScore += bonus;

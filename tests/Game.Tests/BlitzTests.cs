@@ -63,6 +63,13 @@ public class BlitzTests
 	}
 
 	[Fact]
+	public void AKillScoresItsDamageAsAShareOfTheEnemysHp()
+	{
+		ZZDP_TileEnemy enemy = new ZZDP_TileEnemy(new ZZData_BlitzWaveTable { hp = 300, size = 1 });
+		Assert.Equal(50 + (int)(50 * game.BonusScoreModifier), new ZZDP_BlitzStage().CalculateBlitzKillScore(2, enemy, 150));
+	}
+
+	[Fact]
 	public async Task MatchingPairsDamagesTheEnemyAndAKillScoresAndSpawnsTheNext()
 	{
 		await Scenes.LogIn(server, "blitz-helper");

@@ -1,6 +1,8 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using solvoLix.Definition.Type;
 using UnityEngine;
 using Xunit;
@@ -86,6 +88,67 @@ public class DataTests
 	}
 
 	[Fact]
+	public void RefreshingTheStagesKeepsEachWithItsOwnDataAndGimmicksAndATimeBonusAddsFiveMovesOnce()
+	{
+		Load(9);
+		Game.IsItemTimeBonusActive = true;
+		Game.GetCurrentStage().LoadCurrentStage();
+		Game.GetCurrentStage().LoadCurrentStage();
+		Game.IsItemTimeBonusActive = false;
+		Assert.Equal(Game.GetCurrentStage().DefaultStageCount + 5f, Game.GetCurrentStage().MaxStageCount);
+		ZZDP_Theme theme = Game.Themes.ThemeList[1];
+		List<ZZData_Stages> data = ZZDataContainer_163.Instance.theme01_stage;
+		List<ZZData_Stages> first = data.GetRange(0, 14);
+		data.RemoveRange(0, 14);
+		data.InsertRange(14, first);	// stage02's rows before stage01's
+		Game.Init();
+		Game.Init();
+		data.RemoveRange(14, 14);
+		data.InsertRange(0, first);
+		Assert.Equal("stage01", theme.StageList[0].Name);
+		Assert.Same(theme.StageList[4], theme.Stages["stage05"]);
+		Assert.Equal(new[] { "1" }, theme.StageList[4].BombTiles);
+		Game.Init();
+	}
+
+	[Fact]
+	public void AFountainSpawnsAPoolTypeAMoverWithNoFreeCellStaysAndOneSpentBombEndsTheGame()
+	{
+		ZZDP_Tiles tiles = Load(0);
+		tiles.TypePool = new List<int> { 5, 7 };
+		tiles.TileTable[3][3].AddGimmick(GimmickTiles.Fountain);
+		tiles.ProcessFountainTiles(new Hashtable { { "tiles", new List<Point2D> { new Point2D(3, 3) } } });
+		Assert.Contains(tiles.SpawnQueue[3][3].Type, tiles.TypePool);
+		tiles = Load(0);
+		for (int y = 2; y < 11; y++)
+			for (int x = 2; x < 11; x++)
+				tiles.TileTable[y][x].Type = 1;
+		ZZDP_Tile mover = tiles.TileTable[5][5];
+		mover.AddGimmick(GimmickTiles.Vanishing);
+		mover.IsMove = true;
+		mover.DespawnTimer = 0f;
+		mover.SpawnTimer = 1f;
+		Assert.True(Task.Run(() => tiles.ProcessVanishingTiles()).Wait(5000));
+		Assert.True(tiles.SpawnQueue[5][5].CheckForGimmick(GimmickTiles.Vanishing));
+		tiles = Load(4);	// stage05: one bomb
+		tiles.TileTable.SelectMany(row => row).Single(tile => tile.Type == ZZDP_Stage.Bomb_tile).BombCount = 1;
+		Assert.True((bool)tiles.ProcessBombTiles(1)["isGameOver"]);
+	}
+
+	[Fact]
+	public void ATileReadAfterAnEditShowsTheEditAndAClonesEditsStayInTheClone()
+	{
+		ZZData_Stages row = new ZZData_Stages { x1 = "{\"type\":6012,\"tileNumber\":1,\"bomb_count\":9}" };
+		Assert.Equal(6012, row[0]);
+		row.SetTileNumber(0, 4);
+		Assert.Equal(4, (int)row.GetTileProp(0)["tileNumber"]);
+		ZZData_Stages clone = row.ToClone();
+		clone.SetTileProp(0, new Dictionary<string, object> { { "type", 6004 }, { "tileNumber", 2 } });
+		Assert.Equal(6004, clone[0]);
+		Assert.Equal(6012, row[0]);
+	}
+
+	[Fact]
 	public void PetLevelsUpThroughTheExpTable()
 	{
 		ZZDP_Pet pet = new ZZDP_Pet("Lingling_R3");
@@ -106,6 +169,37 @@ public class DataTests
 		Assert.False(quest.IsComplete);
 		tiles.ProcessMatch(new Point2D(8, 9), new Point2D(9, 9));
 		Assert.True(quest.IsComplete);
+	}
+
+	[Fact]
+	public void NewQuestsTakeWhatTheQueueHoldsAndQuestsOfOneCategoryCompleteTogether()
+	{
+		ZZDP_Quests quests = new ZZDP_Quests();
+		quests.InitQuests(new int[0]);
+		quests.MainQuestStageSize = 3;
+		Assert.Single(quests.UpdateNewQuestList());
+		quests.ProcessCompleteQuest(new[] { 1, 2 });
+		Assert.Equal(new[] { 1, 2 }, quests.CompleteQuestList.Select(quest => quest.IDNumber));
+	}
+
+	[Fact]
+	public void AValueCompletesEveryConditionSetItMeetsAndEachConditionIsCheckedAgain()
+	{
+		ZZKeyValueObserver observer = new ZZKeyValueObserver();
+		List<string> completed = new List<string>();
+		Action<string, string[]> add = (_name, _conditions) => observer.AddKV(new KVConditions
+		{
+			conditions = _conditions.Select(item => new KVCondition { leftArg = "score", middleOps = item.Split(' ')[0], rightArg = item.Split(' ')[1] }).ToList(),
+			conditionFlags = _conditions.Select(item => false).ToList(),
+			onComplete = _object => completed.Add(_name)
+		});
+		add("100to200", new[] { ">= 100", "<= 200" });
+		add("100", new[] { ">= 100" });
+		add("50", new[] { ">= 50" });
+		add("10", new[] { ">= 10" });
+		observer.Score(50);
+		observer.Score(250);
+		Assert.Equal(new[] { "50", "10", "100" }, completed);
 	}
 
 	[Fact]

@@ -1504,7 +1504,7 @@ public class ZZDP_Tiles {
 		returnInfo.Add("bombTiles", tilesCleared);
 		returnInfo.Add("bombCounts", bombCounts);
 		
-		if(bombLimit > 1) {
+		if(bombLimit > 0) {
 			returnInfo.Add("isGameOver", true);
 		}
 		else {
@@ -1540,7 +1540,7 @@ public class ZZDP_Tiles {
 
 					if (TileTable[i][j].SpawnTimer >= ZZDP_Stage.ValidTime) {	
 						if(TileTable[i][j].IsMove) {
-							Point2D location = FindEmptyTile();
+							Point2D location = FindEmptyTile() ?? new Point2D(j, i);
 							SpawnQueue[location.y][location.x] = TileTable[i][j].CopyTile();
 						}
 						else {
@@ -1599,6 +1599,14 @@ public class ZZDP_Tiles {
 	public Point2D FindEmptyTile() {
 		int xPos = 0;
         int yPos = 0;
+		int emptyCount = 0;
+
+		for(int y = 2; y < 11; y++)
+			for(int x = 2; x < 11; x++)
+				if(TileTable[y][x].Type == ZZDP_Stage.EmptyTile && SpawnQueue[y][x].Type == ZZDP_Stage.EmptyTile)
+					emptyCount++;
+		if(emptyCount == 0)
+			return null;
 
         do {
 			xPos = UnityEngine.Random.Range(2, 11);
@@ -1752,7 +1760,7 @@ public class ZZDP_Tiles {
 		if (randomTypeQueue.Count <= 0) {
             randIdx = UnityEngine.Random.Range(0, pool.Count);
             randomTypeQueue.Add(pool[randIdx]);
-			return randIdx;
+			return pool[randIdx];
 		}
 		else {
             randIdx = randomTypeQueue[0];

@@ -154,6 +154,7 @@ public class ZZData_Stages {
 		string value = ZZJsonProtocol.ToString(_tileProp);
 		
 		myType.GetField(fieldName).SetValue(this, value);
+		tileProperties[_x] = ZZJsonProtocol.ToJsonObject(value);
 	}
 	
 
@@ -187,6 +188,7 @@ public class ZZData_Stages {
 			string newValue = ZZJsonProtocol.ToString(tileProp);
 			
 			myType.GetField(fieldName).SetValue(this, newValue);			
+			tileProperties[_x] = tileProp;
 		}	
 	}
 	
@@ -212,7 +214,7 @@ public class ZZData_Stages {
 		clone.x13 = x13;
 		clone.x14 = x14;
 		
-		clone.tileProperties = tileProperties;
+		clone.tileProperties = (Dictionary<string,object>[])tileProperties.Clone();
 		
 		return clone;
 	}

@@ -44,6 +44,7 @@ public class ZZKeyValueObserver : ZZGlobalSingletonData<ZZKeyValueObserver>
 	{
 		
 		int i = 0;
+		bool isMatched = false;
 		
 		foreach(KVCondition condition in _conditions.conditions)
 		{
@@ -54,7 +55,7 @@ public class ZZKeyValueObserver : ZZGlobalSingletonData<ZZKeyValueObserver>
 				{
 					_conditions.conditionFlags[i] = true;
 					
-					return true;
+					isMatched = true;
 				}else{
 					
 					_conditions.conditionFlags[i] = false;
@@ -64,7 +65,7 @@ public class ZZKeyValueObserver : ZZGlobalSingletonData<ZZKeyValueObserver>
 			i++;
 		}		
 		
-		return false;
+		return isMatched;
 		
 	}
 	
@@ -113,7 +114,7 @@ public class ZZKeyValueObserver : ZZGlobalSingletonData<ZZKeyValueObserver>
 		
 		int i = 0;
 		
-		foreach(KVConditions kv in KVList)
+		foreach(KVConditions kv in KVList.ToArray())
 		{
 			if(CheckForCondition(kv, _varName, _value))
 			{
@@ -124,8 +125,6 @@ public class ZZKeyValueObserver : ZZGlobalSingletonData<ZZKeyValueObserver>
 					kv.onComplete(new object());
 					
 					KVList[i] = null;
-					
-					break;
 				}
 			}
 			

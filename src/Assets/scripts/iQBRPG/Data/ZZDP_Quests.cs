@@ -89,7 +89,7 @@ public class ZZDP_Quests
 		{
 			for(int j = 0; j < QuestCategory.Count; ++j)
 			{
-				int idx = QuestCategory[j].FindIndex(item => item.IDNumber == _completeQuests[i]);
+				int idx = QuestCategory[j].FindIndex(item => item != null && item.IDNumber == _completeQuests[i]);
 				
 				if(idx == -1)
 				{
@@ -147,7 +147,7 @@ public class ZZDP_Quests
         {
             for(int j = 0; j < QuestQueues[i].Count; ++j)
             {
-                for (int k = MainQuestStageSize - QuestCategory[i].Count;  k > 0; --k)
+                for (int k = MainQuestStageSize - QuestCategory[i].Count;  k > 0 && QuestQueues[i].Count > 0; --k)
                 {
                     ZZDP_Quest newQuest = QuestQueues[i].Dequeue();
                     

@@ -479,6 +479,11 @@ public class ZZDP_Stage
         FountainProperties = new List<Dictionary<string, object>>();
         ChangelingTiles = new List<string>();
         ChangelingProperties = new List<Dictionary<string, object>>();
+        ConcentrationTiles = new List<string>();
+        ConcentrationInstantTiles = new List<string>();
+        BombTiles = new List<string>();
+        BombCountQueue = new List<int>();
+        FreezeTiles = new List<string>();
     }
 
     private void CheckTileProperty(Dictionary<string, object> _tileProp)
@@ -615,7 +620,7 @@ public class ZZDP_Stage
         {
             GameMgr.MaxTime = StageTime + 5f;
             GameMgr.TimeRemaining = StageTime + 5f;
-            MaxStageCount += 5f;
+            MaxStageCount = DefaultStageCount + 5f;
         }
         else
         {
@@ -949,7 +954,9 @@ public class ZZDP_Theme
 
         for (int i = 0; i < StageList.Count; ++i)
         {
-            StageList[i].Init(stageDatas.GetRange(i * 14, 14), ThemeIndex);
+            ZZDP_Stage stage = StageList.Find(item => item.Name == stageDatas[i * 14].options);
+            stage.Init(stageDatas.GetRange(i * 14, 14), ThemeIndex);
+            Stages.Add(stage.Name, stage);
         }
     }
 }
