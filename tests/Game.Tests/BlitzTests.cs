@@ -117,6 +117,7 @@ public class BlitzTests
 		GameObject.Find("Scene_Blitz").SendMessage("OnClickBlitzGameOverHome", null);
 		await Scenes.RunUntil(() => Application.loadedLevelName == "BlitzMenu");
 		Scenes.Run(0.1f);
+		ZZGlobalSingletonData<ZZDP_ReceivedServer>.Instance.InfinityTireRanking = null;	// another test may have left one
 		GameObject.Find("Scene_BlitzMenu").SendMessage("OnClickButtonNextRanking", null);
 		await Scenes.RunUntil(() => ZZGlobalSingletonData<ZZDP_ReceivedServer>.Instance.InfinityTireRanking?.rankings[0].uid == "blitz-end");
 	}
