@@ -134,7 +134,7 @@ public class ViewTests
 	public void ShuffleShowsAConcentrationBoardAsItsCreationDoesAndPassesCellsWithoutATile()
 	{
 		StartScene();
-		ZZDP_Game game = ZZGlobalSingletonData<ZZDP_Game>.Instance;
+		ZZDP_Game game = Game;
 		game.Init();
 		game.IsStageMode = true;
 		game.LoadTheme(1);
@@ -174,7 +174,7 @@ public class ViewTests
 	public void PetListFindsTheShownIconOfAPetAfterSortingAndScrollingAndEmptiesWhenNoPetIsLeft()
 	{
 		StartScene();
-		ZZDP_Game game = ZZGlobalSingletonData<ZZDP_Game>.Instance;
+		ZZDP_Game game = Game;
 		game.Player = new ZZDP_Player();
 		for (int uid = 1; uid <= 8; uid++) game.Player.AddPetDataFromServer(new CHARACTER_ELEMENT { uid = uid, id = 3, level = 1 }).Color = ElementType.Fire;
 		game.FilterButtonStates.Clear();
