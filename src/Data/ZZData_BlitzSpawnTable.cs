@@ -24,7 +24,7 @@ public class ZZData_BlitzSpawnTable {
 			{
 				int rand = Random.Range(0, 2);
 
-				return (BaseTiles)(BaseTiles.NeutralEnemy + rand);
+				return BaseTiles.NeutralEnemy + rand;
 			}
 
 			if(string.Equals(colorValue, "R")) return BaseTiles.RedEnemy;
