@@ -475,10 +475,10 @@ public class ZZDP_BlitzStage : ZZDP_Stage {
 
 			for (int i = pt.y; i < pt.y + tile.EnemySize; ++i) {
 				for (int j = pt.x; j < pt.x + tile.EnemySize; ++j) {
-					Tiles.TileTable[i][j] = (ZZDP_Tile) tile.CopyTileEnemy();
+					Tiles.TileTable[i][j] = tile.CopyTileEnemy();
 
-					if (new Point2D(j, i) != pt || TileQueue[i][j] != 999) {
-						TileQueue[i][j] = 999;
+					if (new Point2D(j, i) != pt || TileQueue[i][j] != EmptyTile) {
+						TileQueue[i][j] = EmptyTile;
 						removedTiles.Add (new Point2D(j, i));
 					}
 				}
