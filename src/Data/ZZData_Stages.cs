@@ -37,7 +37,7 @@ public class ZZData_Stages {
 
 			if(string.IsNullOrEmpty(value))
 			{
-				return 999;
+				return ZZDP_Stage.EmptyTile;
 			}
 			else
 			{
@@ -59,37 +59,37 @@ public class ZZData_Stages {
 
 				if(string.Equals(value,"w"))
 				{
-					return 6000;
+					return (int)GimmickTiles.Wall;
 				}
 
 				if(string.Equals(value,"k"))
 				{
-					return 6004;
+					return (int)GimmickTiles.Key;
 				}
 
 				if(string.Equals(value,"v"))
 				{
-					return 6005;
+					return (int)GimmickTiles.VanishingWall;
 				}
 
 				if(string.Equals(value,"kr"))
 				{
-					return 6008;
+					return (int)GimmickTiles.KeyRed;
 				}
 
 				if(string.Equals(value,"kg"))
 				{
-					return 6009;
+					return (int)GimmickTiles.KeyGreen;
 				}
 
 				if(string.Equals(value,"kb"))
 				{
-					return 6010;
+					return (int)GimmickTiles.KeyBlue;
 				}
 				
 				if(string.Equals(value,"x"))
 				{
-					return 6011;
+					return (int)GimmickTiles.Xenocide;
 				}
 
 					}

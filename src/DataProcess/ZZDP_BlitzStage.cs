@@ -215,7 +215,7 @@ public class ZZDP_BlitzStage : ZZDP_Stage {
 
 			for(int j = 0; j < 14; j++) {
 				queueRow.Add (-1);
-				tileRow.Add (999);
+				tileRow.Add (EmptyTile);
 			}
 
 			TileMapOriginal.Add (tileRow);
@@ -253,7 +253,7 @@ public class ZZDP_BlitzStage : ZZDP_Stage {
 			for(int j = 0; j < 14; j++) {
 				tileRow.Add(TileMapOriginal[i][j]);
 
-				if (TileMapOriginal[i][j] == 6000){
+				if (TileMapOriginal[i][j] == (int)WallProperties.Default_Wall){
 					WallCount++;
 				}
 			}
@@ -309,10 +309,10 @@ public class ZZDP_BlitzStage : ZZDP_Stage {
 
 		for (int z = 0; z < Tiles.TileTable.Count; z++) {
 			for (int i = 0; i < Tiles.TileTable [z].Count; i++) {
-				if (Tiles.TileTable [z] [i].Type != 999 && Tiles.TileTable [z] [i].IsNormalTile ()) {
+				if (Tiles.TileTable [z] [i].Type != EmptyTile && Tiles.TileTable [z] [i].IsNormalTile ()) {
 					Tiles.TileTable [z] [i].Type = 20;
 				}
-            	if (TileQueue [z] [i] != 999) {
+            	if (TileQueue [z] [i] != EmptyTile) {
 					TileQueue [z] [i] = 20;
 				}
 			}
@@ -420,7 +420,7 @@ public class ZZDP_BlitzStage : ZZDP_Stage {
 		// exclude padding (2px, 2px) ~ (11px, 11px)
 		for(int y = 2; y < 12; ++y) {
 			for(int x = 2; x < 12; ++x) {
-				if(Tiles.TileTable[y][x].Type == 999 && TileQueue[y][x] == 999) {
+				if(Tiles.TileTable[y][x].Type == EmptyTile && TileQueue[y][x] == EmptyTile) {
 					emptyPointList.Add(new Point2D(x, y));
 				}
 			}
@@ -555,7 +555,7 @@ public class ZZDP_BlitzStage : ZZDP_Stage {
 			
 			for (int i = point.y; i < point.y + _size; i++) {
 				for (int j = point.x; j < point.x + _size; j++) {
-					if (Tiles.TileTable [i] [j].Type != 999) {
+					if (Tiles.TileTable [i] [j].Type != EmptyTile) {
 						tempPointAdd = false;
 					}
 				}
@@ -627,7 +627,7 @@ public class ZZDP_BlitzStage : ZZDP_Stage {
 		// Move Tiles From Tile Queue to Game Table
 		for (int i = 0; i < 14; ++i) {
 			for (int j = 0; j < 14; ++j) {
-				if (TileQueue [j] [i] != 999) {
+				if (TileQueue [j] [i] != EmptyTile) {
 					Tiles.TileTable [j] [i] = new ZZDP_TileBlitz (TileQueue [j] [i]);
 					tilesAdded.Add (new Point2D (i, j));
 					tileTypes.Add (Tiles.TileTable [j] [i].Type);
@@ -695,7 +695,7 @@ public class ZZDP_BlitzStage : ZZDP_Stage {
 					if(enemyTile.Hp <= 0) {
 						isDead = true;
 						deadEnemySize = enemyTile.EnemySize;
-						Tiles.TileTable[i][j] = new ZZDP_Tile(999);
+						Tiles.TileTable[i][j] = new ZZDP_Tile(EmptyTile);
 					}
 				}
 			}

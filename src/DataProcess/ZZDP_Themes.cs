@@ -338,7 +338,7 @@ public class ZZDP_Stage
 
     public static bool isEnemyTile(int _type)
     {
-        return _type == 1008 || _type == 1007 || _type == 1006 || _type == 1009;
+        return _type == (int)BaseTiles.GreenEnemy || _type == (int)BaseTiles.RedEnemy || _type == (int)BaseTiles.NeutralEnemy || _type == (int)BaseTiles.BlueEnemy;
     }
 
     public int GetNormalTileCount()
@@ -376,8 +376,8 @@ public class ZZDP_Stage
                     tileMap[i][j] = (int) ZZTileType.BLANK;
                 else if (tileMap[i][j] == (int) WallProperties.Default_Wall)
                     tileMap[i][j] = (int) WallProperties.Default_Wall;
-                else if (tileMap[i][j] == 6005)
-                    tileMap[i][j] = 6005;
+                else if (tileMap[i][j] == (int) GimmickTiles.VanishingWall)
+                    tileMap[i][j] = (int) GimmickTiles.VanishingWall;
                 else if (tileMap[i][j] == (int) KeyProperties.RedKey_Green_Door)
                     tileMap[i][j] = (int) KeyProperties.RedKey_Green_Door;
                 else if (tileMap[i][j] == (int) KeyProperties.RedKey_Blue_Door)
@@ -386,8 +386,8 @@ public class ZZDP_Stage
                     tileMap[i][j] = (int) KeyProperties.RedKey_Yellow_Door;
                 else if (tileMap[i][j] == (int) KeyProperties.Red_Key)
                     tileMap[i][j] = (int) KeyProperties.Red_Key;
-                else if (tileMap[i][j] == 6011)
-                    tileMap[i][j] = 6011;
+                else if (tileMap[i][j] == (int) GimmickTiles.Xenocide)
+                    tileMap[i][j] = (int) GimmickTiles.Xenocide;
                 else if (tileMap[i][j] < 0) // 나머지 음수들은 전부 기본 블럭으로 취급.
                     tileMap[i][j] = (int)ZZTileType.BLANK;
             }

@@ -300,7 +300,7 @@ public class ZZDP_Tiles {
 								}
 							}
 							else {
-								TileTable[i][j].DespawnTimer = -1;
+								TileTable[i][j].DespawnTimer = ZZDP_Stage.InvalidTime;
 							}
 							
 							if((bool)vanish["isSpawn"]) {
@@ -312,7 +312,7 @@ public class ZZDP_Tiles {
 								}
 							}
 							else {
-								TileTable[i][j].SpawnTimer = -1;
+								TileTable[i][j].SpawnTimer = ZZDP_Stage.InvalidTime;
 							}
 
 							TileTable[i][j].IsMove = (bool)vanish["isMove"];
@@ -1277,7 +1277,7 @@ public class ZZDP_Tiles {
             foreach (ZZDP_Tile tileItem in tileRow) {
                 x++;
                 if (!IsTileEmptyOrItem(tileItem, false)) {
-                    if(!_includePetTiles && tileItem.Type >= 3000)
+                    if(!_includePetTiles && tileItem.Type >= ZZDP_Stage.RandomTilePet)
                         continue;
                     y2 = 0;
 
@@ -1535,7 +1535,7 @@ public class ZZDP_Tiles {
 						TileTable[i][j].DespawnTimer += TileTable[i][j].DespawnTime + TileTable[i][j].SpawnTime;
 					}
                     else {
-						TileTable[i][j].DespawnTimer = -1f;
+						TileTable[i][j].DespawnTimer = ZZDP_Stage.InvalidTime;
 					}
 
 					if (TileTable[i][j].SpawnTimer >= ZZDP_Stage.ValidTime) {	
@@ -1577,7 +1577,7 @@ public class ZZDP_Tiles {
 						SpawnQueue[i][j].SpawnTimer += SpawnQueue[i][j].DespawnTime + SpawnQueue[i][j].SpawnTime;
 					}
 					else {
-						SpawnQueue[i][j].SpawnTimer  = -1f;
+						SpawnQueue[i][j].SpawnTimer  = ZZDP_Stage.InvalidTime;
 					}
 					
 					tilesClearedTypes.Add(SpawnQueue[i][j].Type);
