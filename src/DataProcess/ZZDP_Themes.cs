@@ -436,35 +436,35 @@ public class ZZDP_Stage
             OneStarTime = float.Parse(temp[2]);
         }
 
-        List<int> tmpIntQ = new List<int>();
-        List<int> tileNumQ = new List<int>();
+        List<int> tileRow = new List<int>();
+        List<int> tileNumberRow = new List<int>();
 
         // 기믹 초기화.
         InitGimmickProperties();
 
         for (int i = 0; i < 14; ++i)
         {
-            tmpIntQ = new List<int>();
-            tileNumQ = new List<int>();
+            tileRow = new List<int>();
+            tileNumberRow = new List<int>();
 
             for (int j = 0; j < 14; ++j)
             {
-                tileNumQ.Add(-1);
+                tileNumberRow.Add(-1);
 
                 CheckTileProperty(_stages[i].tileProperties[j]);
                 if (_stages[i].tileProperties[j] != null)
                 {
-                    tileNumQ[j] = (int)_stages[i].tileProperties[j][nameof(tileNumber)];
+                    tileNumberRow[j] = (int)_stages[i].tileProperties[j]["tileNumber"];
 
                     // 기믹 타일동록.
                     CheckGimmick(_stages[i].tileProperties[j]);
                 }
 
-                tmpIntQ.Add(_stages[i][j]);
+                tileRow.Add(_stages[i][j]);
             }
 
-            TileMapOriginal.Add(tmpIntQ);
-            TileNumber.Add(tileNumQ);
+            TileMapOriginal.Add(tileRow);
+            TileNumber.Add(tileNumberRow);
         }
     }
 
@@ -489,7 +489,7 @@ public class ZZDP_Stage
     private void CheckTileProperty(Dictionary<string, object> _tileProp)
     {
         if (_tileProp == null) return;
-        int tileNum = (int)_tileProp[nameof(tileNumber)];
+        int tileNum = (int)_tileProp["tileNumber"];
 
         if ((int)_tileProp["type"] == (int)KeyProperties.Red_Key)
         {
@@ -565,7 +565,7 @@ public class ZZDP_Stage
         {
             if (item == null) continue;
 
-            int tileNum = (int)_tileProp[nameof(tileNumber)];
+            int tileNum = (int)_tileProp["tileNumber"];
             if ((int)item["type"] == (int)GimmickTiles.Concentration)
             {
                 if ((bool)item["isInstant"])
@@ -633,23 +633,23 @@ public class ZZDP_Stage
         StageCount = MaxStageCount;
 
         TileMap.Clear();
-        List<int> q = new List<int>();
+        List<int> tileRow = new List<int>();
 
         ContinueCount = 0;
         for (int i = 0; i < 14; ++i)
         {
-            q = new List<int>();
+            tileRow = new List<int>();
 
             for (int j = 0; j < 14; ++j)
             {
-                q.Add(TileMapOriginal[i][j]);
+                tileRow.Add(TileMapOriginal[i][j]);
                 if (TileMapOriginal[i][j] == (int)WallProperties.Default_Wall)
                 {
                     ++WallCount;
                 }
             }
 
-            TileMap.Add(q);
+            TileMap.Add(tileRow);
         }
 
         Tiles = new ZZDP_Tiles(this);
@@ -695,14 +695,14 @@ public class ZZDP_Stage
         if (_path.Count == 0)
             return CalculateScore(len, currentCombo);
 
-        solvoLix.Definition.Type.Point2D _start = _path[0];
+        solvoLix.Definition.Type.Point2D start = _path[0];
 
         for (int i = 1; i < _path.Count; ++i)
         {
-            len += Mathf.Abs(_start.x - _path[i].x);
-            len += Mathf.Abs(_start.y - _path[i].y);
+            len += Mathf.Abs(start.x - _path[i].x);
+            len += Mathf.Abs(start.y - _path[i].y);
 
-            _start = _path[i];
+            start = _path[i];
         }
 
         return CalculateScore(len, currentCombo);
@@ -931,9 +931,9 @@ public class ZZDP_Theme
         int stageCount = stageDatas.Count / 14;
         for (int i = 0; i < stageCount; ++i)
         {
-            ZZDP_Stage tmp = new ZZDP_Stage(stageDatas.GetRange(i * 14, 14), _themeIndex);
-            Stages.Add(tmp.Name, tmp);
-            StageList.Add(tmp);
+            ZZDP_Stage stage = new ZZDP_Stage(stageDatas.GetRange(i * 14, 14), _themeIndex);
+            Stages.Add(stage.Name, stage);
+            StageList.Add(stage);
         }
 
         StageList.Sort(delegate(ZZDP_Stage left, ZZDP_Stage right)
@@ -992,7 +992,7 @@ public class ZZDP_Themes
             themeList.Add(new ZZDP_Theme(ZZDataContainer_163.Instance.themes[i], i));
         }
 
-        // challange111는 제외
+        // 0번 테마(themetest)는 제외
         for (int i = 1; i < ThemeList.Count; ++i)
         {
             for (int j = 0; j < ThemeList[i].StageList.Count; ++j)
