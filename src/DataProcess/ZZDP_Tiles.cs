@@ -348,9 +348,9 @@ public class ZZDP_Tiles {
                         if(tNum == int.Parse(s)) {
                             TileTable[i][j].AddGimmick(GimmickTiles.Changeling);
 							
-							Dictionary<string, object> fountain = _stage.ChangelingProperties[count];
-							TileTable[i][j].ChangelingDelay = float.Parse((string)fountain["delay"]);
-							TileTable[i][j].ChangelingTimer = float.Parse((string)fountain["delay"]);
+							Dictionary<string, object> changeling = _stage.ChangelingProperties[count];
+							TileTable[i][j].ChangelingDelay = float.Parse((string)changeling["delay"]);
+							TileTable[i][j].ChangelingTimer = float.Parse((string)changeling["delay"]);
                         }
 						count++;
                     }
@@ -1039,7 +1039,7 @@ public class ZZDP_Tiles {
         int x2;
         int y2 = 0;
 
-        int flateCount = 0;
+        int xenocideCount = 0;
         int normalCount = 0;
         foreach (List<ZZDP_Tile> tileRow in TileTable) {
             x = 0;
@@ -1049,7 +1049,7 @@ public class ZZDP_Tiles {
 
                 
                 if (tileItem.Type == ZZDP_Stage.Xenocide) {
-                    flateCount++;
+                    xenocideCount++;
                     x++;
                     continue;
                 }
@@ -1089,10 +1089,10 @@ public class ZZDP_Tiles {
             y++;
         }
 
-        if (flateCount > 0 && normalCount <= 0) {
+        if (xenocideCount > 0 && normalCount <= 0) {
             return true;
         }
-        else if (flateCount > 0 ) {
+        else if (xenocideCount > 0 ) {
             return false;
         }
 
