@@ -207,19 +207,19 @@ public class ZZDP_BlitzStage : ZZDP_Stage {
 		CurrentWave = 1;
 
 		List<int> tileRow = new List<int> ();
-		List<int> queueRow = new List<int> ();
+		List<int> tileNumberRow = new List<int> ();
 
 		for (int i = 0; i < 14; i++) {
 			tileRow = new List<int>();
-			queueRow = new List<int>();
+			tileNumberRow = new List<int>();
 
 			for(int j = 0; j < 14; j++) {
-				queueRow.Add (-1);
+				tileNumberRow.Add (-1);
 				tileRow.Add (EmptyTile);
 			}
 
 			TileMapOriginal.Add (tileRow);
-			TileNumber.Add (queueRow);
+			TileNumber.Add (tileNumberRow);
 		}
 
 	}
@@ -438,7 +438,7 @@ public class ZZDP_BlitzStage : ZZDP_Stage {
 
 	public Hashtable CreateBlitzEnemyTilesWithHp(int _enemyHp) {
 		
-		List<ZZData_BlitzWaveTable> currentWave = ZZDataContainer_163.Instance.blitzwavetable.FindAll(
+		List<ZZData_BlitzWaveTable> waveEnemies = ZZDataContainer_163.Instance.blitzwavetable.FindAll(
 			delegate(ZZData_BlitzWaveTable item) {
 				return (item.wave == CurrentWave);
 			}
@@ -453,7 +453,7 @@ public class ZZDP_BlitzStage : ZZDP_Stage {
 		List<float> attackTimers = new List<float>();
 		Point2D pt;
 
-		foreach (ZZData_BlitzWaveTable item in currentWave) {
+		foreach (ZZData_BlitzWaveTable item in waveEnemies) {
 			ZZDP_TileEnemy tile = new ZZDP_TileEnemy(item);
 			if(_enemyHp > 0) {
 				tile.Hp = _enemyHp;
@@ -722,13 +722,13 @@ public class ZZDP_BlitzStage : ZZDP_Stage {
 
 	public ZZDP_TileEnemy GetCurrentEnemy() {
 		
-		ZZData_BlitzWaveTable currentWave = ZZDataContainer_163.Instance.blitzwavetable.Find(
+		ZZData_BlitzWaveTable waveData = ZZDataContainer_163.Instance.blitzwavetable.Find(
 			delegate(ZZData_BlitzWaveTable item) {
 				return (item.wave == CurrentWave);
 			}
 		);
 		
-		ZZDP_TileEnemy enemy = new ZZDP_TileEnemy(currentWave);
+		ZZDP_TileEnemy enemy = new ZZDP_TileEnemy(waveData);
 		
 		return enemy;
 		
