@@ -286,8 +286,7 @@ public class ZZDP_BlitzStage : ZZDP_Stage {
 		// start new tiles
 		Tiles = new ZZDP_Tiles(this , 999);
 
-		Hashtable defaultRetVal = CreateBlitzEnemyTiles();
-		return defaultRetVal;
+		return CreateBlitzEnemyTiles();
 
 
 
