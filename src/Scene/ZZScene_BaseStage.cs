@@ -42,13 +42,13 @@ public class ZZScene_BaseStage : MonoBehaviour
 		int currentType = dpTiles.TileTable[currentIndex.y][currentIndex.x].Type;
 		
 		// when tile is dummy
-		if(currentType == 999) 
+		if(currentType == ZZDP_Stage.EmptyTile) 
 		{
 			// no process
 			return;
 		}
 		
-		if(dpTiles.TileTable[currentIndex.y][currentIndex.x].CheckForGimmick(GimmickTiles.Wall) || dpTiles.TileTable[currentIndex.y][currentIndex.x].Type == 6000)
+		if(dpTiles.TileTable[currentIndex.y][currentIndex.x].CheckForGimmick(GimmickTiles.Wall) || dpTiles.TileTable[currentIndex.y][currentIndex.x].Type == ZZDP_Stage.Wall_tile)
 		{
 			// wall, no process
 			return;
@@ -146,14 +146,14 @@ public class ZZScene_BaseStage : MonoBehaviour
 				}
 		
 				// check xenocide
-				if(currentType == 6011 || prevTileType == 6011)
+				if(currentType == ZZDP_Stage.Xenocide || prevTileType == ZZDP_Stage.Xenocide)
 				{
 					// xenocide, no need similar tiles
 					int normalTileType;
 					Point2D specialTileIndex;
 					
 					// 6011의 인덱스랑 일반적인 타일의 type/index를 추출하기 위한 조건문
-					if(currentType == 6011)
+					if(currentType == ZZDP_Stage.Xenocide)
 					{
 						normalTileType = prevTileType;
 						specialTileIndex = currentIndex;	// click한 순서와 Tile_Xenocide가 위치한 곳에 따라 Xenocide에서 제외되는 타일이 결정됨
@@ -261,9 +261,9 @@ public class ZZScene_BaseStage : MonoBehaviour
 				}
 				
 				// process color wall switch
-				if(currentType ==  6014 ||
-				   currentType ==  6015 ||
-				   currentType ==  6016)
+				if(currentType ==  ZZDP_Stage.Switch_Red_tile ||
+				   currentType ==  ZZDP_Stage.Switch_Green_tile ||
+				   currentType ==  ZZDP_Stage.Switch_Blue_tile)
 				{
 					List<Point2D> wallToClear = dpTiles.ProcessColorWallSwitch(currentType);
 					param.Add("wallsCleared", wallToClear);

@@ -1054,7 +1054,7 @@ public class ZZScene_Stage : ZZScene
 			
 			
 			//벽 매칭
-			if (currentType == 6014 || currentType == 6015 || currentType == 6016)
+			if (currentType == ZZDP_Stage.Switch_Red_tile || currentType == ZZDP_Stage.Switch_Green_tile || currentType == ZZDP_Stage.Switch_Blue_tile)
 			{
 				List<Point2D> wallTiles = dpTiles.ProcessColorWallSwitch( currentType );
 				param.Add("wallsCleared", wallTiles);
