@@ -25,7 +25,7 @@ public class ZZScene_BaseStage : MonoBehaviour
 		ZZDP_Player dpPlayer = dpGame.Player;
 		
 		// set info
-		Point2D currentIndex = new Point2D((int)((Hashtable)_parameter.parameter)["x"], (int)((Hashtable)_parameter.parameter)["y"]);
+		Point2D currentIndex = new Point2D((int)_parameter.parameter["x"], (int)_parameter.parameter["y"]);
 		
 		ZZDP_Stage dpStage;
 		if(ZZGlobalSingletonData<ZZDP_Game>.Instance.IsStageMode == true)

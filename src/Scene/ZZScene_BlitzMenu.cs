@@ -204,7 +204,7 @@ public class ZZScene_BlitzMenu : ZZScene
                 case 200:
                     {
                         ZZDP_Player dpPlayer = ZZGlobalSingletonData<ZZDP_Game>.Instance.Player;
-                        dpPlayer.BlitzLastStaminaTime = new System.DateTime(1970, 1, 1, 0, 0, 0, 0, System.DateTimeKind.Local).AddMilliseconds((double)packet.infiniteStaminaTime);
+                        dpPlayer.BlitzLastStaminaTime = new System.DateTime(1970, 1, 1, 0, 0, 0, 0, System.DateTimeKind.Local).AddMilliseconds(packet.infiniteStaminaTime);
                         dpPlayer.ServerBlitzStamina = dpPlayer.BlitzStamina = packet.infiniteStamina;
 
                         if(dpPlayer.BlitzMaxStamina >= 4)

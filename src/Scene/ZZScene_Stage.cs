@@ -372,7 +372,7 @@ public class ZZScene_Stage : ZZScene
 			stageGainScore = Mathf.CeilToInt(dpGame.TimeRemaining / dpGame.MaxTime * 40000.0f);
 		}
 		dpGame.Score += stageGainScore + 10000;
-		dpGame.StageGold = Mathf.CeilToInt( (float)dpGame.Score * ( 0.0075f + (float)(dpGame.LastSelectStageIndex * 0.0001)) );
+		dpGame.StageGold = Mathf.CeilToInt( dpGame.Score * ( 0.0075f + (float)(dpGame.LastSelectStageIndex * 0.0001)) );
 		dpGame.ProcessStageEnd();
 
 		dpGame.GainGoldFromStage += dpGame.StageGold;
@@ -747,7 +747,7 @@ public class ZZScene_Stage : ZZScene
 
 		Packet.Web.REQ_STAGE_COMPLETE req = new Packet.Web.REQ_STAGE_COMPLETE();
 		req.uid = GameDefine.GetAID();
-		req.stageIndex		= (int)dpGame.LastSelectStageIndex;
+		req.stageIndex		= dpGame.LastSelectStageIndex;
 		req.grade			= (int)dpStage.Grade;
 		
 		req.score			= dpStage.Highscore;
@@ -1035,19 +1035,19 @@ public class ZZScene_Stage : ZZScene
 				return;
 			}
 			//연출을 위해 이전 용 타일, 현재 타일, 경로、타일타입을 갱신함
-			if ( dpTiles.TileTable[ (int)matchTiles[0].y][(int)matchTiles[0].x].CheckForGimmick(GimmickTiles.Freeze) ) {
+			if ( dpTiles.TileTable[ matchTiles[0].y][matchTiles[0].x].CheckForGimmick(GimmickTiles.Freeze) ) {
 				param.Add ("isPrevTileFreeze", true);
 			} else {
 				param.Add ("isPrevTileFreeze", false);
 			}
-			if ( dpTiles.TileTable[(int)matchTiles[1].y][(int)matchTiles[1].x].CheckForGimmick(GimmickTiles.Freeze) ) {
+			if ( dpTiles.TileTable[matchTiles[1].y][matchTiles[1].x].CheckForGimmick(GimmickTiles.Freeze) ) {
 				param.Add ("isCurrentTileFreeze", true);
 			} else {
 				param.Add ("isCurrentTileFreeze", false);
 			}
 			param.Add ("tiles", matchTiles);
 			param.Add ("path", dpTiles.ProcessMatch( matchTiles[0], matchTiles[1] ) );
-			int currentType = dpTiles.TileTable[(int)matchTiles[0].y][(int)matchTiles[0].x].Type;
+			int currentType = dpTiles.TileTable[matchTiles[0].y][matchTiles[0].x].Type;
 			param.Add("tileType", currentType);
 			param.Add ("IsConcentrationMode",  ( dpGame.GetCurrentStage().Rule == StageRule.Rule_Concentration_Count || dpGame.GetCurrentStage().Rule == StageRule.Rule_Concentration_Time ) );
 			ZZScene.Instance.BroadCastViewMessage("ShowMatchTileConcentration", param);
