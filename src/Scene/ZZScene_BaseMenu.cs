@@ -570,7 +570,7 @@ public class ZZScene_BaseMenu : MonoBehaviour
 			switch(result)
 			{
 			case 200:
-				ProcessGifItemApply(packet);
+				ProcessGiftItemApply(packet);
 
 				Hashtable param = new Hashtable();
 				ZZScene.Instance.BroadCastViewMessage("HideConnectionServer", param);
@@ -592,14 +592,14 @@ public class ZZScene_BaseMenu : MonoBehaviour
 		}
 	}
 	
-	void ProcessGifItemApply(ACK_GIFT_APPLY _packet)
+	void ProcessGiftItemApply(ACK_GIFT_APPLY _packet)
 	{
-		List<GIFT_INFO> gifItemList = new List<GIFT_INFO>();
-		gifItemList.AddRange(ZZGlobalSingletonData<ZZDP_ReceivedServer>.Instance.GiftAll.gifts);
+		List<GIFT_INFO> giftItemList = new List<GIFT_INFO>();
+		giftItemList.AddRange(ZZGlobalSingletonData<ZZDP_ReceivedServer>.Instance.GiftAll.gifts);
 		GIFT_INFO gift = ZZGlobalSingletonData<ZZDP_ReceivedServer>.Instance.GiftAll.gifts[selectedGiftItemIndex];
-		gifItemList.RemoveAt(selectedGiftItemIndex);
+		giftItemList.RemoveAt(selectedGiftItemIndex);
 		
-		ZZGlobalSingletonData<ZZDP_ReceivedServer>.Instance.GiftAll.gifts = gifItemList.ToArray();
+		ZZGlobalSingletonData<ZZDP_ReceivedServer>.Instance.GiftAll.gifts = giftItemList.ToArray();
 		
 		ZZDP_Game dpGame = ZZGlobalSingletonData<ZZDP_Game>.Instance;
 		
@@ -1087,16 +1087,16 @@ public class ZZScene_BaseMenu : MonoBehaviour
                     packet.players[i].ranking = count++;
                 }
                 
-				List<PROGRESS_INFO> prb = new List<PROGRESS_INFO>();
-                prb.AddRange(packet.players);
+				List<PROGRESS_INFO> rankingPlayers = new List<PROGRESS_INFO>();
+                rankingPlayers.AddRange(packet.players);
 				
 				PROGRESS_INFO player = ZZGlobalSingletonData<ZZDP_ReceivedServer>.Instance.StageProgressMyInfo.player;
 				
 				int index = -1;
 				
-				for (int i = 0; i < prb.Count; ++i)
+				for (int i = 0; i < rankingPlayers.Count; ++i)
 				{
-					if (prb[i].ranking != ZZGlobalSingletonData<ZZDP_ReceivedServer>.Instance.StageProgressMyInfo.ranking)
+					if (rankingPlayers[i].ranking != ZZGlobalSingletonData<ZZDP_ReceivedServer>.Instance.StageProgressMyInfo.ranking)
 						continue;
 					
 					index = i;
@@ -1104,19 +1104,19 @@ public class ZZScene_BaseMenu : MonoBehaviour
 				}
 				
 				if (index != -1)
-					prb.Insert(index, player);
+					rankingPlayers.Insert(index, player);
 				
-				int index2 = prb.FindIndex(delegate(PROGRESS_INFO item)
+				int index2 = rankingPlayers.FindIndex(delegate(PROGRESS_INFO item)
 				{
 					return item.uid == ZZGlobalSingletonData<ZZDP_ReceivedServer>.Instance.StageProgressMyInfo.player.uid;
 				});
 				
 				if (index2 != -1)
 				{
-					prb.RemoveAt(index2);
+					rankingPlayers.RemoveAt(index2);
 				}
 				
-                ZZGlobalSingletonData<ZZDP_ReceivedServer>.Instance.StoryModeRanking = prb.ToArray();
+                ZZGlobalSingletonData<ZZDP_ReceivedServer>.Instance.StoryModeRanking = rankingPlayers.ToArray();
 
 				Hashtable param = new Hashtable();
 				ZZScene.Instance.BroadCastViewMessage("HideStageMenu", param);
@@ -1392,7 +1392,7 @@ public class ZZScene_BaseMenu : MonoBehaviour
 		Application.LoadLevel("Title");
 	}
     
-    IEnumerator StoreTutorialDateWithDelay(float _delay)
+    IEnumerator StoreTutorialDataWithDelay(float _delay)
 	{
 		yield return new WaitForSeconds(_delay);
 		ZZGlobalSingletonData<ZZDP_Game>.Instance.StoreTutorialData();
@@ -1407,7 +1407,7 @@ public class ZZScene_BaseMenu : MonoBehaviour
 			dpGame.CurrentTutorialSection = "TitleBlitz";
 			dpGame.CurrentTutorialSectionCount = 1;
 			ZZScene.Instance.BroadCastViewMessage("TutorialCleanUp", new Hashtable());
-			StartCoroutine(StoreTutorialDateWithDelay(2));
+			StartCoroutine(StoreTutorialDataWithDelay(2));
 		}
 		else
 		{
@@ -2059,9 +2059,9 @@ public class ZZScene_BaseMenu : MonoBehaviour
 		ZZDP_Player dpPlayer = dpGame.Player;
 		
 		ZZDP_Pet dpSelectPet = dpPlayer.HasPets[_index];
-		ZZDP_Pet dpChrEvoMat = dpGame.TargetMenuPet;
+		ZZDP_Pet dpTargetPet = dpGame.TargetMenuPet;
 		
-		if (dpSelectPet == dpChrEvoMat)
+		if (dpSelectPet == dpTargetPet)
 			return;
 		
 		foreach (ZZDP_Pet equipPet in ZZGlobalSingletonData<ZZDP_Game>.Instance.Player.EquipPets)

@@ -119,7 +119,7 @@ public class ZZScene_ModeSelect : solvoLix.Scene.ZZScene
 			dpGame.CurrentTutorialSection = "StageSelect";
 			dpGame.CurrentTutorialSectionCount = 1;
 			BroadCastViewMessage("TutorialCleanUp", new Hashtable());
-			StartCoroutine(StoreTutorialDateWithDelay(sceneLoadDelay));
+			StartCoroutine(StoreTutorialDataWithDelay(sceneLoadDelay));
 		}
 		else
 		{
@@ -127,7 +127,7 @@ public class ZZScene_ModeSelect : solvoLix.Scene.ZZScene
 		}
 	}
 
-	private IEnumerator StoreTutorialDateWithDelay (float _delay)
+	private IEnumerator StoreTutorialDataWithDelay (float _delay)
 	{
 		yield return new WaitForSeconds(_delay);
 
@@ -153,7 +153,7 @@ public class ZZScene_ModeSelect : solvoLix.Scene.ZZScene
 						dpGame.CurrentTutorialSection = "BlitzStart";
 						dpGame.CurrentTutorialSectionCount = 1;
 						BroadCastViewMessage("TutorialCleanUp", new Hashtable());
-						StartCoroutine(StoreTutorialDateWithDelay(sceneLoadDelay));
+						StartCoroutine(StoreTutorialDataWithDelay(sceneLoadDelay));
 					}
 					break;
 				}

@@ -82,7 +82,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public async Task AGiftOfEachKindLandsWhereProcessGifItemApplySays()
+	public async Task AGiftOfEachKindLandsWhereProcessGiftItemApplySays()
 	{
 		ZZDP_Game game = await StageMenu("menu-gift");
 		User user = server.Users["menu-gift"];
