@@ -474,8 +474,8 @@ public class ZZScene_StageSelect : ZZScene
 
 		parameter.Add("stageName", ZZGlobalSingletonData<ZZDP_Game>.Instance.GetCurrentStage().Name);
 
-		ZZDP_Game dpGameCopy = ZZGlobalSingletonData<ZZDP_Game>.Instance;
-		ZZDP_Stage currentStage = dpGameCopy.GetCurrentStage();
+		ZZDP_Game dpGame = ZZGlobalSingletonData<ZZDP_Game>.Instance;
+		ZZDP_Stage currentStage = dpGame.GetCurrentStage();
 		currentStage.LoadCurrentStage();
 		ZZDP_Tiles tiles = currentStage.Tiles;
 		parameter.Add("tileTable", tiles.TileTable);
