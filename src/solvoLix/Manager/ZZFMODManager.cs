@@ -16,9 +16,9 @@ namespace solvoLix.Manager
 	            }
 	            if (instance == null)
 	            {
-	                var seManngerObj = new GameObject("FMODManager");
-	                instance = seManngerObj.AddComponent<ZZFMODManager>();
-	                DontDestroyOnLoad(seManngerObj);
+	                var fmodManagerObj = new GameObject("FMODManager");
+	                instance = fmodManagerObj.AddComponent<ZZFMODManager>();
+	                DontDestroyOnLoad(fmodManagerObj);
 	            }
 	            return instance;
 	        }
