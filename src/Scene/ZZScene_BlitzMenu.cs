@@ -119,7 +119,7 @@ public class ZZScene_BlitzMenu : ZZScene
 
         dpPlayer.BlitzStamina--;
 
-        if (dpPlayer.BlitzRestStaminaQueue <= 0 && 5 > dpPlayer.BlitzStamina)
+        if (dpPlayer.BlitzRestStaminaQueue <= 0 && dpPlayer.BlitzMaxStamina > dpPlayer.BlitzStamina)
         {
             dpPlayer.BlitzRestStaminaQueue = GameDefine.StaminaChargeTime;
         }
@@ -264,7 +264,7 @@ public class ZZScene_BlitzMenu : ZZScene
         
         while (true)
         {
-            if(dpPlayer.BlitzStamina >= 5)
+            if(dpPlayer.BlitzStamina >= dpPlayer.BlitzMaxStamina)
             {
                 yield return new WaitForEndOfFrame();
                 continue;

@@ -207,7 +207,7 @@ public class ZZScene_ModeSelect : solvoLix.Scene.ZZScene
 		Hashtable parameter = new Hashtable();
 		while (true)
 		{
-			if (dpPlayer.BlitzStamina >= 5)
+			if (dpPlayer.BlitzStamina >= dpPlayer.BlitzMaxStamina)
 			{
 				dpPlayer.BlitzRestStaminaQueue = GameDefine.StaminaChargeTime;
 				yield return new WaitForEndOfFrame();
@@ -233,7 +233,7 @@ public class ZZScene_ModeSelect : solvoLix.Scene.ZZScene
 		Hashtable parameter = new Hashtable();
 		while (true)
 		{
-			if (dpPlayer.Stamina >= 5)
+			if (dpPlayer.Stamina >= dpPlayer.MaxStamina)
 			{
 				dpPlayer.RestStaminaQueue = GameDefine.StaminaChargeTime;
 				yield return new WaitForEndOfFrame();

@@ -271,7 +271,7 @@ public class ZZScene_StageSelect : ZZScene
 
 		while(true)
 		{
-			if(dpPlayer.Stamina >= 5)
+			if(dpPlayer.Stamina >= dpPlayer.MaxStamina)
 			{
 				dpPlayer.RestStaminaQueue = GameDefine.StaminaChargeTime;
 				yield return new WaitForEndOfFrame();
@@ -673,7 +673,7 @@ public class ZZScene_StageSelect : ZZScene
 		
 		if(dpPlayer.RestStaminaQueue <= 0)
 		{
-			if(dpPlayer.Stamina < 5)
+			if(dpPlayer.Stamina < dpPlayer.MaxStamina)
 				dpPlayer.RestStaminaQueue = GameDefine.StaminaChargeTime;
 		}
 		
