@@ -33,7 +33,7 @@ public static class SceneTable
 		foreach (string controller in controllers)
 		{
 			Type type = typeof(solvoLix.Scene.ZZScene).Assembly.GetType(controller);
-			if (type == null) Console.WriteLine("Player: " + controller + " of scene " + _sceneName + " is not in the build yet");
+			if (type == null) Console.WriteLine("Player: " + controller + " of scene " + _sceneName + " is not in the build");
 			else sceneObject.AddComponent(type);
 		}
 		sceneObject.SetActive(true);
