@@ -1106,14 +1106,14 @@ public class ZZScene_BaseMenu : MonoBehaviour
 				if (index != -1)
 					rankingPlayers.Insert(index, player);
 				
-				int index2 = rankingPlayers.FindIndex(delegate(PROGRESS_INFO item)
+				int myIndex = rankingPlayers.FindIndex(delegate(PROGRESS_INFO item)
 				{
 					return item.uid == ZZGlobalSingletonData<ZZDP_ReceivedServer>.Instance.StageProgressMyInfo.player.uid;
 				});
 				
-				if (index2 != -1)
+				if (myIndex != -1)
 				{
-					rankingPlayers.RemoveAt(index2);
+					rankingPlayers.RemoveAt(myIndex);
 				}
 				
                 ZZGlobalSingletonData<ZZDP_ReceivedServer>.Instance.StoryModeRanking = rankingPlayers.ToArray();
@@ -1255,9 +1255,9 @@ public class ZZScene_BaseMenu : MonoBehaviour
 			ZZScene.Instance.BroadCastViewMessage("TutorialCleanUp", new Hashtable());
 			ZZSoundManager.Instance.PlayEffect("10_ui_buy");
 			ZZGlobalSingletonData<ZZDP_Game>.Instance.TargetMenuPet.ProcessGoldLevelUp();
-			Hashtable param1 = new Hashtable();
-			ZZScene.Instance.BroadCastViewMessage("ShowLevelUp", param1);
-			ZZScene.Instance.BroadCastViewMessage("UpdateTopUI", param1);
+			Hashtable param = new Hashtable();
+			ZZScene.Instance.BroadCastViewMessage("ShowLevelUp", param);
+			ZZScene.Instance.BroadCastViewMessage("UpdateTopUI", param);
 			StartCoroutine(StartTutorial(0.2f));
 		}
 		else
@@ -1839,21 +1839,21 @@ public class ZZScene_BaseMenu : MonoBehaviour
 
 			ZZScene.Instance.BroadCastViewMessage("HideCharaGachaSelectCharacter", new Hashtable());
 			
-			Hashtable param1 = new Hashtable();
-			param1.Add("gachaChrRes", "Soul1_E_R2");
-			param1.Add("gachaChrGrade", 2);
-			param1.Add("selectedGachaChara", ZZGlobalSingletonData<ZZDP_Game>.Instance.SelectedCharaGachaDPPetList);
+			Hashtable param = new Hashtable();
+			param.Add("gachaChrRes", "Soul1_E_R2");
+			param.Add("gachaChrGrade", 2);
+			param.Add("selectedGachaChara", ZZGlobalSingletonData<ZZDP_Game>.Instance.SelectedCharaGachaDPPetList);
 
 			dpGame.TargetMenuPet = new ZZDP_Pet("Soul1_E_R2");
-			ZZScene.Instance.BroadCastViewMessage("UpdateTopUI", param1);
-			ZZScene.Instance.BroadCastViewMessage("ShowCharaGacha", param1);
+			ZZScene.Instance.BroadCastViewMessage("UpdateTopUI", param);
+			ZZScene.Instance.BroadCastViewMessage("ShowCharaGacha", param);
 		
 			ZZGlobalSingletonData<ZZDP_Game>.Instance.SelectedCharaGachaDPPetList.Clear();
 			selectedCharaGachaList.Clear();
 		
-			param1.Add("selectedPets", selectedCharaGachaList);
-			ZZScene.Instance.BroadCastViewMessage("UpdateCombineSlots", param1);
-			ZZScene.Instance.BroadCastViewMessage("HideCombineSlots", param1);
+			param.Add("selectedPets", selectedCharaGachaList);
+			ZZScene.Instance.BroadCastViewMessage("UpdateCombineSlots", param);
+			ZZScene.Instance.BroadCastViewMessage("HideCombineSlots", param);
 			ZZScene.Instance.BroadCastViewMessage("HidePetSlot", new Hashtable());
 		}
 		else
