@@ -119,7 +119,7 @@ public class ZZScene_BlitzMenu : ZZScene
 
         dpPlayer.BlitzStamina--;
 
-        if (dpPlayer.BlitzRestStaminaQueue <= 0 && 5 > dpPlayer.BlitzStamina)
+        if (dpPlayer.BlitzRestStaminaQueue <= 0 && dpPlayer.BlitzMaxStamina > dpPlayer.BlitzStamina)
         {
             dpPlayer.BlitzRestStaminaQueue = GameDefine.StaminaChargeTime;
         }
@@ -204,7 +204,7 @@ public class ZZScene_BlitzMenu : ZZScene
                 case 200:
                     {
                         ZZDP_Player dpPlayer = ZZGlobalSingletonData<ZZDP_Game>.Instance.Player;
-                        dpPlayer.BlitzLastStaminaTime = new System.DateTime(1970, 1, 1, 0, 0, 0, 0, System.DateTimeKind.Local).AddMilliseconds((double)packet.infiniteStaminaTime);
+                        dpPlayer.BlitzLastStaminaTime = new System.DateTime(1970, 1, 1, 0, 0, 0, 0, System.DateTimeKind.Local).AddMilliseconds(packet.infiniteStaminaTime);
                         dpPlayer.ServerBlitzStamina = dpPlayer.BlitzStamina = packet.infiniteStamina;
 
                         if(dpPlayer.BlitzMaxStamina >= 4)
@@ -264,7 +264,7 @@ public class ZZScene_BlitzMenu : ZZScene
         
         while (true)
         {
-            if(dpPlayer.BlitzStamina >= 5)
+            if(dpPlayer.BlitzStamina >= dpPlayer.BlitzMaxStamina)
             {
                 yield return new WaitForEndOfFrame();
                 continue;
