@@ -74,7 +74,7 @@ public class ZZVRP_BottomUI : ZZViewReceiverPanel {
 	}
 	
 	/// <summary>
-	/// telriRaElementUIPanel용 Init
+	/// 전투 UI 패널용 Init
 	/// </summary>
 	/// <param name='_parameter'>
 	/// _parameter.
