@@ -292,7 +292,7 @@ public class ZZVRP_BG : ZZViewReceiverPanel
 		isFever = true;
 		yield return new WaitForSeconds (1.0f);
 		float feverTime = (float)_parameter["feverTime"];
-		float elpaseTime = feverTime; 
+		float elapseTime = feverTime; 
 		twnMoon.Pause ();
 		twnBG.Pause ();
 		
@@ -304,10 +304,10 @@ public class ZZVRP_BG : ZZViewReceiverPanel
 		guiObjects["Sprite - FeverFrame"].SetActive (true);
 		sprites["Sprite - FeverFrame"].Color = Color.white;
 		bool isChangedColor = false;
-		while (elpaseTime > 0) {
-			elpaseTime -= Time.deltaTime;
+		while (elapseTime > 0) {
+			elapseTime -= Time.deltaTime;
 			
-			if (elpaseTime < feverTime * 0.3f && isChangedColor == false) {
+			if (elapseTime < feverTime * 0.3f && isChangedColor == false) {
 				sprites["Sprite - FeverFrame"].Color = new Color32 (255, 162, 255, 255);
 				isChangedColor = true;
 			}

@@ -28,29 +28,29 @@ public class ZZVRP_EnemyDamageLabel : ZZViewReceiverPanel
 		animation.Play ("Scale_DamageLabel");
 
 		if(_size == 1){
-			Vector3 scaleOne = transform.position + Vector3.up*30;
-			HOTween.To( transform , 1f, "position", scaleOne );
+			Vector3 targetPosition = transform.position + Vector3.up*30;
+			HOTween.To( transform , 1f, "position", targetPosition );
 			HOTween.To( labels[ "Label - Damage" ] , 0.5f,"Alpha", 0f, false, EaseType.Linear, 0.4f );
 			Destroy(gameObject, 1f);
 			
 		}else if(_size == 2){
 			transform.localScale = Vector3.one*1.5f;
-			Vector3 scaleOne = transform.position + Vector3.up*90;
-			HOTween.To( transform , 1f, "position", scaleOne );
+			Vector3 targetPosition = transform.position + Vector3.up*90;
+			HOTween.To( transform , 1f, "position", targetPosition );
 			HOTween.To( labels[ "Label - Damage" ] , 0.5f,"Alpha", 0f, false, EaseType.Linear, 0.4f );
 			Destroy(gameObject, 1f);
 			
 		}else if(_size == 3){
 			transform.localScale = Vector3.one*2f;
-			Vector3 scaleOne = transform.position + Vector3.up*150;
-			HOTween.To( transform , 1f, "position", scaleOne );
+			Vector3 targetPosition = transform.position + Vector3.up*150;
+			HOTween.To( transform , 1f, "position", targetPosition );
 			HOTween.To( labels[ "Label - Damage" ] , 0.5f,"Alpha", 0f, false, EaseType.Linear, 0.4f );
 			Destroy(gameObject, 1f);
 			
 		}else if(_size == 4){
 			transform.localScale = Vector3.one*1.5f;
-			Vector3 scaleOne = transform.position + Vector3.up*150;
-			HOTween.To( transform , 1f, "position", scaleOne );
+			Vector3 targetPosition = transform.position + Vector3.up*150;
+			HOTween.To( transform , 1f, "position", targetPosition );
 			HOTween.To( labels[ "Label - Damage" ] , 0.5f,"Alpha", 0f, false, EaseType.Linear, 0.4f );
 			Destroy(gameObject, 1f);
 			

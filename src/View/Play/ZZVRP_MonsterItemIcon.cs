@@ -27,8 +27,8 @@ public class ZZVRP_MonsterItemIcon : ZZViewReceiverPanel
 	{
 		ZZDP_TileEnemy enemyTile = _parameter["enemyTile"] as ZZDP_TileEnemy;
 
-		GameObject progressbar = GameObject.Find ("Point - TimeNumber");
-		Vector3[] path = Utility.GetTwoPathFromSpline (transform.position, progressbar.transform.position, 0.3f);
+		GameObject timeNumberPoint = GameObject.Find ("Point - TimeNumber");
+		Vector3[] path = Utility.GetTwoPathFromSpline (transform.position, timeNumberPoint.transform.position, 0.3f);
 		
 		animation.Play ("Scale_ShowMonsterIcon");
 		

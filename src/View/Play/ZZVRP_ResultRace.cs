@@ -33,8 +33,8 @@ public class ZZVRP_ResultRace : ZZViewReceiverPanel
 			if (playerMedalObj.transform.localPosition.y >= obj.transform.localPosition.y)
 			{
 				Hashtable temp = new Hashtable();
-				Transform lableTarget = ZZExt_Transform.FindChildWithName( obj.transform, "Label - Rank" );
-				int rank = int.Parse( lableTarget.GetComponent<ZZGUIModifierLabel>().Text );
+				Transform labelTarget = ZZExt_Transform.FindChildWithName( obj.transform, "Label - Rank" );
+				int rank = int.Parse( labelTarget.GetComponent<ZZGUIModifierLabel>().Text );
 				temp.Add("rank", rank - 1);
 				temp.Add("name", this.userName);
                 temp.Add("profileID", ZZGlobalSingletonData<ZZDP_Game>.Instance.UserProfileID);

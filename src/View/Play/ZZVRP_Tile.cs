@@ -446,7 +446,7 @@ public class ZZVRP_Tile : ZZViewReceiverPanel
 		ShowCreateTile(_spriteIndex);
 	}
 
-	private IEnumerator ShowIdleAnimation(float _animProp, float _animDelay, string _animaName)
+	private IEnumerator ShowIdleAnimation(float _animProp, float _animDelay, string _animName)
 	{
 		if (!gameObject.collider.enabled || !gameObject.activeSelf || isSelected)
 			yield break;
@@ -665,8 +665,8 @@ public class ZZVRP_Tile : ZZViewReceiverPanel
 		tileType = _dpTileEnemy.Type;
 		currentHp = _dpTileEnemy.MaxHp;
 
-		var anotherSkeletonDataAsset = ZZGlobalSingletonData<ZZDP_ReceivedServer>.Instance.GetCharacterDataAsset(_dpTileEnemy.Name);
-		skelAnimators["Sprite - BG"].SetSkeletonAsset(anotherSkeletonDataAsset);
+		var skeletonDataAsset = ZZGlobalSingletonData<ZZDP_ReceivedServer>.Instance.GetCharacterDataAsset(_dpTileEnemy.Name);
+		skelAnimators["Sprite - BG"].SetSkeletonAsset(skeletonDataAsset);
 		if (skelAnimators["Sprite - BG"].ContainAnimation("idle"))
 		{
 			skelAnimators["Sprite - BG"].Play("idle", true, 1f);
@@ -764,8 +764,8 @@ public class ZZVRP_Tile : ZZViewReceiverPanel
 		tileType = _dpTileEnemy.Type;
 		currentHp = _dpTileEnemy.MaxHp;
 
-		var anotherSkeletonDataAsset = ZZGlobalSingletonData<ZZDP_ReceivedServer>.Instance.GetCharacterDataAsset(_dpTileEnemy.Name);
-		skelAnimators["Sprite - BG"].SetSkeletonAsset(anotherSkeletonDataAsset);
+		var skeletonDataAsset = ZZGlobalSingletonData<ZZDP_ReceivedServer>.Instance.GetCharacterDataAsset(_dpTileEnemy.Name);
+		skelAnimators["Sprite - BG"].SetSkeletonAsset(skeletonDataAsset);
 		if (skelAnimators["Sprite - BG"].ContainAnimation("idle"))
 		{
 			skelAnimators["Sprite - BG"].Play("idle", true, 1f);
@@ -834,11 +834,11 @@ public class ZZVRP_Tile : ZZViewReceiverPanel
 	private IEnumerator UpdateMonsterItemDuration()
 	{
 		isMonsterItemRemoved = false;
-		float elpaseTime = 0f;
-		while (elpaseTime < 10f)
+		float elapseTime = 0f;
+		while (elapseTime < 10f)
 		{
-			elpaseTime += Time.deltaTime;
-			progressBars["ProgressBar - RestTime"].Value = 1f - elpaseTime / 10f;
+			elapseTime += Time.deltaTime;
+			progressBars["ProgressBar - RestTime"].Value = 1f - elapseTime / 10f;
 			yield return new WaitForEndOfFrame();
 		}
 		guiObjects["Panel - Items"].SetActive(false);

@@ -920,11 +920,11 @@ public class ZZVRP_Tiles : ZZViewReceiverPanel {
             Point2D pt = matchList[i];
             tileObjects[pt.y][pt.x].SendMessage("ShowDestroyTileXenocide", _parameter);
 
-            Vector3 tartgetPosition = tileObjects[pt.y][pt.x].transform.position;
-            tartgetPosition.z = fxStartPosition.z;
+            Vector3 targetPosition = tileObjects[pt.y][pt.x].transform.position;
+            targetPosition.z = fxStartPosition.z;
 
             GameObject xenoFX = Instantiate(originXenoFX, fxStartPosition, Quaternion.identity) as GameObject;
-            HOTween.To(xenoFX.transform, 0.5f, "position", tartgetPosition, false, EaseType.EaseOutQuad, 0f);
+            HOTween.To(xenoFX.transform, 0.5f, "position", targetPosition, false, EaseType.EaseOutQuad, 0f);
             HOTween.To(xenoFX.transform, 0.3f, new TweenParms().Prop("rotation", new Vector3(0f, 0f, 360f), true).Loops(-1).Ease(EaseType.Linear));
             Destroy(xenoFX, 0.5f);
         }

@@ -297,11 +297,11 @@ public class ZZVRP_TopUI : solvoLix.View.ZZViewReceiverPanel
         
         ShowTimeHighlight();
         stageTime = stage.GetCurrentTime();
-        float perValue = elapseTime;
+        float prevValue = elapseTime;
         elapseTime = stageTime;
         
         iTween.ValueTo(this.gameObject, iTween.Hash(
-            "from", perValue ,
+            "from", prevValue ,
             "to", stageTime,
             "time", 0.3f,
             "onupdate", "UpdateStageTimeValue"));
@@ -318,11 +318,11 @@ public class ZZVRP_TopUI : solvoLix.View.ZZViewReceiverPanel
         stopTime = 0.3f;
         ShowTimeHighlight();
         stageTime = stage.GetCurrentTime();
-        float perValue = elapseTime;
+        float prevValue = elapseTime;
         elapseTime = stageTime;
 
         iTween.ValueTo(this.gameObject, iTween.Hash(
-            "from", perValue,
+            "from", prevValue,
             "to", stageTime,
             "time", 0.3f,
             "onupdate", "UpdateStageTimeValue",
@@ -340,11 +340,11 @@ public class ZZVRP_TopUI : solvoLix.View.ZZViewReceiverPanel
         stopTime = 0.3f;
         ShowTimeHighlight();
         stageTime = stage.GetCurrentTime();
-        float perValue = elapseTime;
+        float prevValue = elapseTime;
         elapseTime = stageTime;
 
         iTween.ValueTo(this.gameObject, iTween.Hash(
-            "from", perValue,
+            "from", prevValue,
             "to", stageTime,
             "time", 0.3f,
             "onupdate", "UpdateStageCountValue",
