@@ -68,7 +68,7 @@ public class ZZVRP_StageResult : ZZViewReceiverPanel {
         }
     }
 
-    private void StartStageGameOverAnimaiton(Hashtable _parameter)
+    private void StartStageGameOverAnimation(Hashtable _parameter)
     {
         ZZSoundManager.Instance.PlayEffect("30_ui_over", true);
         ZZSoundManager.Instance.PlayBGM("h19_ResultFail", false);
@@ -278,7 +278,7 @@ public class ZZVRP_StageResult : ZZViewReceiverPanel {
     
     List<GameObject> rankingItemObjects = new List<GameObject>();
 
-    int CheckContanctFriendItem(GameObject rankingPlayerItemobj, ref List<GameObject> contactedFriendObjs, Transform rankingItemSelf, int prevRanking)
+    int CheckContactFriendItem(GameObject rankingPlayerItemobj, ref List<GameObject> contactedFriendObjs, Transform rankingItemSelf, int prevRanking)
     {
         for(int i = rankingItemObjects.Count - 1; i >= 0; i--)
         {
@@ -381,7 +381,7 @@ public class ZZVRP_StageResult : ZZViewReceiverPanel {
                     Vector3 pos = new Vector3 (0, 280 - (packetStageComplete.neighborRankingPos) * 80, -30);
                     HOTween.To(guiObjects["Panel - RankingPlayerItem"].transform, 0.5f,new TweenParms().Prop("localPosition", pos)
                         .OnUpdate(()=>{
-                            prevRanking = CheckContanctFriendItem(rankingPlayerItemobj, 
+                            prevRanking = CheckContactFriendItem(rankingPlayerItemobj, 
                                 ref contactedFriendObjs, 
                                 rankingItemSelf, 
                                 prevRanking);
@@ -391,7 +391,7 @@ public class ZZVRP_StageResult : ZZViewReceiverPanel {
                 }
             })
             .OnUpdate(()=>{
-                prevRanking = CheckContanctFriendItem(rankingPlayerItemobj, 
+                prevRanking = CheckContactFriendItem(rankingPlayerItemobj, 
                     ref contactedFriendObjs, 
                     rankingItemSelf, 
                     prevRanking);

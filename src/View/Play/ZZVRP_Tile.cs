@@ -53,7 +53,7 @@ public class ZZVRP_Tile : ZZViewReceiverPanel
 		guiObjects["Sprite - Select"].SetActive(true);
 		sprites["Sprite - Select"].Alpha = 1f;
 		isSelected = true;
-		StartCoroutine(ShowSelectTileAninm());
+		StartCoroutine(ShowSelectTileAnim());
 
 		guiObjects["Sprite - FlashTile"].SetActive(true);
 		sprites["Sprite - FlashTile"].Color = Color.white;
@@ -75,7 +75,7 @@ public class ZZVRP_Tile : ZZViewReceiverPanel
 		seq.Play();
 	}
 
-	private IEnumerator ShowSelectTileAninm()
+	private IEnumerator ShowSelectTileAnim()
 	{
 		spriteAnimators["Sprite - BG"].transform.localPosition = new Vector3(3f, -3f);
 		yield return new WaitForSeconds(0.05f);

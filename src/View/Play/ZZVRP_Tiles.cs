@@ -564,13 +564,13 @@ public class ZZVRP_Tiles : ZZViewReceiverPanel {
             tileObjSecond.SendMessage("ShowRemoveTile", _parameter);
         }
 
-        StartCoroutine(ShowNearTileAnimtion(removeTileSecondIndex, removeTileFirstIndex));
+        StartCoroutine(ShowNearTileAnimation(removeTileSecondIndex, removeTileFirstIndex));
 
         GameObject guiRoot = GameObject.Find("Root");
         iTween.ShakePosition(guiRoot, new Vector3(10f, 10f, 0f), 0.1f);
     }
 
-    public IEnumerator ShowNearTileAnimtion(Point2D _selectPt, Point2D _preSelectPt) {
+    public IEnumerator ShowNearTileAnimation(Point2D _selectPt, Point2D _preSelectPt) {
         List<GameObject> nearTiles = GetNearTiles(_selectPt, _preSelectPt);
         if(nearTiles.Count <= 0) {
             yield break;
