@@ -470,10 +470,10 @@ public class ZZVRP_Tiles : ZZViewReceiverPanel {
         Point2D p2 = path[path.Count - 1];
 
         ZZVRP_Tile tile = tileObjects[p1.y][p1.x].GetComponent<ZZVRP_Tile>();
-        tile.StartCoroutine("ShowCreateTile", (int)type1);
+        tile.StartCoroutine("ShowCreateTile", type1);
 
         tile = tileObjects[p2.y][p2.x].GetComponent<ZZVRP_Tile>();
-        tile.StartCoroutine("ShowCreateTile", (int)type2);
+        tile.StartCoroutine("ShowCreateTile", type2);
 
         ShowWrongMatch(_parameter);
         StartCoroutine(ShowBackTileAnimation(_parameter));
@@ -1192,7 +1192,7 @@ public class ZZVRP_Tiles : ZZViewReceiverPanel {
             previewElapseTime += Time.deltaTime;
 
             previewTiles.ForEach((item) => {
-                item.UpdateBlitzPreviewTileWithAlpha(previewElapseTime / (float)GameDefine.BlitzTileSpawnTime);
+                item.UpdateBlitzPreviewTileWithAlpha(previewElapseTime / GameDefine.BlitzTileSpawnTime);
             });
             yield return new WaitForEndOfFrame();
         }

@@ -265,7 +265,7 @@ public class ZZVRP_TopUI : solvoLix.View.ZZViewReceiverPanel
     {
         Transform spriteTrans = ZZExt_Transform.FindChildWithName(guiObjects[_gradeName].transform, "Sprite - Star");
 
-        HOTween.Shake((Transform)spriteTrans, 0.8f, "localRotation", Quaternion.Euler(new Vector3(0,0,60)), 0.1f, 0.12f);
+        HOTween.Shake(spriteTrans, 0.8f, "localRotation", Quaternion.Euler(new Vector3(0,0,60)), 0.1f, 0.12f);
         HOTween.To(spriteTrans, 0.2f, "localScale", new Vector3(2,2,2));
         HOTween.To(spriteTrans, 0.2f, "localScale", Vector3.one, false, EaseType.Linear, 0.2f);
     }
