@@ -116,7 +116,7 @@ public class ZZVRP_Tile : ZZViewReceiverPanel
 		guiObjects["Sprite - FlashTile"].SetActive(false);
 		guiObjects["Effect_WrongSelect"].SetActive(false);
 
-		if (tileType == 6004)
+		if (tileType == ZZDP_Stage.Key_Pink_tile)
 		{
 			StartCoroutine(ShowRemoveTileKeyAnim());
 		}

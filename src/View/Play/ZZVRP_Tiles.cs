@@ -593,7 +593,7 @@ public class ZZVRP_Tiles : ZZViewReceiverPanel {
             int y = _selectPt.y + i;
             for(int j = -1; j < 2; ++j) {
                 int x = _selectPt.x + j;
-                if(x >= 14 || x < 0 || y >= 14 || y < 0 || (x == _selectPt.x && y == _selectPt.y) || (x == _preSelectPt.x && y == _preSelectPt.y)) {
+                if(x >= ZZDP_Tiles.upperLimit || x < 0 || y >= ZZDP_Tiles.upperLimit || y < 0 || (x == _selectPt.x && y == _selectPt.y) || (x == _preSelectPt.x && y == _preSelectPt.y)) {
                     continue;
                 }
 
