@@ -470,10 +470,10 @@ public class ZZVRP_Tiles : ZZViewReceiverPanel {
         Point2D p2 = path[path.Count - 1];
 
         ZZVRP_Tile tile = tileObjects[p1.y][p1.x].GetComponent<ZZVRP_Tile>();
-        tile.StartCoroutine("ShowCreateTile", (int)type1);
+        tile.StartCoroutine("ShowCreateTile", type1);
 
         tile = tileObjects[p2.y][p2.x].GetComponent<ZZVRP_Tile>();
-        tile.StartCoroutine("ShowCreateTile", (int)type2);
+        tile.StartCoroutine("ShowCreateTile", type2);
 
         ShowWrongMatch(_parameter);
         StartCoroutine(ShowBackTileAnimation(_parameter));
@@ -564,13 +564,13 @@ public class ZZVRP_Tiles : ZZViewReceiverPanel {
             tileObjSecond.SendMessage("ShowRemoveTile", _parameter);
         }
 
-        StartCoroutine(ShowNearTileAnimtion(removeTileSecondIndex, removeTileFirstIndex));
+        StartCoroutine(ShowNearTileAnimation(removeTileSecondIndex, removeTileFirstIndex));
 
         GameObject guiRoot = GameObject.Find("Root");
         iTween.ShakePosition(guiRoot, new Vector3(10f, 10f, 0f), 0.1f);
     }
 
-    public IEnumerator ShowNearTileAnimtion(Point2D _selectPt, Point2D _preSelectPt) {
+    public IEnumerator ShowNearTileAnimation(Point2D _selectPt, Point2D _preSelectPt) {
         List<GameObject> nearTiles = GetNearTiles(_selectPt, _preSelectPt);
         if(nearTiles.Count <= 0) {
             yield break;
@@ -593,7 +593,7 @@ public class ZZVRP_Tiles : ZZViewReceiverPanel {
             int y = _selectPt.y + i;
             for(int j = -1; j < 2; ++j) {
                 int x = _selectPt.x + j;
-                if(x >= 14 || x < 0 || y >= 14 || y < 0 || (x == _selectPt.x && y == _selectPt.y) || (x == _preSelectPt.x && y == _preSelectPt.y)) {
+                if(x >= ZZDP_Tiles.upperLimit || x < 0 || y >= ZZDP_Tiles.upperLimit || y < 0 || (x == _selectPt.x && y == _selectPt.y) || (x == _preSelectPt.x && y == _preSelectPt.y)) {
                     continue;
                 }
 
@@ -920,11 +920,11 @@ public class ZZVRP_Tiles : ZZViewReceiverPanel {
             Point2D pt = matchList[i];
             tileObjects[pt.y][pt.x].SendMessage("ShowDestroyTileXenocide", _parameter);
 
-            Vector3 tartgetPosition = tileObjects[pt.y][pt.x].transform.position;
-            tartgetPosition.z = fxStartPosition.z;
+            Vector3 targetPosition = tileObjects[pt.y][pt.x].transform.position;
+            targetPosition.z = fxStartPosition.z;
 
             GameObject xenoFX = Instantiate(originXenoFX, fxStartPosition, Quaternion.identity) as GameObject;
-            HOTween.To(xenoFX.transform, 0.5f, "position", tartgetPosition, false, EaseType.EaseOutQuad, 0f);
+            HOTween.To(xenoFX.transform, 0.5f, "position", targetPosition, false, EaseType.EaseOutQuad, 0f);
             HOTween.To(xenoFX.transform, 0.3f, new TweenParms().Prop("rotation", new Vector3(0f, 0f, 360f), true).Loops(-1).Ease(EaseType.Linear));
             Destroy(xenoFX, 0.5f);
         }
@@ -1192,7 +1192,7 @@ public class ZZVRP_Tiles : ZZViewReceiverPanel {
             previewElapseTime += Time.deltaTime;
 
             previewTiles.ForEach((item) => {
-                item.UpdateBlitzPreviewTileWithAlpha(previewElapseTime / (float)GameDefine.BlitzTileSpawnTime);
+                item.UpdateBlitzPreviewTileWithAlpha(previewElapseTime / GameDefine.BlitzTileSpawnTime);
             });
             yield return new WaitForEndOfFrame();
         }

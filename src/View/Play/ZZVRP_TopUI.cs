@@ -265,7 +265,7 @@ public class ZZVRP_TopUI : solvoLix.View.ZZViewReceiverPanel
     {
         Transform spriteTrans = ZZExt_Transform.FindChildWithName(guiObjects[_gradeName].transform, "Sprite - Star");
 
-        HOTween.Shake((Transform)spriteTrans, 0.8f, "localRotation", Quaternion.Euler(new Vector3(0,0,60)), 0.1f, 0.12f);
+        HOTween.Shake(spriteTrans, 0.8f, "localRotation", Quaternion.Euler(new Vector3(0,0,60)), 0.1f, 0.12f);
         HOTween.To(spriteTrans, 0.2f, "localScale", new Vector3(2,2,2));
         HOTween.To(spriteTrans, 0.2f, "localScale", Vector3.one, false, EaseType.Linear, 0.2f);
     }
@@ -297,11 +297,11 @@ public class ZZVRP_TopUI : solvoLix.View.ZZViewReceiverPanel
         
         ShowTimeHighlight();
         stageTime = stage.GetCurrentTime();
-        float perValue = elapseTime;
+        float prevValue = elapseTime;
         elapseTime = stageTime;
         
         iTween.ValueTo(this.gameObject, iTween.Hash(
-            "from", perValue ,
+            "from", prevValue ,
             "to", stageTime,
             "time", 0.3f,
             "onupdate", "UpdateStageTimeValue"));
@@ -318,11 +318,11 @@ public class ZZVRP_TopUI : solvoLix.View.ZZViewReceiverPanel
         stopTime = 0.3f;
         ShowTimeHighlight();
         stageTime = stage.GetCurrentTime();
-        float perValue = elapseTime;
+        float prevValue = elapseTime;
         elapseTime = stageTime;
 
         iTween.ValueTo(this.gameObject, iTween.Hash(
-            "from", perValue,
+            "from", prevValue,
             "to", stageTime,
             "time", 0.3f,
             "onupdate", "UpdateStageTimeValue",
@@ -340,11 +340,11 @@ public class ZZVRP_TopUI : solvoLix.View.ZZViewReceiverPanel
         stopTime = 0.3f;
         ShowTimeHighlight();
         stageTime = stage.GetCurrentTime();
-        float perValue = elapseTime;
+        float prevValue = elapseTime;
         elapseTime = stageTime;
 
         iTween.ValueTo(this.gameObject, iTween.Hash(
-            "from", perValue,
+            "from", prevValue,
             "to", stageTime,
             "time", 0.3f,
             "onupdate", "UpdateStageCountValue",
