@@ -43,7 +43,7 @@ public class ZZVRP_BlitzMenuRank : ZZViewReceiverPanel {
             data.Add("playerRank", _RankValue);
 
             GameObject rankPrefab = Resources.Load<GameObject> ("Panel - StageUserProfile");
-            GameObject rank = Instantiate (rankPrefab) as GameObject;
+            GameObject rank = Instantiate (rankPrefab);
 
             rank.SendMessage("UpdateBlitzMenuProfile", data);
 
@@ -78,7 +78,7 @@ public class ZZVRP_BlitzMenuRank : ZZViewReceiverPanel {
             data.Add("playerRank", _RankValue);
 
             GameObject rankPrefab = Resources.Load<GameObject> ("Panel - StageUserProfile");
-            GameObject rank = Instantiate (rankPrefab) as GameObject;
+            GameObject rank = Instantiate (rankPrefab);
 
             rank.SendMessage("UpdateBlitzMenuProfile", data);
 

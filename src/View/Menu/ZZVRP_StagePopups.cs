@@ -157,7 +157,7 @@ public class ZZVRP_StagePopups : solvoLix.View.ZZViewReceiverPanel {
         }
         
         GameObject origin = Resources.Load< GameObject >( "Panel - FriendItem" );
-        GameObject invokeFriend = Instantiate( origin ) as GameObject;
+        GameObject invokeFriend = Instantiate( origin );
         invokeFriend.transform.parent = guiObjects[ "Panel - FollowFriendItem" ].transform;
         invokeFriend.transform.localPosition = Vector3.zero;
         
@@ -212,8 +212,8 @@ public class ZZVRP_StagePopups : solvoLix.View.ZZViewReceiverPanel {
         }
 
         GameObject origin = Resources.Load< GameObject >( "Panel - FriendItem" );
-        GameObject cachFriend = Instantiate( origin ) as GameObject;
-        GameObject invokeFriend = Instantiate( origin ) as GameObject;
+        GameObject cachFriend = Instantiate( origin );
+        GameObject invokeFriend = Instantiate( origin );
         cachFriend.transform.parent  = guiObjects[ "Panel - TierUp" ].transform;
         cachFriend.transform.localPosition = Vector3.zero;
         cachFriend.SendMessage( "UpdateFriendItem", currentPlayer );

@@ -114,7 +114,7 @@ public class ZZVRP_StageRanking : ZZViewReceiverPanel
 
 		blitzRankingTotalCount = blitzRankList.Length;
 		
-		blitzRankingScrollList = scrollLists["ScrollableArea"] as ZZGUIModifierScrollList;
+		blitzRankingScrollList = scrollLists["ScrollableArea"];
 		blitzRankingScrollList.Value = 0.0f;
 		
 		blitzRankingScrollListSort = blitzRankingScrollList.GetComponentInChildren<ZZTk2dScrollListSort>();
@@ -129,7 +129,7 @@ public class ZZVRP_StageRanking : ZZViewReceiverPanel
 
 		for(int itemIndex = 0; itemIndex < visibleItemCount; ++itemIndex)
 		{
-			GameObject obj = Instantiate(mainMenuRankObj) as GameObject;
+			GameObject obj = Instantiate(mainMenuRankObj);
 			obj.GetComponent<ZZVRP_MainMenuRank>().UpdateMainMenuRank(itemIndex, _isTire);
 			obj.name += itemIndex.ToString("0000");
 			blitzRankingScrollList.AddItem(obj);
@@ -183,7 +183,7 @@ public class ZZVRP_StageRanking : ZZViewReceiverPanel
 
 		stageRankingTotalCount = stageRankList.Length;
 		
-		stageRankingScrollList = scrollLists["ScrollableArea"] as ZZGUIModifierScrollList;
+		stageRankingScrollList = scrollLists["ScrollableArea"];
 		stageRankingScrollList.Value = 0.0f;
 		
 		stageRankingScrollListSort = stageRankingScrollList.GetComponentInChildren<ZZTk2dScrollListSort>();
@@ -198,7 +198,7 @@ public class ZZVRP_StageRanking : ZZViewReceiverPanel
 		
 		for(int itemIndex = 0; itemIndex < visibleItemCount; ++itemIndex)
 		{
-			GameObject obj = Instantiate(mainMenuRankObj) as GameObject;
+			GameObject obj = Instantiate(mainMenuRankObj);
 			obj.GetComponent<ZZVRP_MainMenuRank>().UpdateStageRank(itemIndex);
 			obj.name += itemIndex.ToString("0000");
 			stageRankingScrollList.AddItem(obj);

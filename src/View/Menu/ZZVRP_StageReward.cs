@@ -82,7 +82,7 @@ public class ZZVRP_StageReward : ZZViewReceiverPanel
 
 		rewardTotalCount = rewardList.Count;
 
-		scrollList = scrollLists["ScrollableArea"] as ZZGUIModifierScrollList;
+		scrollList = scrollLists["ScrollableArea"];
 		scrollList.Value = 0.0f;
 
 		scrollListSort = scrollList.GetComponentInChildren<ZZTk2dScrollListSort>();
@@ -95,7 +95,7 @@ public class ZZVRP_StageReward : ZZViewReceiverPanel
 
 		for(int itemIndex = 0; itemIndex < visibleItemCount; ++itemIndex)
 		{
-			GameObject newObj = Instantiate(obj) as GameObject;
+			GameObject newObj = Instantiate(obj);
 			newObj.SendMessage("UpdateReward", itemIndex + 1);
 			newObj.name += itemIndex.ToString("0000");
 			scrollLists["ScrollableArea"].AddItem(newObj);

@@ -146,47 +146,47 @@ public class ZZVRP_StageShop : ZZViewReceiverPanel
 		
 		// Inventory Item
 		guiObjects["Sprite - InvenItemMask"].SetActive( false);
-		(guiObjects["Button - BuyInvenItem"].GetComponent<BoxCollider>() as BoxCollider).enabled = true;
+		guiObjects["Button - BuyInvenItem"].GetComponent<BoxCollider>().enabled = true;
 		if( myCash < 1)
 		{
 			guiObjects["Sprite - InvenItemMask"].SetActive( true);
-			(guiObjects["Button - BuyInvenItem"].GetComponent<BoxCollider>() as BoxCollider).enabled = false;
+			guiObjects["Button - BuyInvenItem"].GetComponent<BoxCollider>().enabled = false;
 		}
 		
 		// Gold Item 1
 		guiObjects["Sprite - GoldItem1Mask"].SetActive( false);
-		(guiObjects["Button - BuyGoldItem1"].GetComponent<BoxCollider>() as BoxCollider).enabled = true;
+		guiObjects["Button - BuyGoldItem1"].GetComponent<BoxCollider>().enabled = true;
 		if( myCash < 5)
 		{
 			guiObjects["Sprite - GoldItem1Mask"].SetActive( true);
-			(guiObjects["Button - BuyGoldItem1"].GetComponent<BoxCollider>() as BoxCollider).enabled = false;
+			guiObjects["Button - BuyGoldItem1"].GetComponent<BoxCollider>().enabled = false;
 		}
 		
 		// Gold Item 2
 		guiObjects["Sprite - GoldItem2Mask"].SetActive( false);
-		(guiObjects["Button - BuyGoldItem2"].GetComponent<BoxCollider>() as BoxCollider).enabled = true;
+		guiObjects["Button - BuyGoldItem2"].GetComponent<BoxCollider>().enabled = true;
 		if( myCash < 10)
 		{
 			guiObjects["Sprite - GoldItem2Mask"].SetActive( true);
-			(guiObjects["Button - BuyGoldItem2"].GetComponent<BoxCollider>() as BoxCollider).enabled = false;
+			guiObjects["Button - BuyGoldItem2"].GetComponent<BoxCollider>().enabled = false;
 		}
 		
 		// Gold Item 3
 		guiObjects["Sprite - GoldItem3Mask"].SetActive( false);
-		(guiObjects["Button - BuyGoldItem3"].GetComponent<BoxCollider>() as BoxCollider).enabled = true;
+		guiObjects["Button - BuyGoldItem3"].GetComponent<BoxCollider>().enabled = true;
 		if( myCash < 20)
 		{
 			guiObjects["Sprite - GoldItem3Mask"].SetActive( true);
-			(guiObjects["Button - BuyGoldItem3"].GetComponent<BoxCollider>() as BoxCollider).enabled = false;
+			guiObjects["Button - BuyGoldItem3"].GetComponent<BoxCollider>().enabled = false;
 		}
 		
 		// Gold Item 4
 		guiObjects["Sprite - GoldItem4Mask"].SetActive( false);
-		(guiObjects["Button - BuyGoldItem4"].GetComponent<BoxCollider>() as BoxCollider).enabled = true;
+		guiObjects["Button - BuyGoldItem4"].GetComponent<BoxCollider>().enabled = true;
 		if( myCash < 30)
 		{
 			guiObjects["Sprite - GoldItem4Mask"].SetActive( true);
-			(guiObjects["Button - BuyGoldItem4"].GetComponent<BoxCollider>() as BoxCollider).enabled = false;
+			guiObjects["Button - BuyGoldItem4"].GetComponent<BoxCollider>().enabled = false;
 		}
 	}
 	
@@ -209,11 +209,11 @@ public class ZZVRP_StageShop : ZZViewReceiverPanel
 		
 		// Inventory Item
 		guiObjects["Sprite - InvenItemMask"].SetActive( false);
-		(guiObjects["Button - BuyInvenItem"].GetComponent<BoxCollider>() as BoxCollider).enabled = true;
+		guiObjects["Button - BuyInvenItem"].GetComponent<BoxCollider>().enabled = true;
 		if( myCash < 1)
 		{
 			guiObjects["Sprite - InvenItemMask"].SetActive( true);
-			(guiObjects["Button - BuyInvenItem"].GetComponent<BoxCollider>() as BoxCollider).enabled = false;
+			guiObjects["Button - BuyInvenItem"].GetComponent<BoxCollider>().enabled = false;
 		}
 		
 		Hashtable table2 = new Hashtable();
