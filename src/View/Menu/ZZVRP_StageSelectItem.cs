@@ -39,7 +39,7 @@ public class ZZVRP_StageSelectItem : ZZViewReceiverPanel
             skelAnimators["Skel - BG"].Play("Idle_Evil", true, animSpeed);
             guiObjects["Button - StageSelectItem"].collider.enabled = false;
         }
-        else if (grade == StageGrade.NotEntered || grade == 0)
+        else if (grade == StageGrade.NotEntered || grade == StageGrade.Zero)
         {
             skelAnimators["Skel - BG"].Play("Idle_Active", true, 1f);
             guiObjects["Button - StageSelectItem"].collider.enabled = !isBlock;
@@ -131,13 +131,13 @@ public class ZZVRP_StageSelectItem : ZZViewReceiverPanel
     {
         switch (_grade)
         {
-            case 1:
+            case (int)StageGrade.One:
                 skelAnimators["Skel - BG"].Play("Idle_GoodC", true, 1f);
                 break;
-            case 2:
+            case (int)StageGrade.Two:
                 skelAnimators["Skel - BG"].Play("Idle_GoodB", true, 1f);
                 break;
-            case 3:
+            case (int)StageGrade.Three:
                 skelAnimators["Skel - BG"].Play("Idle_GoodA", true, 1f);
                 break;
         }
