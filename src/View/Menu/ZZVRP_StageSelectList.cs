@@ -123,9 +123,9 @@ public class ZZVRP_StageSelectList : ZZViewReceiverPanel
         bool switchContent = false;
         int itemCount = 0;
 
-        for (int themeCount = 0; themeCount < themeList.Count; themeCount++)
+        for (int themeIndex = 0; themeIndex < themeList.Count; themeIndex++)
         {
-            List<Hashtable> theme = themeList[themeCount];
+            List<Hashtable> theme = themeList[themeIndex];
 
             stageInfoList.AddRange(theme);
 
@@ -169,7 +169,7 @@ public class ZZVRP_StageSelectList : ZZViewReceiverPanel
             GameObject themeUnlockItemObjClone = Instantiate(themeUnlockItemObj);
             themeUnlockItemObjClone.name = "StageItem_" + (++itemCount).ToString("0000");
 
-            themeUnlockItemObjClone.SendMessage("UpdateThemeUnlock", themeCount + 1, SendMessageOptions.RequireReceiver);
+            themeUnlockItemObjClone.SendMessage("UpdateThemeUnlock", themeIndex + 1, SendMessageOptions.RequireReceiver);
             scrollLists["ScrollableArea"].AddItem(themeUnlockItemObjClone);
             themeUnlockItemObjList.Add(themeUnlockItemObjClone);
 
@@ -290,7 +290,7 @@ public class ZZVRP_StageSelectList : ZZViewReceiverPanel
                 {
                     anim.SetSkeletonAsset("UI_Stage_Chain_Up");
 
-                    if ((int)_stageList[i]["stageGrade"] >= -1)
+                    if ((int)_stageList[i]["stageGrade"] >= (int)StageGrade.NotEntered)
                         anim.Play("Idle_Clear");
                     else anim.Play("Idle");
 
@@ -302,7 +302,7 @@ public class ZZVRP_StageSelectList : ZZViewReceiverPanel
                 {
                     anim.SetSkeletonAsset("UI_Stage_Chain_Up");
 
-                    if ((int)_stageList[i]["stageGrade"] >= -1)
+                    if ((int)_stageList[i]["stageGrade"] >= (int)StageGrade.NotEntered)
                         anim.Play("Idle_Clear");
                     else anim.Play("Idle");
 
@@ -322,7 +322,7 @@ public class ZZVRP_StageSelectList : ZZViewReceiverPanel
                 else
                 {
                     anim.SetSkeletonAsset("UI_Stage_Chain_Down");
-                    if ((int)_stageList[i]["stageGrade"] >= -1)
+                    if ((int)_stageList[i]["stageGrade"] >= (int)StageGrade.NotEntered)
                         anim.Play("Idle_Clear");
                     else anim.Play("Idle");
 
