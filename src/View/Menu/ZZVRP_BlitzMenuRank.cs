@@ -32,7 +32,7 @@ public class ZZVRP_BlitzMenuRank : ZZViewReceiverPanel {
         if (model.BlitzRanking.Length > 1) {
             yIncreaseAmount = (posYLimit - basePosY) / (model.BlitzRanking.Length - 1);
         }
-        int _RankValue = 1;
+        int rankValue = 1;
         scrollLists["ScrollableArea"].RemoveAll();
 
         foreach (INFINITE_RANKING_ELEMENT user in model.BlitzRanking) {
@@ -40,7 +40,7 @@ public class ZZVRP_BlitzMenuRank : ZZViewReceiverPanel {
             data.Add("highScore", user.accScore);
             data.Add("playerName", user.nickname);
             data.Add("profileIndex", user.thumbnail);
-            data.Add("playerRank", _RankValue);
+            data.Add("playerRank", rankValue);
 
             GameObject rankPrefab = Resources.Load<GameObject> ("Panel - StageUserProfile");
             GameObject rank = Instantiate (rankPrefab);
@@ -51,7 +51,7 @@ public class ZZVRP_BlitzMenuRank : ZZViewReceiverPanel {
 
             currentY += yIncreaseAmount;
             currentZ += zInc;
-            _RankValue++;
+            rankValue++;
         }
     }
 
@@ -67,7 +67,7 @@ public class ZZVRP_BlitzMenuRank : ZZViewReceiverPanel {
             yIncreaseAmount = (posYLimit - basePosY) / (model.StoryModeRanking.Length - 1);
         }
         
-        int _RankValue = 1;
+        int rankValue = 1;
         scrollLists["ScrollableArea"].RemoveAll();
 
         foreach (PROGRESS_INFO user in model.StoryModeRanking) {
@@ -75,7 +75,7 @@ public class ZZVRP_BlitzMenuRank : ZZViewReceiverPanel {
             data.Add("highScore", user.stage.highClearIndex);
             data.Add("playerName", user.personal.nickname);
             data.Add("profileIndex", 0);
-            data.Add("playerRank", _RankValue);
+            data.Add("playerRank", rankValue);
 
             GameObject rankPrefab = Resources.Load<GameObject> ("Panel - StageUserProfile");
             GameObject rank = Instantiate (rankPrefab);
@@ -86,7 +86,7 @@ public class ZZVRP_BlitzMenuRank : ZZViewReceiverPanel {
 
             currentY += yIncreaseAmount;
             currentZ += zInc;
-            _RankValue++;
+            rankValue++;
         }
     }
 }

@@ -157,12 +157,12 @@ public class ZZVRP_StagePopups : solvoLix.View.ZZViewReceiverPanel {
         }
         
         GameObject origin = Resources.Load< GameObject >( "Panel - FriendItem" );
-        GameObject invokeFriend = Instantiate( origin );
-        invokeFriend.transform.parent = guiObjects[ "Panel - FollowFriendItem" ].transform;
-        invokeFriend.transform.localPosition = Vector3.zero;
+        GameObject friendItem = Instantiate( origin );
+        friendItem.transform.parent = guiObjects[ "Panel - FollowFriendItem" ].transform;
+        friendItem.transform.localPosition = Vector3.zero;
         
         ZZDP_Friend followFriend = _parameter[ "followFriend" ] as ZZDP_Friend;
-        ZZVRP_FriendItem viewFriendItem = invokeFriend.GetComponent< ZZVRP_FriendItem >();
+        ZZVRP_FriendItem viewFriendItem = friendItem.GetComponent< ZZVRP_FriendItem >();
         
         viewFriendItem.UpdateFriendItem( followFriend, 0 );
         viewFriendItem.UpdateFollowButton( false );
@@ -212,14 +212,14 @@ public class ZZVRP_StagePopups : solvoLix.View.ZZViewReceiverPanel {
         }
 
         GameObject origin = Resources.Load< GameObject >( "Panel - FriendItem" );
-        GameObject cachFriend = Instantiate( origin );
-        GameObject invokeFriend = Instantiate( origin );
-        cachFriend.transform.parent  = guiObjects[ "Panel - TierUp" ].transform;
-        cachFriend.transform.localPosition = Vector3.zero;
-        cachFriend.SendMessage( "UpdateFriendItem", currentPlayer );
-        invokeFriend.transform.parent  = guiObjects[ "Panel - TierCurrent" ].transform;
-        invokeFriend.transform.localPosition = Vector3.zero;
-        invokeFriend.SendMessage( "UpdateFriendItem", lastPlayer );
+        GameObject currentPlayerItem = Instantiate( origin );
+        GameObject lastPlayerItem = Instantiate( origin );
+        currentPlayerItem.transform.parent  = guiObjects[ "Panel - TierUp" ].transform;
+        currentPlayerItem.transform.localPosition = Vector3.zero;
+        currentPlayerItem.SendMessage( "UpdateFriendItem", currentPlayer );
+        lastPlayerItem.transform.parent  = guiObjects[ "Panel - TierCurrent" ].transform;
+        lastPlayerItem.transform.localPosition = Vector3.zero;
+        lastPlayerItem.SendMessage( "UpdateFriendItem", lastPlayer );
 
         if( ZZGlobalSingletonData<ZZDP_Game>.Instance.Player.Tier < ZZGlobalSingletonData<ZZDP_ReceivedServer>.Instance.SeasonRewardInfo.tier ) {
             guiObjects[ "Sprite - TireArrow" ].transform.rotation = Quaternion.identity;

@@ -60,9 +60,9 @@ public class ZZVRP_StageQuest : solvoLix.View.ZZViewReceiverPanel {
 
         for( int i = 0; i < quests.QuestCategory.Count; i++ ) {
             for( int j = 0; j < quests.QuestCategory[ i ].Count; j++ ) {
-                GameObject invokeQuestItem = Instantiate( origin );
-                invokeQuestItem.SendMessage( "UpdateQuestItemWithQuest", quests.QuestCategory[ i ][ j ] );
-                questScrollList.AddItem( invokeQuestItem );
+                GameObject questItem = Instantiate( origin );
+                questItem.SendMessage( "UpdateQuestItemWithQuest", quests.QuestCategory[ i ][ j ] );
+                questScrollList.AddItem( questItem );
             }
         }
         

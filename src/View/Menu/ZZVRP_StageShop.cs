@@ -216,13 +216,13 @@ public class ZZVRP_StageShop : ZZViewReceiverPanel
 			guiObjects["Button - BuyInvenItem"].GetComponent<BoxCollider>().enabled = false;
 		}
 		
-		Hashtable table2 = new Hashtable();
-		table2["count"] = GameDefine.InventoryExtendCount;
-		table2["cost"] = GameDefine.InventoryExtendCost;
-		table2["itemName"] = ZZLocalizationManager.Instance.Get( "InventortExpendItem");
-		table2["itemDesc"] = string.Format( ZZLocalizationManager.Instance.Get( "InventortExpendItem_desc"), GameDefine.InventoryExtendCount);
+		Hashtable invenTable = new Hashtable();
+		invenTable["count"] = GameDefine.InventoryExtendCount;
+		invenTable["cost"] = GameDefine.InventoryExtendCost;
+		invenTable["itemName"] = ZZLocalizationManager.Instance.Get( "InventortExpendItem");
+		invenTable["itemDesc"] = string.Format( ZZLocalizationManager.Instance.Get( "InventortExpendItem_desc"), GameDefine.InventoryExtendCount);
 			
-		guiObjects["Button - ShopItem_Inven"].SendMessage( "UpdateShopInvenItem", table2);
+		guiObjects["Button - ShopItem_Inven"].SendMessage( "UpdateShopInvenItem", invenTable);
 	}
 	#endregion
 	
