@@ -214,18 +214,18 @@ public class ZZVRP_CharacterGacha : ZZViewReceiverPanel
 		int index = 0;
 		while (index < this.multiGachaResult.Count)
 		{
-			var petIconObj = UnityEngine.Object.Instantiate(petPortraitPrefab) as GameObject;
+			var petIconObj = UnityEngine.Object.Instantiate(petPortraitPrefab);
 			petIconObj.transform.localPosition = Vector3.zero;
 			petIconObj.transform.parent = base.transform;
 			petIconObj.SendMessage("UpdatePetPortraitIcon", this.multiGachaResult[index]);
 			if (index < 5)
 			{
-				var xPos = -235f + (float)index * 120f;
+				var xPos = -235f + index * 120f;
 				HOTween.To(petIconObj.transform, 0.3f, new TweenParms().Prop("localPosition", new Vector3(xPos, 140f, -60f)));
 			}
 			else
 			{
-				var xPos = -235f + (float)(index - 5) * 120f;
+				var xPos = -235f + (index - 5) * 120f;
 				HOTween.To(petIconObj.transform, 0.3f, new TweenParms().Prop("localPosition", new Vector3(xPos, -140f, -60f)));
 			}
 			this.multiGachaResultObj.Add(petIconObj);
@@ -352,7 +352,7 @@ public class ZZVRP_CharacterGacha : ZZViewReceiverPanel
 	private void CreatePetList()
 	{
 		GameObject gameObject = Resources.Load<GameObject>("Panel - PetList");
-		GameObject gameObject2 = UnityEngine.Object.Instantiate(gameObject) as GameObject;
+		GameObject gameObject2 = UnityEngine.Object.Instantiate(gameObject);
 		this.petListObj = gameObject2;
 		gameObject2.transform.parent = this.guiObjects["Panel - Animation"].transform;
 		gameObject2.transform.localPosition = new Vector3(0f, 0f, -150f);

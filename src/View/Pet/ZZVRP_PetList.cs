@@ -148,7 +148,7 @@ public class ZZVRP_PetList : ZZViewReceiverPanel
 			{
 				continue;
 			}
-			if((object)currentPet == (object)addPet)//자기자신은 포함시키지 않음
+			if(currentPet == addPet)//자기자신은 포함시키지 않음
 			{
 				continue;
 			}
@@ -180,7 +180,7 @@ public class ZZVRP_PetList : ZZViewReceiverPanel
 
 		for (int i = 0; i < createCount; i++)
 		{
-			GameObject portraitObj = Instantiate(panel) as GameObject;
+			GameObject portraitObj = Instantiate(panel);
 			
 			portraitObj.name += i.ToString("0000");
 			
@@ -236,7 +236,7 @@ public class ZZVRP_PetList : ZZViewReceiverPanel
 
 		for (int i = 0; i < createCount; i++)
 		{
-			GameObject portraitObj = Instantiate(panel) as GameObject;
+			GameObject portraitObj = Instantiate(panel);
 			
 			portraitObj.name += i.ToString("0000");
 			
@@ -475,7 +475,7 @@ public class ZZVRP_PetList : ZZViewReceiverPanel
 
 		for (int i = 0; i < createCount; i++)
 		{
-			GameObject portraitObj = Instantiate(panel) as GameObject;
+			GameObject portraitObj = Instantiate(panel);
 			
 			portraitObj.name += i.ToString("0000");
 			

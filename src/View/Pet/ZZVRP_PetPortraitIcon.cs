@@ -75,7 +75,7 @@ public class ZZVRP_PetPortraitIcon : ZZViewReceiverPanel
         guiObjects[ "Sprite - Equipmented" ].SetActive( false );
         foreach( ZZDP_Pet equipPet in ZZGlobalSingletonData< ZZDP_Game >.Instance.Player.EquipPets )
         {
-            if( (object)equipPet == (object)dpPet )
+            if( equipPet == dpPet )
             {
                 guiObjects[ "Sprite - Equipmented" ].SetActive( true );
                 break;
@@ -211,7 +211,7 @@ public class ZZVRP_PetPortraitIcon : ZZViewReceiverPanel
                                         .Ease( EaseType.EaseInOutQuad )
                                         .Loops( -1, LoopType.Yoyo ) );
         else
-            HOTween.Restart( (object)guiObjects[ "Button - Equipment" ].transform );
+            HOTween.Restart( guiObjects[ "Button - Equipment" ].transform );
     }
 
     public void HidePetEquipmentIcon()
@@ -351,7 +351,7 @@ public class ZZVRP_PetPortraitIcon : ZZViewReceiverPanel
         
         for( Int32 n = 0; n < _levelUpCount; n++ )
         {
-            GameObject levelup = Instantiate( levelUpPrefab ) as GameObject;
+            GameObject levelup = Instantiate( levelUpPrefab );
             levelup.transform.parent = transform;
             levelup.transform.localPosition = new Vector3( 0, 50f, 0f );
             Destroy( levelup, 1.30f );
@@ -365,7 +365,7 @@ public class ZZVRP_PetPortraitIcon : ZZViewReceiverPanel
     public void ShowPetExpUp(Int32 _exp)
 	{
 		GameObject labelPrefab                  = Resources.Load("Label - ExpValue") as GameObject;
-		GameObject expLabel                     = Instantiate(labelPrefab) as GameObject;
+		GameObject expLabel                     = Instantiate(labelPrefab);
         expLabel.SetActive( true );
 
 		expLabel.transform.parent               = transform;
