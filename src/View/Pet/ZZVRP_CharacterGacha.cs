@@ -93,17 +93,17 @@ public class ZZVRP_CharacterGacha : ZZViewReceiverPanel
 
 	public void ShowMultiCashGacha(Hashtable _parameter)
 	{
-		List<ZZDP_Pet> list = _parameter["gatchaChrs"] as List<ZZDP_Pet>;
+		List<ZZDP_Pet> gachaPets = _parameter["gatchaChrs"] as List<ZZDP_Pet>;
 		this.currentGachaGrade = 1;
 		this.isUpgradeGacha = false;
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < gachaPets.Count; i++)
 		{
-			if (list[i].Rare > this.currentGachaGrade)
+			if (gachaPets[i].Rare > this.currentGachaGrade)
 			{
-				this.currentGachaGrade = list[i].Rare;
+				this.currentGachaGrade = gachaPets[i].Rare;
 			}
 		}
-		this.multiGachaResult = list;
+		this.multiGachaResult = gachaPets;
 		base.StartCoroutine(this.ShowGachaReadyAnim("Cash"));
 		this.isMultiGacha = true;
 	}
@@ -351,11 +351,11 @@ public class ZZVRP_CharacterGacha : ZZViewReceiverPanel
 
 	private void CreatePetList()
 	{
-		GameObject gameObject = Resources.Load<GameObject>("Panel - PetList");
-		GameObject gameObject2 = UnityEngine.Object.Instantiate(gameObject);
-		this.petListObj = gameObject2;
-		gameObject2.transform.parent = this.guiObjects["Panel - Animation"].transform;
-		gameObject2.transform.localPosition = new Vector3(0f, 0f, -150f);
+		GameObject prefab = Resources.Load<GameObject>("Panel - PetList");
+		GameObject obj = UnityEngine.Object.Instantiate(prefab);
+		this.petListObj = obj;
+		obj.transform.parent = this.guiObjects["Panel - Animation"].transform;
+		obj.transform.localPosition = new Vector3(0f, 0f, -150f);
 	}
 
 	public void HideGachaResultPanel(Hashtable _parameter)

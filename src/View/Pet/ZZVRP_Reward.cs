@@ -22,9 +22,9 @@ public class ZZVRP_Reward : ZZViewReceiverPanel
     #endregion
 
 	#region GUI functions
-    public void UpdateReward( int _index )
+    public void UpdateReward( int _rewardID )
     {
-        ZZData_Reward reward = ZZDataContainer_163.Instance.reward.Find( _ => _.rewardID == _index );
+        ZZData_Reward reward = ZZDataContainer_163.Instance.reward.Find( _ => _.rewardID == _rewardID );
 
         this.labels[ "Label - Score" ].Text = reward.totalScore.ToString( "#,##0" );
 

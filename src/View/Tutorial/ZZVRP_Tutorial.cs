@@ -72,13 +72,13 @@ public class ZZVRP_Tutorial : ZZViewReceiverPanel
 			guiObjects["Panel - Dialog"].SetActive(false);
 		}
 		
-		GameObject tmpPre = Resources.Load<GameObject>("Panel - TutorialHighlight");
+		GameObject highlightPrefab = Resources.Load<GameObject>("Panel - TutorialHighlight");
 		
 		highlight1 = string.IsNullOrEmpty(tutorialData.highlight1Section) ? new GameObject() : null;
 		highlight2 = string.IsNullOrEmpty(tutorialData.highlight2Section) ? new GameObject() : null;
 		if(!string.IsNullOrEmpty(tutorialData.highlight1Section))
 		{
-			highlight1 = Instantiate(tmpPre);
+			highlight1 = Instantiate(highlightPrefab);
 			highlight1.transform.parent = guiObjects[tutorialData.GetHighlight1Section()].transform; 
 			Point2D pos = tutorialData.GetHighlight1Position();
 			highlight1.transform.localPosition = new Vector3(pos.x, pos.y, 0f);
@@ -91,7 +91,7 @@ public class ZZVRP_Tutorial : ZZViewReceiverPanel
 		
 		if(!string.IsNullOrEmpty(tutorialData.highlight2Section))
 		{
-			highlight2 = Instantiate(tmpPre);
+			highlight2 = Instantiate(highlightPrefab);
 			highlight2.transform.parent = guiObjects[tutorialData.GetHighlight2Section()].transform; 
 			Point2D pos = tutorialData.GetHighlight2Position();
 			highlight2.transform.localPosition = new Vector3(pos.x, pos.y, 0f);
@@ -106,15 +106,15 @@ public class ZZVRP_Tutorial : ZZViewReceiverPanel
 		{
 			guiObjects["Button - Next"].SetActive(false);
 			
-			string tmpName = "OnClickTutorialNext";
+			string buttonFuncName = "OnClickTutorialNext";
 			
 			if(!string.IsNullOrEmpty(tutorialData.buttonFunc))
-				tmpName = tutorialData.buttonFunc;
+				buttonFuncName = tutorialData.buttonFunc;
 			
 			if(tutorialData.buttonType.Equals("2"))
-				highlight2.SendMessage("EnableButton", tmpName);
+				highlight2.SendMessage("EnableButton", buttonFuncName);
 			else
-				highlight1.SendMessage("EnableButton", tmpName);
+				highlight1.SendMessage("EnableButton", buttonFuncName);
 		}
 		else
 		{
