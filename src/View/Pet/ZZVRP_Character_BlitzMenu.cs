@@ -564,7 +564,7 @@ public class ZZVRP_Character_BlitzMenu : ZZViewReceiverPanel
     }
 
     /// <summary>
-    /// 레벨업 결과를 보여준다. 펫 스프라이트에 효과를 주고, 레벨업 텍스트를 잠깐 보여준다.셸베 애니메이션을 재생
+    /// 레벨업 결과를 보여준다. 펫 스프라이트에 효과를 주고, 레벨업 텍스트를 잠깐 보여준다.마법진 애니메이션을 재생한다.
     /// </summary>
     /// <returns></returns>
     private IEnumerator ShowLevelUpResultAnim()

@@ -22,7 +22,7 @@ public class ZZVRP_PetPortraitIcon : ZZViewReceiverPanel
     }
     public void UpdatePetPortraitIcon( ZZDP_Pet _dpPet )
     {
-        // Nếu _dpPet là NULL thì hiển thị Portrait trống
+        // With no pet, show an empty portrait
         if( _dpPet == null )
         {
             HidePetPortraitSelectedMark();
@@ -32,17 +32,17 @@ public class ZZVRP_PetPortraitIcon : ZZViewReceiverPanel
         }
         dpPet = _dpPet;
 		
-		// Cập nhật Frame màu
+		// Frame in the pet's colour
 		this.sprites[ "Sprite - BG" ].SpriteName = "Icon_Frame_" + dpPet.Color.ToString();
-        // Cập nhật Attribute icon
+        // Attribute icon
         sprites[ "Sprite - AttrIcon" ].SpriteName = "Icon_Attr_" + dpPet.Color.ToString();
         guiObjects[ "Sprite - AttrIcon" ].SetActive( true );
 
-        // Cập nhật Portrait
+        // Portrait
         guiObjects[ "Sprite - Portrait" ].SetActive( true );
         guiObjects[ "Label - Name" ].SetActive( false );
 		this.sprites[ "Sprite - Portrait" ].SpriteName = "PetIcon_" + _dpPet.Name;
-        // Cập nhật LV
+        // Level
         currentLevel = dpPet.Level;
         HOTween.Rewind( labels[ "Label - LvValue" ].GetComponent<EasyFontTextMesh>() );
         HOTween.Kill( labels[ "Label - LvValue" ].GetComponent<EasyFontTextMesh>() );
@@ -66,7 +66,7 @@ public class ZZVRP_PetPortraitIcon : ZZViewReceiverPanel
                 guiObjects[ "Label - Lv" ].transform.localPosition = new Vector3( 19f, -41f, -11f );
             }
 
-            // Nếu level đạt cấp tối đa thì hiển thị Yellow Flash
+            // At the max level, flash the level yellow
             if( _dpPet.Level >= _dpPet.MaxLevel )
             {
                 ShowFXMaxLevel();
@@ -115,17 +115,17 @@ public class ZZVRP_PetPortraitIcon : ZZViewReceiverPanel
     {
         this.dpPet = _dpPet;
 
-		// Cập nhật Frame màu
+		// Frame in the pet's colour
 		this.sprites[ "Sprite - BG" ].SpriteName    = "Icon_Frame_" + dpPet.Color.ToString();
-        // Cập nhật Attribute icon
+        // Attribute icon
         sprites[ "Sprite - AttrIcon" ].SpriteName   = "Icon_Attr_" + dpPet.Color.ToString();
         guiObjects[ "Sprite - AttrIcon" ].SetActive( true );
-        // Cập nhật Portrait
+        // Portrait
         guiObjects[ "Sprite - Portrait" ].SetActive( true );
         guiObjects[ "Label - Name" ].SetActive( false );
 		this.sprites[ "Sprite - Portrait" ].SpriteName      = "PetIcon_" + _dpPet.Name;
 		
-		// Cập nhật LV
+		// Level
         HOTween.Rewind( labels[ "Label - LvValue" ].GetComponent<EasyFontTextMesh>() );
         HOTween.Kill( labels[ "Label - LvValue" ].GetComponent<EasyFontTextMesh>() );
         if( _dpPet.Level <= 0 )
@@ -148,7 +148,7 @@ public class ZZVRP_PetPortraitIcon : ZZViewReceiverPanel
                 guiObjects[ "Label - Lv" ].transform.localPosition = new Vector3( 19f, -41f, -11f );
             }
 
-            // Nếu level đạt cấp tối đa thì hiển thị Yellow Flash
+            // At the max level, flash the level yellow
             if( _dpPet.Level >= _dpPet.MaxLevel )
             {
                 ShowFXMaxLevel();
@@ -166,7 +166,7 @@ public class ZZVRP_PetPortraitIcon : ZZViewReceiverPanel
 
     public void ShowPetPortraitSelectedMark( Int32 _index )
     {
-        // Hiển thị Number
+        // Show the number
         guiObjects[ "Panel - Number" ].SetActive( true );
         labels[ "Label - Number" ].Text = _index.ToString();
         this.sprites[ "Sprite - BG" ].SpriteName = "Icon_Selected";
@@ -185,7 +185,7 @@ public class ZZVRP_PetPortraitIcon : ZZViewReceiverPanel
     {
         ZZDP_Game dpGame = ZZGlobalSingletonData< ZZDP_Game >.Instance;
 
-        // Hiển thị biểu tượng đổi pet
+        // Show the pet swap icon
         guiObjects[ "Button - Equipment" ].SetActive( true );
         guiObjects[ "Button - Equipment" ].SendMessage( "SetButtonIndex", _equipIndex );
 
@@ -222,7 +222,7 @@ public class ZZVRP_PetPortraitIcon : ZZViewReceiverPanel
 
     public void ShowPetChangeIcon( Int32 _equipIndex )
     {
-        // Hiển thị biểu tượng đổi pet
+        // Show the pet swap icon
         guiObjects[ "Button - Change" ].SetActive( true );
         guiObjects[ "Button - Change" ].SendMessage( "SetButtonIndex", _equipIndex );
     }

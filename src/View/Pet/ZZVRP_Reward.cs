@@ -28,18 +28,18 @@ public class ZZVRP_Reward : ZZViewReceiverPanel
 
         this.labels[ "Label - Score" ].Text = reward.totalScore.ToString( "#,##0" );
 
-        // Hiển thị Number
+        // Show the number
         guiObjects[ "Label - RewardCount" ].SetActive( true );
         this.labels[ "Label - RewardCount" ].Text = "x" + reward.rwd01_value;
 
-        // Ẩn Icon
+        // Hide the icons
         guiObjects[ "Sprite - Gold" ].SetActive( false );
         guiObjects[ "Sprite - Cash" ].SetActive( false );
         guiObjects[ "Sprite - StaminaInfinity" ].SetActive( false );
         guiObjects[ "Sprite - StaminaStage" ].SetActive( false );
         guiObjects[ "Panel - PetPortraitIcon" ].SetActive( false );
 
-        // Hiển thị Icon
+        // Show the icon of the reward type
         if( reward.rwd01_type == "gold" )
         {
             guiObjects[ "Sprite - Gold" ].SetActive( true );
@@ -68,18 +68,18 @@ public class ZZVRP_Reward : ZZViewReceiverPanel
 
     public void UpdateReward( ZZData_Reward _reward )
     {
-        // Hiển thị Number
+        // Show the number
         guiObjects[ "Label - RewardCount" ].SetActive( true );
         this.labels[ "Label - RewardCount" ].Text = "x" + _reward.rwd01_value;
 
-        // Ẩn Icon
+        // Hide the icons
         guiObjects[ "Sprite - Gold" ].SetActive( false );
         guiObjects[ "Sprite - Cash" ].SetActive( false );
         guiObjects[ "Sprite - StaminaInfinity" ].SetActive( false );
         guiObjects[ "Sprite - StaminaStage" ].SetActive( false );
         guiObjects[ "Panel - PetPortraitIcon" ].SetActive( false );
 
-        // Hiển thị Icon
+        // Show the icon of the reward type
         if( _reward.rwd01_type == "gold" )
         {
             guiObjects[ "Sprite - Gold" ].SetActive( true );
