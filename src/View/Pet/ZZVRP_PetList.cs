@@ -586,7 +586,6 @@ public class ZZVRP_PetList : ZZViewReceiverPanel
 	private void SortPetList()
 	{
 		ZZDP_Game currentGame = ZZGlobalSingletonData<ZZDP_Game>.Instance;
-		ZZDP_Player myPlayer = currentGame.Player;
 
 		switch(sortType)
 		{
