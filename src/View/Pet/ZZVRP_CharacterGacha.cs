@@ -93,17 +93,17 @@ public class ZZVRP_CharacterGacha : ZZViewReceiverPanel
 
 	public void ShowMultiCashGacha(Hashtable _parameter)
 	{
-		List<ZZDP_Pet> list = _parameter["gatchaChrs"] as List<ZZDP_Pet>;
+		List<ZZDP_Pet> gachaPets = _parameter["gatchaChrs"] as List<ZZDP_Pet>;
 		this.currentGachaGrade = 1;
 		this.isUpgradeGacha = false;
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < gachaPets.Count; i++)
 		{
-			if (list[i].Rare > this.currentGachaGrade)
+			if (gachaPets[i].Rare > this.currentGachaGrade)
 			{
-				this.currentGachaGrade = list[i].Rare;
+				this.currentGachaGrade = gachaPets[i].Rare;
 			}
 		}
-		this.multiGachaResult = list;
+		this.multiGachaResult = gachaPets;
 		base.StartCoroutine(this.ShowGachaReadyAnim("Cash"));
 		this.isMultiGacha = true;
 	}
@@ -214,18 +214,18 @@ public class ZZVRP_CharacterGacha : ZZViewReceiverPanel
 		int index = 0;
 		while (index < this.multiGachaResult.Count)
 		{
-			var petIconObj = UnityEngine.Object.Instantiate(petPortraitPrefab) as GameObject;
+			var petIconObj = UnityEngine.Object.Instantiate(petPortraitPrefab);
 			petIconObj.transform.localPosition = Vector3.zero;
 			petIconObj.transform.parent = base.transform;
 			petIconObj.SendMessage("UpdatePetPortraitIcon", this.multiGachaResult[index]);
 			if (index < 5)
 			{
-				var xPos = -235f + (float)index * 120f;
+				var xPos = -235f + index * 120f;
 				HOTween.To(petIconObj.transform, 0.3f, new TweenParms().Prop("localPosition", new Vector3(xPos, 140f, -60f)));
 			}
 			else
 			{
-				var xPos = -235f + (float)(index - 5) * 120f;
+				var xPos = -235f + (index - 5) * 120f;
 				HOTween.To(petIconObj.transform, 0.3f, new TweenParms().Prop("localPosition", new Vector3(xPos, -140f, -60f)));
 			}
 			this.multiGachaResultObj.Add(petIconObj);
@@ -351,11 +351,11 @@ public class ZZVRP_CharacterGacha : ZZViewReceiverPanel
 
 	private void CreatePetList()
 	{
-		GameObject gameObject = Resources.Load<GameObject>("Panel - PetList");
-		GameObject gameObject2 = UnityEngine.Object.Instantiate(gameObject) as GameObject;
-		this.petListObj = gameObject2;
-		gameObject2.transform.parent = this.guiObjects["Panel - Animation"].transform;
-		gameObject2.transform.localPosition = new Vector3(0f, 0f, -150f);
+		GameObject prefab = Resources.Load<GameObject>("Panel - PetList");
+		GameObject obj = UnityEngine.Object.Instantiate(prefab);
+		this.petListObj = obj;
+		obj.transform.parent = this.guiObjects["Panel - Animation"].transform;
+		obj.transform.localPosition = new Vector3(0f, 0f, -150f);
 	}
 
 	public void HideGachaResultPanel(Hashtable _parameter)

@@ -460,7 +460,7 @@ public class ZZVRP_Character_BlitzMenu : ZZViewReceiverPanel
     {
         GameObject prefab = Resources.Load<GameObject>("Panel - PetList");     // 불러온 프리팹 변수
 
-        GameObject obj = Instantiate(prefab) as GameObject;
+        GameObject obj = Instantiate(prefab);
 
         petListObj = obj;
 
@@ -493,7 +493,7 @@ public class ZZVRP_Character_BlitzMenu : ZZViewReceiverPanel
 
         GameObject goldConsumePrefab = Resources.Load<GameObject>("Panel - GoldConsume");
 
-        GameObject goldConsume = Instantiate(goldConsumePrefab) as GameObject;
+        GameObject goldConsume = Instantiate(goldConsumePrefab);
 
         goldConsume.transform.parent = guiObjects["Panel - LevelUp"].transform;
         Vector3 pos = guiObjects["Button - LevelUp"].transform.localPosition;
@@ -564,7 +564,7 @@ public class ZZVRP_Character_BlitzMenu : ZZViewReceiverPanel
     }
 
     /// <summary>
-    /// 레벨업 결과를 보여준다. 펫 스프라이트에 효과를 주고, 레벨업 텍스트를 잠깐 보여준다.셸베 애니메이션을 재생
+    /// 레벨업 결과를 보여준다. 펫 스프라이트에 효과를 주고, 레벨업 텍스트를 잠깐 보여준다.마법진 애니메이션을 재생한다.
     /// </summary>
     /// <returns></returns>
     private IEnumerator ShowLevelUpResultAnim()
