@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.Component and Behaviour: a part of a GameObject that forwards lookups and messages to it.
-using System;
-
 namespace UnityEngine
 {
 	public class Component : Object
@@ -16,7 +14,6 @@ namespace UnityEngine
 		public Renderer renderer { get { return owner.renderer; } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 
-		public Component GetComponent(Type _type) { return owner.GetComponent(_type); }
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
 
