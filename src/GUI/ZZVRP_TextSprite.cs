@@ -34,7 +34,7 @@ public class ZZVRP_TextSprite : ZZViewReceiverPanel
     {
         for(int i =0 ;i < cachedTextSprite ;i++)
         {
-            GameObject go = Instantiate(spritePrefab) as GameObject;
+            GameObject go = Instantiate(spritePrefab);
             textSprites.Add(go.GetComponentInChildren<ZZGUIModifierSprite>());
             go.transform.parent = transform;
             go.transform.localPosition = Vector3.zero;
@@ -50,7 +50,7 @@ public class ZZVRP_TextSprite : ZZViewReceiverPanel
         {
             for (int i = textSprites.Count; i < length; i++)
             {
-                GameObject go = Instantiate(spritePrefab) as GameObject;
+                GameObject go = Instantiate(spritePrefab);
                 textSprites.Add(go.GetComponentInChildren<ZZGUIModifierSprite>());
                 go.transform.parent = transform;
                 go.transform.localPosition = Vector3.zero;
@@ -72,8 +72,7 @@ public class ZZVRP_TextSprite : ZZViewReceiverPanel
                     continue;
 
                 textSprites[i].SpriteName = textInfos[infoIndex].spriteName;
-                var bound_temp = textSprites[i].Bound;
-                float width = bound_temp.x;
+                float width = textSprites[i].Bound.x;
                 if (textInfos[infoIndex].customWidth != 0)
                     width = textInfos[infoIndex].customWidth;
 
@@ -97,8 +96,7 @@ public class ZZVRP_TextSprite : ZZViewReceiverPanel
                     continue;
 
                 textSprites[i].SpriteName = textInfos[infoIndex].spriteName;
-                var bound_temp = textSprites[i].Bound;
-                float width = bound_temp.x;
+                float width = textSprites[i].Bound.x;
                 if (textInfos[infoIndex].customWidth != 0)
                     width = textInfos[infoIndex].customWidth;
 
