@@ -79,10 +79,10 @@ namespace solvoLix.GUI
 			this.animator.state.SetAnimation(0, _name, _isLoop);
 		}
 
-		public override void PlayQueue(string _name, bool _isLoop = false, float _timeScele = 1.0f) {
+		public override void PlayQueue(string _name, bool _isLoop = false, float _timeScale = 1.0f) {
 			if (this.gameObject.activeSelf == false) { return; }
 			this.GetGUIComponent();
-			this.animator.timeScale = _timeScele;
+			this.animator.timeScale = _timeScale;
 			this.animator.state.AddAnimation(0, _name, _isLoop, 0.0f);
 		}
 
@@ -143,25 +143,25 @@ namespace solvoLix.GUI
 		}
 
 		// AttachBoneコルーチン.
-		private IEnumerator UpdateAttachBone(Bone _bone, Transform _attackObj, bool _ignorePosition = false, bool _ignoreRotation = false, bool _ignoreScale = false) {
-			Vector3 position = _attackObj.localPosition;
-			Vector3 scale = _attackObj.localScale;
+		private IEnumerator UpdateAttachBone(Bone _bone, Transform _attachObj, bool _ignorePosition = false, bool _ignoreRotation = false, bool _ignoreScale = false) {
+			Vector3 position = _attachObj.localPosition;
+			Vector3 scale = _attachObj.localScale;
 			Vector3 currentPosition = Vector3.zero;
 			Vector3 currentScale = new Vector3(0.0f, 0.0f, 1.0f);
 
-			while (_attackObj != null) {
+			while (_attachObj != null) {
 				currentPosition.x = _bone.X * base.transform.localScale.x + position.x;
 				currentPosition.y = _bone.Y * base.transform.localScale.y + position.y;
 				currentScale.x = _bone.WorldScaleX + scale.x;
 				currentScale.y = _bone.WorldScaleY + scale.y;
 				if (_ignorePosition == false) {
-					_attackObj.localPosition = currentPosition;
+					_attachObj.localPosition = currentPosition;
 				}
 				if (_ignoreScale == false) {
-					_attackObj.localScale = currentScale;
+					_attachObj.localScale = currentScale;
 				}
 				if (_ignoreRotation == false) {
-					_attackObj.rotation = Quaternion.Euler(0.0f, 0.0f, _bone.WorldRotation);
+					_attachObj.rotation = Quaternion.Euler(0.0f, 0.0f, _bone.WorldRotation);
 				}
 				yield return new WaitForEndOfFrame();
 			}
