@@ -12,21 +12,21 @@ public class ZZTweener
 	}
 
 	public static Tweener MoveTo( Transform _tm, float _duration, Vector3 _value, float _delay = 0.0f, bool _isRelative = false,
-								EaseType _easeType = EaseType.Linear, int isLoop = 0, LoopType _loopType = LoopType.Yoyo
+								EaseType _easeType = EaseType.Linear, int _loops = 0, LoopType _loopType = LoopType.Yoyo
 				, GameObject _receiveObj = null, string _messageName = "" )
 	{
 		Tweener tw;
-		if( isLoop != 0 )
+		if( _loops != 0 )
 		{
 			if( _receiveObj == null )
 			{
 				tw = HOTween.To( _tm, _duration, new TweenParms().Prop( "localPosition", _value, _isRelative )
-				                				  .Ease( _easeType ).Delay( _delay ).Loops( isLoop, _loopType ) );
+				                				  .Ease( _easeType ).Delay( _delay ).Loops( _loops, _loopType ) );
 			}
 			else
 			{
 				tw = HOTween.To( _tm, _duration, new TweenParms().Prop( "localPosition", _value, _isRelative )
-				                				  .Ease( _easeType ).Delay( _delay ).Loops( isLoop, _loopType )
+				                				  .Ease( _easeType ).Delay( _delay ).Loops( _loops, _loopType )
 				                				  .OnComplete( _receiveObj, _messageName ) );
 			}
 		}
@@ -48,13 +48,13 @@ public class ZZTweener
 	}
 
 	public static Tweener ScaleTo( Transform _tm, float _duration, Vector3 _value, float _delay = 0.0f, bool _isRelative = false,
-								EaseType _easeType = EaseType.Linear, int isLoop = 0, LoopType _loopType = LoopType.Yoyo )
+								EaseType _easeType = EaseType.Linear, int _loops = 0, LoopType _loopType = LoopType.Yoyo )
 	{
 		Tweener tw;
-		if( isLoop != 0 )
+		if( _loops != 0 )
 		{
 			tw = HOTween.To( _tm, _duration, new TweenParms().Prop( "localScale", _value, _isRelative )
-			                 				 .Ease( _easeType ).Delay( _delay ).Loops( isLoop, _loopType ) );
+			                 				 .Ease( _easeType ).Delay( _delay ).Loops( _loops, _loopType ) );
 		}
 		else
 		{
