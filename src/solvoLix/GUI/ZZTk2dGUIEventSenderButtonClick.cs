@@ -3,7 +3,7 @@ using System.Collections;
 
 namespace solvoLix.GUI
 {
-		[ AddComponentMenu("evneVel Framework/GUI/Sender/tk2d Event Button Click Sender")]
+		[ AddComponentMenu("solvoLix Framework/GUI/Sender/tk2d Event Button Click Sender")]
 		public class ZZTk2dGUIEventSenderButtonClick : ZZGUIEventSender {
 				/// <summary>
 				/// SEのパス

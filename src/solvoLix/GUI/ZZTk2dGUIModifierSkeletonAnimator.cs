@@ -5,7 +5,7 @@ using Spine;
 // tk2d Skeleton Animation 制御クラス.
 namespace solvoLix.GUI
 {
-	[AddComponentMenu("evneVel Framework/GUI/Modifier/tk2d Skeleton Animator Modifier")]
+	[AddComponentMenu("solvoLix Framework/GUI/Modifier/tk2d Skeleton Animator Modifier")]
 	public class ZZTk2dGUIModifierSkeletonAnimator : ZZGUIModifierSkeletonAnimator {
 		protected SkeletonAnimation animator;
 		protected float currentTimeScale = 1.0f;

@@ -5,7 +5,7 @@ namespace solvoLix.GUI
 /**
  * GUI Control
  */
-[AddComponentMenu("evneVel Framework/GUI/Modifier/tk2d Unity Label Modifier")]
+[AddComponentMenu("solvoLix Framework/GUI/Modifier/tk2d Unity Label Modifier")]
 [RequireComponent(typeof(TextMesh))]
 public class ZZTk2dGUIModifierUnityLabel : ZZGUIModifierLabel
 {
