@@ -21,7 +21,7 @@ namespace UnityEngine
 		static string pendingLevel;
 		internal static int Phase;
 
-		/// <summary>Builds a scene's objects by its name (the host's scene table); false when it knows no such scene.</summary>
+		/// <summary>Builds a scene's objects by its name (the host's scene table).</summary>
 		public static Action<string> SceneBuilder;
 		public static bool QuitRequested { get; private set; }
 
