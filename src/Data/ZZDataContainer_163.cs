@@ -57,7 +57,7 @@ public class ZZDataContainer_163 : ZZDataContainer
 						return null;
 					}
 
-					GameObject obj = Instantiate(prefab);
+					GameObject obj = Instantiate(prefab) as GameObject;
 
 					instance = obj.GetComponent<ZZDataContainer_163>();
 

@@ -34,7 +34,7 @@ public class ZZVRP_TextSprite : ZZViewReceiverPanel
     {
         for(int i =0 ;i < cachedTextSprite ;i++)
         {
-            GameObject go = Instantiate(spritePrefab);
+            GameObject go = Instantiate(spritePrefab) as GameObject;
             textSprites.Add(go.GetComponentInChildren<ZZGUIModifierSprite>());
             go.transform.parent = transform;
             go.transform.localPosition = Vector3.zero;
@@ -50,7 +50,7 @@ public class ZZVRP_TextSprite : ZZViewReceiverPanel
         {
             for (int i = textSprites.Count; i < length; i++)
             {
-                GameObject go = Instantiate(spritePrefab);
+                GameObject go = Instantiate(spritePrefab) as GameObject;
                 textSprites.Add(go.GetComponentInChildren<ZZGUIModifierSprite>());
                 go.transform.parent = transform;
                 go.transform.localPosition = Vector3.zero;

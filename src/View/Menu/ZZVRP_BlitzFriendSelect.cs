@@ -71,7 +71,7 @@ public class ZZVRP_BlitzFriendSelect : ZZViewReceiverPanel
 		numRows = Mathf.Min(friendList.Count, numRows);
 		for (int i=0; i<numRows; ++i)
 		{
-			GameObject itemFriend = Instantiate(prefabFriendItem);
+			GameObject itemFriend = Instantiate(prefabFriendItem) as GameObject;
 			var itemFriendComp = itemFriend.GetComponent<ZZVRP_FriendItem>();
 
 			if (ZZGlobalSingletonData<ZZDP_Game>.Instance.CurrentTutorialSection.Equals("BlitzFriendEnter") && i == 0)
@@ -118,7 +118,7 @@ public class ZZVRP_BlitzFriendSelect : ZZViewReceiverPanel
 		ZZDP_Friend selectedFriend = _parameter["selectedFriend"] as ZZDP_Friend;
 
 		var prefabFriendItem = Resources.Load<GameObject>("Panel - FriendItem");
-		var itemFriend = Instantiate(prefabFriendItem);
+		var itemFriend = Instantiate(prefabFriendItem) as GameObject;
 		itemFriend.transform.parent = guiObjects["Panel - SelectedFriendItem"].transform;
 		itemFriend.transform.localPosition = Vector3.zero;
 

@@ -34,7 +34,7 @@ public class ZZVRP_BlitzInformation : ZZViewReceiverPanel {
         int lobbyMyRank = lobby.totalRanking;
         
         for (int i = 0; i < Mathf.Min(3, lobby.totalTop3s.Length); i++) {
-            GameObject rank = Instantiate(prefab);
+            GameObject rank = Instantiate(prefab) as GameObject;
             rank.transform.parent = guiObjects["Panel - RankLists"].transform;
             rank.transform.localPosition = new Vector3(0, nextY, -10);
             
@@ -55,7 +55,7 @@ public class ZZVRP_BlitzInformation : ZZViewReceiverPanel {
         nextY = initialYPosition;
 
         for (int i = 0; i < Mathf.Min(3, lobby.totalMyArounds.Length); i++) {
-            GameObject rank = Instantiate(prefab);
+            GameObject rank = Instantiate(prefab) as GameObject;
             rank.transform.parent = guiObjects["Panel - RankLists"].transform;
             rank.transform.localPosition = new Vector3(0, nextY, -10);
             

@@ -35,7 +35,7 @@ public class ZZVRP_BlitzMenu : ZZViewReceiverPanel
 
 		for (int i=0; i<petList.Count; ++i)
 		{
-			GameObject petIcon = Instantiate(prefabPetIcon);
+			GameObject petIcon = Instantiate(prefabPetIcon) as GameObject;
 			petIcon.transform.parent = petListPanel.transform;
 			var tempVec = guiObjects["Sprite - PetSlot" + (i + 1).ToString("00")].transform.localPosition;
 			tempVec.z = -1.0f;
@@ -93,7 +93,7 @@ public class ZZVRP_BlitzMenu : ZZViewReceiverPanel
 
 		for (int i=0; i<petList.Count; ++i)
 		{
-			GameObject petIcon = Instantiate(prefabPetIcon);
+			GameObject petIcon = Instantiate(prefabPetIcon) as GameObject;
 			petIcon.transform.parent = petListPanel.transform;
 			var tempVec = guiObjects["Sprite - PetEqSlot" + (i + 1).ToString("00")].transform.localPosition;
 			tempVec.z = -1.0f;

@@ -43,7 +43,7 @@ public class ZZVRP_BlitzMenuRank : ZZViewReceiverPanel {
             data.Add("playerRank", rankValue);
 
             GameObject rankPrefab = Resources.Load<GameObject> ("Panel - StageUserProfile");
-            GameObject rank = Instantiate (rankPrefab);
+            GameObject rank = Instantiate (rankPrefab) as GameObject;
 
             rank.SendMessage("UpdateBlitzMenuProfile", data);
 
@@ -78,7 +78,7 @@ public class ZZVRP_BlitzMenuRank : ZZViewReceiverPanel {
             data.Add("playerRank", rankValue);
 
             GameObject rankPrefab = Resources.Load<GameObject> ("Panel - StageUserProfile");
-            GameObject rank = Instantiate (rankPrefab);
+            GameObject rank = Instantiate (rankPrefab) as GameObject;
 
             rank.SendMessage("UpdateBlitzMenuProfile", data);
 

@@ -85,7 +85,7 @@ public class ZZVRP_StageFriend : ZZViewReceiverPanel
 		
 		for( int i = 0 ; i < visibleItemCount ; ++i )
 		{
-			GameObject instance = Instantiate(item);
+			GameObject instance = Instantiate(item) as GameObject;
 			instance.GetComponent<ZZVRP_FriendItem>().UpdateFriendItem(friendList[i], i);
 			instance.name += i.ToString("0000");
 			friendScrollList.AddItem(instance);

@@ -77,7 +77,7 @@ public class ZZVRP_StageGift : ZZViewReceiverPanel
 		
 		for( int i = 0 ; i < visibleItemCount ; ++i )
 		{
-			GameObject instance = Instantiate(item);
+			GameObject instance = Instantiate(item) as GameObject;
 			instance.GetComponent<ZZVRP_GiftItem>().UpdateGiftItem(giftList[i], i);
 			instance.name += i.ToString("0000");
 			giftScrollList.AddItem(instance);
@@ -156,7 +156,7 @@ public class ZZVRP_StageGift : ZZViewReceiverPanel
 		}
 
 		GameObject item = Resources.Load<GameObject>("Panel - GiftItem");
-		GameObject instance = Instantiate(item);
+		GameObject instance = Instantiate(item) as GameObject;
 
 		instance.transform.parent = guiObjects["Panel - GiftItemAnchor"].transform;
 		instance.transform.localPosition = Vector3.zero;

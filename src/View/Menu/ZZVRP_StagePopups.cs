@@ -157,7 +157,7 @@ public class ZZVRP_StagePopups : solvoLix.View.ZZViewReceiverPanel {
         }
         
         GameObject origin = Resources.Load< GameObject >( "Panel - FriendItem" );
-        GameObject friendItem = Instantiate( origin );
+        GameObject friendItem = Instantiate( origin ) as GameObject;
         friendItem.transform.parent = guiObjects[ "Panel - FollowFriendItem" ].transform;
         friendItem.transform.localPosition = Vector3.zero;
         
@@ -212,8 +212,8 @@ public class ZZVRP_StagePopups : solvoLix.View.ZZViewReceiverPanel {
         }
 
         GameObject origin = Resources.Load< GameObject >( "Panel - FriendItem" );
-        GameObject currentPlayerItem = Instantiate( origin );
-        GameObject lastPlayerItem = Instantiate( origin );
+        GameObject currentPlayerItem = Instantiate( origin ) as GameObject;
+        GameObject lastPlayerItem = Instantiate( origin ) as GameObject;
         currentPlayerItem.transform.parent  = guiObjects[ "Panel - TierUp" ].transform;
         currentPlayerItem.transform.localPosition = Vector3.zero;
         currentPlayerItem.SendMessage( "UpdateFriendItem", currentPlayer );

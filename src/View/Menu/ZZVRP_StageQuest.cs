@@ -60,7 +60,7 @@ public class ZZVRP_StageQuest : solvoLix.View.ZZViewReceiverPanel {
 
         for( int i = 0; i < quests.QuestCategory.Count; i++ ) {
             for( int j = 0; j < quests.QuestCategory[ i ].Count; j++ ) {
-                GameObject questItem = Instantiate( origin );
+                GameObject questItem = Instantiate( origin ) as GameObject;
                 questItem.SendMessage( "UpdateQuestItemWithQuest", quests.QuestCategory[ i ][ j ] );
                 questScrollList.AddItem( questItem );
             }

@@ -129,7 +129,7 @@ public class ZZVRP_StageRanking : ZZViewReceiverPanel
 
 		for(int itemIndex = 0; itemIndex < visibleItemCount; ++itemIndex)
 		{
-			GameObject obj = Instantiate(mainMenuRankObj);
+			GameObject obj = Instantiate(mainMenuRankObj) as GameObject;
 			obj.GetComponent<ZZVRP_MainMenuRank>().UpdateMainMenuRank(itemIndex, _isTire);
 			obj.name += itemIndex.ToString("0000");
 			blitzRankingScrollList.AddItem(obj);
@@ -198,7 +198,7 @@ public class ZZVRP_StageRanking : ZZViewReceiverPanel
 		
 		for(int itemIndex = 0; itemIndex < visibleItemCount; ++itemIndex)
 		{
-			GameObject obj = Instantiate(mainMenuRankObj);
+			GameObject obj = Instantiate(mainMenuRankObj) as GameObject;
 			obj.GetComponent<ZZVRP_MainMenuRank>().UpdateStageRank(itemIndex);
 			obj.name += itemIndex.ToString("0000");
 			stageRankingScrollList.AddItem(obj);

@@ -95,7 +95,7 @@ public class ZZVRP_StageReward : ZZViewReceiverPanel
 
 		for(int itemIndex = 0; itemIndex < visibleItemCount; ++itemIndex)
 		{
-			GameObject newObj = Instantiate(obj);
+			GameObject newObj = Instantiate(obj) as GameObject;
 			newObj.SendMessage("UpdateReward", itemIndex + 1);
 			newObj.name += itemIndex.ToString("0000");
 			scrollLists["ScrollableArea"].AddItem(newObj);

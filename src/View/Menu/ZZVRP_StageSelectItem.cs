@@ -116,7 +116,7 @@ public class ZZVRP_StageSelectItem : ZZViewReceiverPanel
     IEnumerator ShowStageClearAnim(int _grade)
     {
         GameObject stageClearPrefab = Resources.Load<GameObject>("Skel - StageClear");
-        GameObject stageClear = Instantiate(stageClearPrefab);
+        GameObject stageClear = Instantiate(stageClearPrefab) as GameObject;
         stageClear.transform.position = skelAnimators["Skel - BG"].transform.position;
         Destroy(stageClear, 3f);
 

@@ -131,7 +131,7 @@ public class ZZVRP_StageSelectList : ZZViewReceiverPanel
 
             for (int stage = 0; stage < theme.Count; stage++)
             {
-                GameObject itemObj = Instantiate(defaultItemObj);
+                GameObject itemObj = Instantiate(defaultItemObj) as GameObject;
                 itemObj.name = "StageItem_" + (index + itemCount).ToString("0000");
 
                 itemObj.SendMessage("UpdateStageItem", theme[stage]);
@@ -166,7 +166,7 @@ public class ZZVRP_StageSelectList : ZZViewReceiverPanel
 
             scrollLists["ScrollableArea"].AddItem(emptyItemObj);
 
-            GameObject themeUnlockItemObjClone = Instantiate(themeUnlockItemObj);
+            GameObject themeUnlockItemObjClone = (GameObject)Instantiate(themeUnlockItemObj);
             themeUnlockItemObjClone.name = "StageItem_" + (++itemCount).ToString("0000");
 
             themeUnlockItemObjClone.SendMessage("UpdateThemeUnlock", themeIndex + 1, SendMessageOptions.RequireReceiver);
@@ -279,7 +279,7 @@ public class ZZVRP_StageSelectList : ZZViewReceiverPanel
             }
             else
             {
-                GameObject go = Instantiate(stageChainPrefab);
+                GameObject go = Instantiate(stageChainPrefab) as GameObject;
                 ZZGUIModifierSkeletonAnimator anim = go.GetComponent<ZZGUIModifierSkeletonAnimator>();
 
                 Transform parent = stageItemObjList[i].transform.GetChild(0);

@@ -242,7 +242,7 @@ public class ZZVRP_StageStartMenu : ZZViewReceiverPanel
         {
             rankListTop3[ i ].ranking = i;
 
-            GameObject newProfileObj = Instantiate( userProfilePrefab );
+            GameObject newProfileObj = Instantiate( userProfilePrefab ) as GameObject;
             newProfileObj.name += "_" + i.ToString( "0000" );
 
             Packet.Web.LEADER_INFO_ELEMENT leaderInfo
@@ -305,7 +305,7 @@ public class ZZVRP_StageStartMenu : ZZViewReceiverPanel
                 continue;
             }
 
-            GameObject newProfileObj = Instantiate( userProfilePrefab );
+            GameObject newProfileObj = Instantiate( userProfilePrefab ) as GameObject;
             newProfileObj.name += "_" + i.ToString( "0000" );
 
             ZZDP_Pet dpPet = new ZZDP_Pet( leaderInfo.leader.id );

@@ -28,7 +28,7 @@ public class ZZVRP_StageUserProfile : ZZViewReceiverPanel
         }
 
         GameObject petPortraitPrefab = Resources.Load<GameObject>( "Panel - PetPortraitIcon" );
-        GameObject newPetPortraitObj = Instantiate( petPortraitPrefab );
+        GameObject newPetPortraitObj = Instantiate( petPortraitPrefab ) as GameObject;
 
 
         newPetPortraitObj.transform.parent = this.transform;

@@ -32,7 +32,7 @@ public class ZZVRP_StageUserRankingList : ZZViewReceiverPanel
         {
             rankingList[ i ].Add( "ranking" , rankingList.Count - i );
 
-            GameObject newProfileObj = Instantiate( userProfilePrefab );
+            GameObject newProfileObj = Instantiate( userProfilePrefab ) as GameObject;
             newProfileObj.name += "_" + i.ToString( "0000" );
 
             newProfileObj.SendMessage( "UpdateUserProfile" , rankingList[ i ] );
@@ -64,7 +64,7 @@ public class ZZVRP_StageUserRankingList : ZZViewReceiverPanel
 
         for( int i=0; i<arrowCount; ++i )
         {
-            GameObject arrowObj = Instantiate( arrowPrefab );
+            GameObject arrowObj = Instantiate( arrowPrefab ) as GameObject;
             arrowObj.transform.parent = guiObjects[ "Panel - RankArrowBG" ].transform;
             arrowObj.transform.localPosition = new Vector3( posX , posY , 0f );
             arrowList.Add( (ZZGUIModifierSkeletonAnimator)arrowObj.GetComponent( "ZZGUIModifierSkeletonAnimator" ) );

@@ -214,7 +214,7 @@ public class ZZVRP_CharacterGacha : ZZViewReceiverPanel
 		int index = 0;
 		while (index < this.multiGachaResult.Count)
 		{
-			var petIconObj = UnityEngine.Object.Instantiate(petPortraitPrefab);
+			var petIconObj = UnityEngine.Object.Instantiate(petPortraitPrefab) as GameObject;
 			petIconObj.transform.localPosition = Vector3.zero;
 			petIconObj.transform.parent = base.transform;
 			petIconObj.SendMessage("UpdatePetPortraitIcon", this.multiGachaResult[index]);
@@ -352,7 +352,7 @@ public class ZZVRP_CharacterGacha : ZZViewReceiverPanel
 	private void CreatePetList()
 	{
 		GameObject prefab = Resources.Load<GameObject>("Panel - PetList");
-		GameObject obj = UnityEngine.Object.Instantiate(prefab);
+		GameObject obj = UnityEngine.Object.Instantiate(prefab) as GameObject;
 		this.petListObj = obj;
 		obj.transform.parent = this.guiObjects["Panel - Animation"].transform;
 		obj.transform.localPosition = new Vector3(0f, 0f, -150f);

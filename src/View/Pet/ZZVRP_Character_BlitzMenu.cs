@@ -460,7 +460,7 @@ public class ZZVRP_Character_BlitzMenu : ZZViewReceiverPanel
     {
         GameObject prefab = Resources.Load<GameObject>("Panel - PetList");     // 불러온 프리팹 변수
 
-        GameObject obj = Instantiate(prefab);
+        GameObject obj = Instantiate(prefab) as GameObject;
 
         petListObj = obj;
 
@@ -493,7 +493,7 @@ public class ZZVRP_Character_BlitzMenu : ZZViewReceiverPanel
 
         GameObject goldConsumePrefab = Resources.Load<GameObject>("Panel - GoldConsume");
 
-        GameObject goldConsume = Instantiate(goldConsumePrefab);
+        GameObject goldConsume = Instantiate(goldConsumePrefab) as GameObject;
 
         goldConsume.transform.parent = guiObjects["Panel - LevelUp"].transform;
         Vector3 pos = guiObjects["Button - LevelUp"].transform.localPosition;

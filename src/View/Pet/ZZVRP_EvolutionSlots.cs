@@ -61,7 +61,7 @@ public class ZZVRP_EvolutionSlots : ZZViewReceiverPanel
 
         for (int i = 0; i < 3; i++)
         {
-            GameObject iconObj = Instantiate(iconPrefab);
+            GameObject iconObj = Instantiate(iconPrefab) as GameObject;
 
             iconObj.transform.parent = this.transform;
             iconObj.transform.localPosition = new Vector3(-262 + i * 160, 43, -5);

@@ -180,7 +180,7 @@ public class ZZVRP_PetList : ZZViewReceiverPanel
 
 		for (int i = 0; i < createCount; i++)
 		{
-			GameObject portraitObj = Instantiate(panel);
+			GameObject portraitObj = Instantiate(panel) as GameObject;
 			
 			portraitObj.name += i.ToString("0000");
 			
@@ -236,7 +236,7 @@ public class ZZVRP_PetList : ZZViewReceiverPanel
 
 		for (int i = 0; i < createCount; i++)
 		{
-			GameObject portraitObj = Instantiate(panel);
+			GameObject portraitObj = Instantiate(panel) as GameObject;
 			
 			portraitObj.name += i.ToString("0000");
 			
@@ -475,7 +475,7 @@ public class ZZVRP_PetList : ZZViewReceiverPanel
 
 		for (int i = 0; i < createCount; i++)
 		{
-			GameObject portraitObj = Instantiate(panel);
+			GameObject portraitObj = Instantiate(panel) as GameObject;
 			
 			portraitObj.name += i.ToString("0000");
 			

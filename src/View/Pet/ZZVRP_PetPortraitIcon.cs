@@ -351,7 +351,7 @@ public class ZZVRP_PetPortraitIcon : ZZViewReceiverPanel
         
         for( Int32 n = 0; n < _levelUpCount; n++ )
         {
-            GameObject levelup = Instantiate( levelUpPrefab );
+            GameObject levelup = Instantiate( levelUpPrefab ) as GameObject;
             levelup.transform.parent = transform;
             levelup.transform.localPosition = new Vector3( 0, 50f, 0f );
             Destroy( levelup, 1.30f );
@@ -365,7 +365,7 @@ public class ZZVRP_PetPortraitIcon : ZZViewReceiverPanel
     public void ShowPetExpUp(Int32 _exp)
 	{
 		GameObject labelPrefab                  = Resources.Load("Label - ExpValue") as GameObject;
-		GameObject expLabel                     = Instantiate(labelPrefab);
+		GameObject expLabel                     = Instantiate(labelPrefab) as GameObject;
         expLabel.SetActive( true );
 
 		expLabel.transform.parent               = transform;

@@ -37,7 +37,7 @@ public class ZZVRP_PetSlot : ZZViewReceiverPanel {
 	{
 		for(int i = 0; i < _levelUpCount; i++){
 			GameObject levelUpPrefab = Resources.Load<GameObject>( "Skel - LevelUp" );
-			GameObject levelup= Instantiate(levelUpPrefab);
+			GameObject levelup= Instantiate(levelUpPrefab) as GameObject;
 			levelup.transform.parent = transform;
 			levelup.transform.localPosition = new Vector3(0,50f,0);
 			Destroy(levelup,1.3f);
@@ -47,7 +47,7 @@ public class ZZVRP_PetSlot : ZZViewReceiverPanel {
 	}
 
 	public void ShowPetExpUp(int _exp){
-		GameObject valueObj = Instantiate(guiObjects[ "Label - Exp" ]);
+		GameObject valueObj = Instantiate(guiObjects[ "Label - Exp" ]) as GameObject;
 		valueObj.SetActive(true);
 		valueObj.transform.parent = transform;
 		valueObj.transform.localPosition = Vector3.zero;

@@ -71,7 +71,7 @@ public class ZZVRP_PetSlots : ZZViewReceiverPanel
 		{
 			if( equipPets[i] == null ) continue;
 
-			GameObject petSlotObj = Instantiate( petSlotPrefab );
+			GameObject petSlotObj = Instantiate( petSlotPrefab ) as GameObject;
 			petSlotObj.transform.parent = guiObjects[ "Panel - PetSlot" ].transform;
 			petSlotObj.transform.localPosition = new Vector3( -262 + i*160, 0, -10 );
 			petSlotObj.SendMessage( "UpdatePetPortraitIconInMenu", equipPets[i] );
@@ -122,7 +122,7 @@ public class ZZVRP_PetSlots : ZZViewReceiverPanel
 		GameObject petSlotPrefab = Resources.Load<GameObject>( "Panel - PetPortraitIcon" );
 		for( int i=0; i<equipPets.Length; ++i )
 		{
-			GameObject petSlotObj = Instantiate( petSlotPrefab );
+			GameObject petSlotObj = Instantiate( petSlotPrefab ) as GameObject;
 			petSlotObj.transform.parent = guiObjects[ "Panel - PetSlot" ].transform;
 			petSlotObj.transform.localPosition = new Vector3( -262 + i*160, 0, -10 );
 			petSlotObj.SendMessage( "SetButtonIndex", i );

@@ -78,7 +78,7 @@ public class ZZVRP_Tutorial : ZZViewReceiverPanel
 		highlight2 = string.IsNullOrEmpty(tutorialData.highlight2Section) ? new GameObject() : null;
 		if(!string.IsNullOrEmpty(tutorialData.highlight1Section))
 		{
-			highlight1 = Instantiate(highlightPrefab);
+			highlight1 = Instantiate(highlightPrefab) as GameObject;
 			highlight1.transform.parent = guiObjects[tutorialData.GetHighlight1Section()].transform; 
 			Point2D pos = tutorialData.GetHighlight1Position();
 			highlight1.transform.localPosition = new Vector3(pos.x, pos.y, 0f);
@@ -91,7 +91,7 @@ public class ZZVRP_Tutorial : ZZViewReceiverPanel
 		
 		if(!string.IsNullOrEmpty(tutorialData.highlight2Section))
 		{
-			highlight2 = Instantiate(highlightPrefab);
+			highlight2 = Instantiate(highlightPrefab) as GameObject;
 			highlight2.transform.parent = guiObjects[tutorialData.GetHighlight2Section()].transform; 
 			Point2D pos = tutorialData.GetHighlight2Position();
 			highlight2.transform.localPosition = new Vector3(pos.x, pos.y, 0f);
